@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Shield pickup; all behaviour is inherited.
+/// </summary>
+public class DoKhienChan : DoCoSo {
+}
