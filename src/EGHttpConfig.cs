@@ -2,12 +2,14 @@ using UnityEngine;
 
 public class EGHttpConfig : MonoBehaviour {
 
-	public static readonly string m_URL = "http://203.0.113.10/XeService12/index.php";
-	public static readonly string m_sURL = "http://203.0.113.10/XeService12/index.php";
-	public static readonly string m_PaymentURL = "http://203.0.113.10/XeService12/index.php";	
+	public static readonly string m_URL = System.Environment.GetEnvironmentVariable("XEDIEN_SERVER_URL") ?? "http://203.0.113.10/XeService12/index.php";
+	public static readonly string m_sURL = System.Environment.GetEnvironmentVariable("XEDIEN_SERVER_URL") ?? "http://203.0.113.10/XeService12/index.php";
+	public static readonly string m_PaymentURL = System.Environment.GetEnvironmentVariable("XEDIEN_SERVER_URL") ?? "http://203.0.113.10/XeService12/index.php";	
 	public static readonly int m_iGameID = 1 ;
 	public static readonly string m_JalmeDex_GameID = "xxxx" ;
 	public static readonly float m_fHttpTimeOut = 30f ;
+	// The message id travels in the query string as a number: <url>?id=<id>.
+	public static string URLRequestForMessage(HTTP_MESSAGE_ID message, string url = null) { return (url ?? m_URL) + "?id=" + (int)message; }
 	// Use this for initialization
 	void Start () {
 	
@@ -73,6 +75,11 @@ public class EGHttpConfig : MonoBehaviour {
 		CLEAR_SHOP_LIST = 1001 , 
 		IAP_VALIDATE = 2500 ,
 		GET_USER_INFO_NO_ACTION =36 ,
+		GET_VERSION = 25 ,
+		HTTP_UID_FACEBOOK_IOS = LOGIN_FACEBOOK, HTTP_FACEBOOK_PUSH = PUSH_FACEBOOK_FRIEND, HTTP_OPENBOX = OPEN_BOX, HTTP_USEBOX = USE_BOX,
+		HTTP_COMBINE_CAR_PARTS = UNLOCK_CAR, HTTP_UPGRADE_CLASS = UPGRADE_CAR, HTTP_RECEIVE_GOLD = RECEIVE_GOLD, HTTP_RECEIVE_SPECIAL_PACK = RECEIVE_SPECIAL_PACK,
+		HTTP_SELL_ITEM = SELL_ITEM, HTTP_FIRST_PAYMENT = FIRST_PAYMENT, HTTP_UID_GET_USER_INFO_NO_ACTION = GET_USER_INFO_NO_ACTION, HTTP_GET_EVENT_INFO = GET_CUSTOM_EVENT,
+		HTTP_CLAM_REWARD = CLAIM_EVENT_REWARD, HTTP_FACEBOOK_SHARE_UPDATE = SHARE_FACEBOOK, HTTP_REWARD_CLAIM = CLAIM_FACEBOOK_REWARD,
 	} ;
 
 	public enum JALMEDEX_CARD_VENDOR{

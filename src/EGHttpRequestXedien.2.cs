@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;
 
-public class EGHttpRequestXedien : EGHttpRequest
+public partial class EGHttpRequestXedien : EGHttpRequest
 {
     /// <summary>
     /// Builds and sends the request that reports which Facebook friends also play. The yield before
@@ -30,7 +30,7 @@ public class EGHttpRequestXedien : EGHttpRequest
 		
 		// The record ends with friends, uid and a random number from 1 to 999999998. The random
 		// tail makes two identical requests encrypt to different text.
-		key = key + "|" + string.Format("{0:s}|{1:s}|{2:u}",friends,EGHttpResponse.instance.m_GamerInfo.m_uid, (uint)UnityEngine.Random.Range(1,999999999));
+		key = key + "|" + string.Format("{0:s}|{1:s}|{2}",friends,EGHttpResponse.instance.m_GamerInfo.m_uid, (uint)UnityEngine.Random.Range(1,999999999));
 		UnityEngine.Debug.Log("Push facebook requestkey " + key);
 		// Only the encrypted record is sent, so the plaintext order above is the whole wire format
 		// for this message.
@@ -57,15 +57,6 @@ public class EGHttpRequestXedien : EGHttpRequest
     }
 
     /// <summary>
-    /// Public entry point. It starts the builder on the shared EGHttpRequest instance, so it can be
-    /// called from non-MonoBehaviour code.
-    /// </summary>
-    static public void PushFacebookFriend( OnRequest request_callback,string []uids )
-    {
-        EGHttpRequest.instance.StartCoroutine( _PushFacebookFriendRequest( request_callback,uids ) );
-    }
-
-    /// <summary>
     /// Facebook login request. Unlike the other requests it is keyed by facebook_id and the
     /// Facebook access token, because no session token exists yet. The actoken parameter is taken
     /// but never put into the record.
@@ -81,7 +72,7 @@ public class EGHttpRequestXedien : EGHttpRequest
 		
 		// The login random tail is drawn from 1 to 999998, a narrower range than the friend push
 		// uses.
-		key = key + string.Format("|{0:s}|{1:s}|{2:u}",account,sgerid, (uint)UnityEngine.Random.Range(1, 999999));
+		key = key + string.Format("|{0:s}|{1:s}|{2}",account,sgerid, (uint)UnityEngine.Random.Range(1, 999999));
         key = EGHttpResponse.instance.m_aes.Encrypt(key);
         
         WWWForm form = new WWWForm();
@@ -118,7 +109,7 @@ public class EGHttpRequestXedien : EGHttpRequest
 		
 		// payload.encrypt_string is inserted as is, before uid, item id and the random tail. The
 		// payload must be filled by the caller before this coroutine runs a frame later.
-		key = key + payload.encrypt_string + string.Format("|{0:s}|{1:s}|{2:u}",payload.m_uid, payload.m_itemId, (uint)UnityEngine.Random.Range(1, 999999));
+		key = key + payload.encrypt_string + string.Format("|{0:s}|{1:s}|{2}",payload.m_uid, payload.m_itemId, (uint)UnityEngine.Random.Range(1, 999999));
 		key = EGHttpResponse.instance.m_aes.Encrypt(key);
 		
         WWWForm form = new WWWForm();
@@ -153,7 +144,7 @@ public class EGHttpRequestXedien : EGHttpRequest
 
 		// The car to unlock is carried in payload.m_car_to_unlock, in the position where sell and
 		// use-box put the item id.
-		key = key + payload.encrypt_string + string.Format("|{0:s}|{1:s}|{2:u}", payload.m_uid, payload.m_car_to_unlock, (uint)UnityEngine.Random.Range(1, 999999));
+		key = key + payload.encrypt_string + string.Format("|{0:s}|{1:s}|{2}", payload.m_uid, payload.m_car_to_unlock, (uint)UnityEngine.Random.Range(1, 999999));
 		key = EGHttpResponse.instance.m_aes.Encrypt(key);
 		
         WWWForm form = new WWWForm();
@@ -185,7 +176,7 @@ public class EGHttpRequestXedien : EGHttpRequest
 
         string key = EGHttpResponse.instance.m_uid + "|upgradecar_" + EGHttpResponse.instance.m_accessToken + "|";
 
-		key = key + payload.encrypt_string + string.Format("|{0:s}|{1:s}|{2:u}", payload.m_uid, payload.m_d_car_to_upgrade, (uint)UnityEngine.Random.Range(1, 999999));
+		key = key + payload.encrypt_string + string.Format("|{0:s}|{1:s}|{2}", payload.m_uid, payload.m_d_car_to_upgrade, (uint)UnityEngine.Random.Range(1, 999999));
 		key = EGHttpResponse.instance.m_aes.Encrypt(key);
 		
         WWWForm form = new WWWForm();
@@ -228,14 +219,6 @@ public class EGHttpRequestXedien : EGHttpRequest
 		request.state = RequestState.PENDING;
 		s_PendingRequest.Add( request );
 		request.StartCoroutine( request_callback( www, request ));
-    }
-
-    /// <summary>
-    /// Gold claim. It takes no arguments and forwards a null key to the builder.
-    /// </summary>
-    static public void ReceiveGold( OnRequest request_callback )
-    {
-        EGHttpRequest.instance.StartCoroutine( _ReceiveGoldRequest( request_callback, null ) );
     }
 
     /// <summary>
@@ -327,11 +310,6 @@ public class EGHttpRequestXedien : EGHttpRequest
         request.StartCoroutine( request_callback( www, request ));
     }
 
-    static public void GetUserInfoNoAction( OnRequest request_callback )
-    {
-        EGHttpRequest.instance.StartCoroutine( _GetUserInfoForNoActionRequest( request_callback ) );
-    }
-
     /// <summary>
     /// Event list request. Its response rebuilds the quest tables in WaitForGetEventInfo.
     /// </summary>
@@ -355,11 +333,6 @@ public class EGHttpRequestXedien : EGHttpRequest
         request.state = RequestState.PENDING;
         s_PendingRequest.Add( request );
         request.StartCoroutine( request_callback( www, request ));
-    }
-
-    static public void GetEventInfo( OnRequest request_callback )
-    {
-        EGHttpRequest.instance.StartCoroutine( _getEventInfo( request_callback ) );
     }
 
     /// <summary>
@@ -386,11 +359,6 @@ public class EGHttpRequestXedien : EGHttpRequest
         request.StartCoroutine( request_callback( www, request ));
     }
 
-    static public void ClaimQuestReward( OnRequest request_callback, string questid )
-    {
-        EGHttpRequest.instance.StartCoroutine( _claimQuestReward( request_callback, questid ) );
-    }
-
 
     /// <summary>
     /// Records a Facebook share. The record carries facebook_id, then gamer uid and a random tail.
@@ -401,7 +369,7 @@ public class EGHttpRequestXedien : EGHttpRequest
         string url = EGHttpConfig.URLRequestForMessage(EGHttpConfig.HTTP_MESSAGE_ID.SHARE_FACEBOOK);
 
         string key = EGHttpResponse.instance.m_uid + "|share_facebook_" + EGHttpResponse.instance.m_accessToken + "|";
-		key = key + EGHttpResponse.instance.facebook_id + string.Format("|{0:s}|{1:u}",EGHttpResponse.instance.m_GamerInfo.m_uid, (uint)UnityEngine.Random.Range(1, 999999));
+		key = key + EGHttpResponse.instance.facebook_id + string.Format("|{0:s}|{1}",EGHttpResponse.instance.m_GamerInfo.m_uid, (uint)UnityEngine.Random.Range(1, 999999));
 		key = EGHttpResponse.instance.m_aes.Encrypt(key);
 		
         WWWForm form = new WWWForm();
@@ -432,7 +400,7 @@ public class EGHttpRequestXedien : EGHttpRequest
 
         string key = EGHttpResponse.instance.m_uid + "|claim_facebook_" + EGHttpResponse.instance.m_accessToken + "|";
 		
-		key = key + string.Format("{0:s}|{1:u}",EGHttpResponse.instance.m_GamerInfo.m_uid, (uint)UnityEngine.Random.Range(1, 999999));
+		key = key + string.Format("{0:s}|{1}",EGHttpResponse.instance.m_GamerInfo.m_uid, (uint)UnityEngine.Random.Range(1, 999999));
 		key = EGHttpResponse.instance.m_aes.Encrypt(key);
 		
         WWWForm form = new WWWForm();
@@ -463,7 +431,7 @@ public class EGHttpRequestXedien : EGHttpRequest
 
         string key = EGHttpResponse.instance.m_uid + "|useBox_" + EGHttpResponse.instance.m_accessToken + "|";
 		
-		key = key + payload.encrypt_string + string.Format("|{0:s}|{1:s}|{2:u}", payload.m_uid, payload.m_itemId, (uint)UnityEngine.Random.Range(1, 999999));
+		key = key + payload.encrypt_string + string.Format("|{0:s}|{1:s}|{2}", payload.m_uid, payload.m_itemId, (uint)UnityEngine.Random.Range(1, 999999));
 		key = EGHttpResponse.instance.m_aes.Encrypt(key);
 		
         WWWForm form = new WWWForm();
@@ -498,7 +466,7 @@ public class EGHttpRequestXedien : EGHttpRequest
         // claim that shares its message id.
         string key = EGHttpResponse.instance.m_uid + "|player_class_upgrade_" + EGHttpResponse.instance.m_accessToken + "|";
 		
-		key = key + string.Format("{0:s}|{1:u}",EGHttpResponse.instance.m_GamerInfo.m_uid, (uint)UnityEngine.Random.Range(1, 999999));
+		key = key + string.Format("{0:s}|{1}",EGHttpResponse.instance.m_GamerInfo.m_uid, (uint)UnityEngine.Random.Range(1, 999999));
 		key = EGHttpResponse.instance.m_aes.Encrypt(key);
 		
         WWWForm form = new WWWForm();
@@ -530,7 +498,7 @@ public class EGHttpRequestXedien : EGHttpRequest
 
         string key = EGHttpResponse.instance.m_uid + "|player_class_skill_upgrade_" + EGHttpResponse.instance.m_accessToken + "|";
 		
-		key = key + string.Format("{0:s}|{1:u}",EGHttpResponse.instance.m_GamerInfo.m_uid, (uint)UnityEngine.Random.Range(1, 999999));
+		key = key + string.Format("{0:s}|{1}",EGHttpResponse.instance.m_GamerInfo.m_uid, (uint)UnityEngine.Random.Range(1, 999999));
 		key = EGHttpResponse.instance.m_aes.Encrypt(key);
 		
         WWWForm form = new WWWForm();

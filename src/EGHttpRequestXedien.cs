@@ -2,7 +2,7 @@ using UnityEngine;
 using System.IO;
 using System.Collections;
 using LitJson;
-public class EGHttpRequestXedien : EGHttpRequest
+public partial class EGHttpRequestXedien : EGHttpRequest
 {
 	// Use this for initialization
 	void Start () {

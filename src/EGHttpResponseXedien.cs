@@ -101,9 +101,9 @@ public class EGHttpResponseXedien : EGHttpResponse
 		if (!isAsyncRequest(message))
 		{
 				if (message == EGHttpConfig.HTTP_MESSAGE_ID.FINISH_GAME)
-					DangTai.CreateInGame();
+					DangTai.CreateInGame(string.Empty);
 				else
-					DangTai.Create();
+					DangTai.Create(string.Empty);
 		}
 
 		base.OnHttpRequestStart (message);

@@ -199,3 +199,35 @@ public class MaHoaLong : MaHoaNhanh<long>
         return tSetValue;
     }
 }
+
+public class MaHoaBool : MaHoaNhanh<bool>
+{
+
+    public MaHoaBool()
+    {
+        Set(false);
+    }
+
+    public MaHoaBool(bool n)
+    {
+        Set(n);
+    }
+
+    protected sealed override Byte[] GetBytes(bool n)
+    {
+        return BitConverter.GetBytes(n);
+    }
+
+    /// <summary>
+    /// Stored as 1 or 0 under the same XOR as MaHoaLong.
+    /// </summary>
+    protected sealed override bool Crypto_Get(long n)
+    {
+        return (n ^ 0x12345678 ^ tick) != 0;
+    }
+
+    protected sealed override long Crypto_Set(bool t)
+    {
+        return (t ? 1L : 0L) ^ 0x12345678 ^ tick;
+    }
+}

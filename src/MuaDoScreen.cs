@@ -333,9 +333,9 @@ public class MuaDoScreen : PhienTP
 			// the toolbox gave earlier.
 			for (int rItemIndex = 0; tInfo != null && rItemIndex < 6; rItemIndex++)
 			{
-				if (tInfo.GetItemCount(CBQuanLy.MaVatPham.Horn + rItemIndex) >= 1)
+				if (tInfo.GetItemCount(CBQuanLy.MaVatPham.TB_PremiumOil + rItemIndex) >= 1)
 				{
-					getToolBoxItemNo = CBQuanLy.MaVatPham.Horn + rItemIndex;
+					getToolBoxItemNo = CBQuanLy.MaVatPham.TB_PremiumOil + rItemIndex;
 				}
 			}
 
@@ -588,7 +588,7 @@ public class MuaDoScreen : PhienTP
 		{
 			// Random.Range with int bounds leaves out the top one, so only Horn through Horn+3 can
 			// be given, while the scan in Visible checks six codes.
-			int	toolboxItemNo = (int)CBQuanLy.MaVatPham.Horn + UnityEngine.Random.Range(0, 4);
+			int	toolboxItemNo = (int)CBQuanLy.MaVatPham.TB_PremiumOil + UnityEngine.Random.Range(0, 4);
 			
 			SetToolBoxItem(toolboxItemNo);
 		}

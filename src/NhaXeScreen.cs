@@ -1103,7 +1103,7 @@ public class NhaXeScreen : PhienTP
 		this.sendThongTinXe = ThongTinXeQuanLy.instance.GetThongTinXe(CBQuanLy.instance.carName);
 		if (this.buyCarOrUnLock == HamNut.MuaXe)
 		{
-			if (this.sendThongTinXe.buyCostType == CBQuanLy.LoaiTien.MyMoney)
+			if (this.sendThongTinXe.buyCostType == CBQuanLy.LoaiTien.Gold)
 			{
 				// Both currency branches apply the same rule: buyCost is compared against the
 				// count of the "<carName>_<class>_Part" inventory item, not against gold.

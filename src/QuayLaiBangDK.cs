@@ -16,7 +16,7 @@ public class QuayLaiBangDK : MonoBehaviour
     {
         #region fadeout
         GameObject popArea = GameObject.FindGameObjectWithTag("Popup");
-        HieuUngMoDan.Shot(popArea, Color.black);
+        HieuUngMoDan.Shot(popArea, Color.black, 0.0f, 1.0f, 1.0f);
         #endregion
 
 		NguoiChoi.instance.Clear();			
@@ -36,7 +36,7 @@ public class QuayLaiBangDK : MonoBehaviour
     {
         #region fadeout
         GameObject popArea = GameObject.FindGameObjectWithTag("Popup");
-        HieuUngMoDan.Shot(popArea, Color.black);
+        HieuUngMoDan.Shot(popArea, Color.black, 0.0f, 1.0f, 1.0f);
         #endregion
 		
 		NguoiChoi.instance.Clear();			
@@ -54,7 +54,7 @@ public class QuayLaiBangDK : MonoBehaviour
     {
         #region fadeout
         GameObject popArea = GameObject.FindGameObjectWithTag("Popup");
-        HieuUngMoDan.Shot(popArea, Color.black);
+        HieuUngMoDan.Shot(popArea, Color.black, 0.0f, 1.0f, 1.0f);
         #endregion
 
 		NguoiChoi.instance.Clear();	

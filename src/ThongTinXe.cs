@@ -37,7 +37,7 @@ public class ThongTinXe
 	/// <summary>
 	/// Purchases default to coupons until buyCostType is set.
 	/// </summary>
-	private CBQuanLy.LoaiTien m_eBuyCostType = CBQuanLy.LoaiTien.COUPON;  // 자동차 구입시 쿠폰으로 구입인지, Gold로 구입인지 판별.				
+	private CBQuanLy.LoaiTien m_eBuyCostType = CBQuanLy.LoaiTien.None;  // 자동차 구입시 쿠폰으로 구입인지, Gold로 구입인지 판별.				
 
 	//#####################################################################	
 	// 자동차의 캡틴 등급

@@ -442,7 +442,7 @@ public class XeDich : XeCoSo
 
 					baseData.Play(DuLieuCoBan.TenChuyenDong.damage);
 					
-					if (dest.type == LoaiXe.NguoiChoi)
+					if (dest.type == LoaiXe.Player)
 					{
 						// From an outer lane the car is pulled one lane toward the centre (2
 						// becomes 1, -2 becomes -1); otherwise it picks a neighbouring lane at

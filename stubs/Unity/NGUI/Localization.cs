@@ -1,0 +1,80 @@
+// Stand-in for NGUI 2.x Localization and UILocalize: no language file is written, so Get returns the key it lacks, as NGUI does.
+using UnityEngine;
+
+public class Localization : MonoBehaviour
+{
+	static Localization mInst;
+
+	/// <summary>The Localization in the level, or a new one on a kept "_Localization" object.</summary>
+	static public Localization instance
+	{
+		get
+		{
+			if (mInst == null)
+			{
+				mInst = Object.FindObjectOfType(typeof(Localization)) as Localization;
+				if (mInst == null)
+				{
+					GameObject go = new GameObject("_Localization");
+					DontDestroyOnLoad(go);
+					mInst = go.AddComponent<Localization>();
+				}
+			}
+			return mInst;
+		}
+	}
+
+	public string startingLanguage = "English";
+
+	string mLanguage;
+
+	/// <summary>The language name; setting it loads nothing (there is no language file) and keeps the name.</summary>
+	public string currentLanguage
+	{
+		get { return string.IsNullOrEmpty(mLanguage) ? startingLanguage : mLanguage; }
+		set { mLanguage = value; }
+	}
+
+	public string Get(string key)
+	{
+		return key;
+	}
+
+	void OnDestroy()
+	{
+		if (mInst == this) mInst = null;
+	}
+}
+
+/// <summary>Sets its label's text (or sprite's name) to Localization's value for key on start and on enable.</summary>
+public class UILocalize : MonoBehaviour
+{
+	public string key;
+
+	bool mStarted = false;
+
+	void OnEnable()
+	{
+		if (mStarted) Localize();
+	}
+
+	void Start()
+	{
+		mStarted = true;
+		Localize();
+	}
+
+	public void Localize()
+	{
+		UIWidget w = GetComponent<UIWidget>();
+		UILabel lbl = w as UILabel;
+		UISprite sp = w as UISprite;
+
+		// No key: the label's own text is the key, as NGUI takes it.
+		if (string.IsNullOrEmpty(key) && lbl != null) key = lbl.text;
+		string val = string.IsNullOrEmpty(key) ? "" : Localization.instance.Get(key);
+
+		if (lbl != null) lbl.text = val;
+		else if (sp != null) sp.spriteName = val;
+	}
+}

@@ -1,0 +1,73 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The engine is one world per process: tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Base of every test: one stand-in game server in-process on a free loopback port (XEDIEN_SERVER_URL is set
+/// before EGHttpConfig is first read), and a fresh engine world, data folder and session for each test.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+	protected static readonly GameServer Server = StartServer();
+
+	static GameServer StartServer()
+	{
+		GameServer server = GameServer.Start(0);
+		Environment.SetEnvironmentVariable("XEDIEN_SERVER_URL", server.Url);
+		return server;
+	}
+
+	protected GameTest()
+	{
+		EngineHost.Reset();
+		EngineHost.EchoLog = false;
+		EngineHost.PersistentDataPath = Directory.CreateTempSubdirectory("xedien-test").FullName;
+		EngineHost.DeviceId = Guid.NewGuid().ToString("N");
+		CBQuanLy.instance = null;
+		ThongTinXeQuanLy.instance = null;
+	}
+
+	public virtual void Dispose()
+	{
+		EngineHost.Reset();
+	}
+
+	/// <summary>A new object with one component, as the level holds it.</summary>
+	protected static T Make<T>(string name, GameObject parent = null) where T : Component
+	{
+		GameObject go = new GameObject(name);
+		if (parent != null)
+			go.transform.parent = parent.transform;
+		return go.AddComponent<T>();
+	}
+
+	protected static UIInput Input(string name, string text, GameObject parent = null)
+	{
+		UIInput input = Make<UIInput>(name, parent);
+		input.text = text;
+		return input;
+	}
+
+	protected static void Until(Func<bool> done, float seconds = 30f)
+	{
+		Assert.True(EngineHost.RunUntil(done, seconds), "timed out; log:\n" + string.Join("\n", EngineHost.Log.TakeLast(30)));
+	}
+
+	protected static void Frames(int n)
+	{
+		for (int i = 0; i < n; i++)
+			EngineHost.Frame();
+	}
+
+	/// <summary>The dialog on screen (BangQC), or null.</summary>
+	protected static BangQC Dialog()
+	{
+		BangQC b = BangQC.GetCurrentBangQC();
+		return b != null ? b : null;
+	}
+}
