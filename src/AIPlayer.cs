@@ -54,13 +54,14 @@ public class AIPlayer : MonoBehaviour
 	
 	private void _OnPlayerCollision()
 	{
+		XeCoSo car = targetPlayer != null ? (XeCoSo)targetPlayer : targetBot;	// the car this AI drives
 		Bounds bounds = GetBounds();
 		Bounds boundsExtend = bounds;
-		float extendLengthZ = targetBot.speed;
+		float extendLengthZ = car.speed;
 		// Size grows 1 in x (0.5 per side) and longer in z with speed. For example, a roll of 0.5
 		// at half of correctedMaxSpeed adds 1.5 * 4.5 = 6.75. sensorSentivity needs at least two
 		// entries.
-		boundsExtend.size += new Vector3(1f, 0, (1f + Random.Range(sensorSentivity[0], sensorSentivity[1])) * (4f + extendLengthZ / targetBot.baseData.correctedMaxSpeed));
+		boundsExtend.size += new Vector3(1f, 0, (1f + Random.Range(sensorSentivity[0], sensorSentivity[1])) * (4f + extendLengthZ / car.baseData.correctedMaxSpeed));
 		XeCoSo tmp = null;
 		for(int i = 0; i < XeCoSo.carList.Count; i++)
 		{
@@ -70,7 +71,7 @@ public class AIPlayer : MonoBehaviour
 				continue;
 			tmp = XeCoSo.carList[i] as XeCoSo;
 			Bounds itemBounds = tmp.GetBounds();
-			Vector3 botArriveDestPos = targetBot.mTrans.position;
+			Vector3 botArriveDestPos = car.mTrans.position;
 			botArriveDestPos.y = 0;
 			Vector3 carTargetToPos = tmp.transform.position;
 			carTargetToPos.y = 0;
@@ -78,11 +79,12 @@ public class AIPlayer : MonoBehaviour
 			// Cars already overlapping the unextended bounds never trigger a swerve.
 			if(!bounds.Intersects(itemBounds))
 			{
-				if(tmp.type == XeCoSo.LoaiXe.XeDich && tmp.GetInstanceID() != GetInstanceID() &&  boundsExtend.Intersects(itemBounds) && targetBot.damageElapsedTime == 0f)
+				if(tmp.type == XeCoSo.LoaiXe.XeDich && tmp.GetInstanceID() != GetInstanceID() &&  boundsExtend.Intersects(itemBounds) && (targetPlayer != null ? targetPlayer.damageElapsedTime : targetBot.damageElapsedTime) == 0f)
 				{
 					// The int Random.Range excludes its upper bound, so the offset is -10 to 9
 					// pixels.
-					targetBot._OnInput(Screen.width * 0.5f + Random.Range(-10, 10));
+					if (targetPlayer != null) targetPlayer._OnInput(Screen.width * 0.5f + Random.Range(-10, 10));
+					else targetBot._OnInput(Screen.width * 0.5f + Random.Range(-10, 10));
 				}
 			}
 		}	
@@ -90,7 +92,7 @@ public class AIPlayer : MonoBehaviour
 	
 	public Bounds GetBounds()
 	{
-		Bounds ret = targetBot.mCollider.bounds;
+		Bounds ret = (targetPlayer != null ? targetPlayer.mCollider : targetBot.mCollider).bounds;
 		return ret;
 	}
 	

@@ -85,6 +85,8 @@ public class BangKetQua : MonoBehaviour
             int distanceScore = nguoiChoi.totalScore - nguoiChoi.slashCountRecord * 1000;
             
             this.lbDistanceScore.text = distanceScore.ToString();
+            // the gold after FINISH_GAME's reply added this race's coins
+            this.lbMyGold.text = EGHttpResponseXedien.instance.m_GamerInfo.m_iGold.ToString();
             
             // Every value shown above is read before this reset; moving the reset earlier would
             // show cleared values.

@@ -102,8 +102,11 @@ public class DatabaseScreen : MonoBehaviour
             cost[8] = 31600;
         }
 
+        // Tuning entries "<car>_<grade>_<acc|spd|oil>_<level>", sent without the pause (27 per car).
         for (int i = 0; i < 9; i++)
         {
+            foreach (string stat in new string[] { "acc", "spd", "oil" })
+                EGHttpRequest.AddItemToShop(new EGHttpRequest.OnRequest(EGHttpResponseXedien.instance.WaitForAddItemToShop), string.Format("{0}_{1}_{2}_{3}", car, type, stat, i + 1), cost[i], 0);
         }
     }
 

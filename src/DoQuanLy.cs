@@ -214,8 +214,8 @@ public class DoQuanLy : MonoBehaviour {
 					checker = -2;
 				}
 				else {
-					// In C# the result can be negative; SetBomb then receives the line as is.
-					targetLine = (targetLine + (1 != TaoSoNgauNhien.Range(0, 2)? 1: -1) + checker) % 5;
+					// C#'s % keeps the sign, so 5 is added back to keep the lane in 0..4.
+					targetLine = ((targetLine + (1 != TaoSoNgauNhien.Range(0, 2)? 1: -1) + checker) % 5 + 5) % 5;
 				}
 			}
 			

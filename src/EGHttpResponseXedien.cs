@@ -568,7 +568,7 @@ public class EGHttpResponseXedien : EGHttpResponse
 	private void OnSendConfirmPhoneNumCodeSuccess()
 	{
 		SyncThongTinTienBac();
-		GameObject gameObject = GameObject.Find("BangBKChinh");
+		GameObject gameObject = GameObject.Find("BangDKChinh");
 		if (gameObject)
 		{
 			gameObject.SendMessage("OnRefreshMoneyInfo");
@@ -598,7 +598,7 @@ public class EGHttpResponseXedien : EGHttpResponse
 		if (m_SystemMails.Count > 0)
 		{
 			SyncThongTinTienBac();
-			GameObject gameObject = GameObject.Find("BangBKChinh");
+			GameObject gameObject = GameObject.Find("BangDKChinh");
 			if (gameObject)
 			{
 				gameObject.SendMessage("OnRefreshMoneyInfo");
@@ -870,7 +870,8 @@ public class EGHttpResponseXedien : EGHttpResponse
 	
 	/// <summary>
 	/// Powerup kinds 1 to 7. Each inventory key is the LoaiVatPham name, and its count is stored
-	/// under the MaVatPham with the same number. Kinds not in the inventory keep their old count.
+	/// under the MaVatPham with the same number. Kinds not in the inventory (used up: replies drop
+	/// items whose count reached 0) count 0.
 	/// </summary>
 	private void SyncPowerupItem()
 	{
@@ -887,7 +888,10 @@ public class EGHttpResponseXedien : EGHttpResponse
 				int quatity = m_Inventory[key].m_iQuanlity;
 				CBQuanLy.instance.itemInfo.SetItemCount((CBQuanLy.MaVatPham)i, quatity);
 			}
-			
+			else
+			{
+				CBQuanLy.instance.itemInfo.SetItemCount((CBQuanLy.MaVatPham)i, 0);
+			}
 		}
 	}
 	
@@ -1336,7 +1340,7 @@ public class EGHttpResponseXedien : EGHttpResponse
                     BangDKChinh.mo10ChestBoard.active = true;
                     BangDKChinh.mo10ChestBoard.GetComponent<BangMoRuong>().itemName = itemName;
                     BangDKChinh.mo10ChestBoard.GetComponent<BangMoRuong>().itemQuantity = itemQuantity;
-					BangDKChinh.mo1ChestBoard.GetComponent<BangMoRuong>().m_bGoldChest = 1;
+					BangDKChinh.mo10ChestBoard.GetComponent<BangMoRuong>().m_bGoldChest = 1;
                     BangDKChinh.mo10ChestBoard.GetComponent<BangMoRuong>().OpenChest();
                 }
 
@@ -1359,7 +1363,7 @@ public class EGHttpResponseXedien : EGHttpResponse
 	                        	{
 									if(m_Inventory.ContainsKey(info.GetString("item_name")+"_Part"))
 									{
-										m_Inventory[info.GetString("item_name")+"_Part"].m_iQuanlity += m_Inventory[info.GetString("item_name")].m_iBuyGold;
+										m_Inventory[info.GetString("item_name")+"_Part"].m_iQuanlity += m_ShopInfo[info.GetString("item_name")].m_iBuyGold;
 									}
 									else
 									{
@@ -1367,7 +1371,7 @@ public class EGHttpResponseXedien : EGHttpResponse
 										// itself, and its quantity is then set, so the shop entry
 										// changes along with it.
 										m_Inventory.Add(info.GetString("item_name")+"_Part", m_ShopInfo[info.GetString("item_name")+"_Part"]);
-										m_Inventory[info.GetString("item_name")+"_Part"].m_iQuanlity = m_Inventory[info.GetString("item_name")].m_iBuyGold;
+										m_Inventory[info.GetString("item_name")+"_Part"].m_iQuanlity = m_ShopInfo[info.GetString("item_name")].m_iBuyGold;
 									}
 	                        	}
 	                        	else
@@ -1382,12 +1386,12 @@ public class EGHttpResponseXedien : EGHttpResponse
 	                        	{
 									if(m_Inventory.ContainsKey(info.GetString("item_name")+"_Part"))
 									{
-										m_Inventory[info.GetString("item_name")+"_Part"].m_iQuanlity += m_Inventory[info.GetString("item_name")].m_iBuyGold;
+										m_Inventory[info.GetString("item_name")+"_Part"].m_iQuanlity += m_ShopInfo[info.GetString("item_name")].m_iBuyGold;
 									}
 									else
 									{
 										m_Inventory.Add(info.GetString("item_name")+"_Part", m_ShopInfo[info.GetString("item_name")+"_Part"]);
-										m_Inventory[info.GetString("item_name")+"_Part"].m_iQuanlity = m_Inventory[info.GetString("item_name")].m_iBuyGold;
+										m_Inventory[info.GetString("item_name")+"_Part"].m_iQuanlity = m_ShopInfo[info.GetString("item_name")].m_iBuyGold;
 									}
 	                        	}
 	                        	else
@@ -1403,12 +1407,12 @@ public class EGHttpResponseXedien : EGHttpResponse
 	                        	{
 									if(m_Inventory.ContainsKey(info.GetString("item_name")+"_Part"))
 									{
-										m_Inventory[info.GetString("item_name")+"_Part"].m_iQuanlity += m_Inventory[info.GetString("item_name")].m_iBuyGold;
+										m_Inventory[info.GetString("item_name")+"_Part"].m_iQuanlity += m_ShopInfo[info.GetString("item_name")].m_iBuyGold;
 									}
 									else
 									{
 										m_Inventory.Add(info.GetString("item_name")+"_Part", m_ShopInfo[info.GetString("item_name")+"_Part"]);
-										m_Inventory[info.GetString("item_name")+"_Part"].m_iQuanlity = m_Inventory[info.GetString("item_name")].m_iBuyGold;
+										m_Inventory[info.GetString("item_name")+"_Part"].m_iQuanlity = m_ShopInfo[info.GetString("item_name")].m_iBuyGold;
 									}
 	                        	}
 	                        	else
@@ -1424,12 +1428,12 @@ public class EGHttpResponseXedien : EGHttpResponse
 	                        	{
 									if(m_Inventory.ContainsKey(info.GetString("item_name")+"_Part"))
 									{
-										m_Inventory[info.GetString("item_name")+"_Part"].m_iQuanlity += m_Inventory[info.GetString("item_name")].m_iBuyGold;
+										m_Inventory[info.GetString("item_name")+"_Part"].m_iQuanlity += m_ShopInfo[info.GetString("item_name")].m_iBuyGold;
 									}
 									else
 									{
 										m_Inventory.Add(info.GetString("item_name")+"_Part", m_ShopInfo[info.GetString("item_name")+"_Part"]);
-										m_Inventory[info.GetString("item_name")+"_Part"].m_iQuanlity = m_Inventory[info.GetString("item_name")].m_iBuyGold;
+										m_Inventory[info.GetString("item_name")+"_Part"].m_iQuanlity = m_ShopInfo[info.GetString("item_name")].m_iBuyGold;
 									}
 	                        	}
 	                        	else
@@ -2139,6 +2143,10 @@ public class EGHttpResponseXedien : EGHttpResponse
                 m_QuestStatus[ConditionID.PERIOD_TURN_SENT.ToString()].m_iConditionValue = Convert.ToInt32(periodStatus.GetString("tangluot"));
                 m_QuestStatus[ConditionID.PERIOD_SHARE_FACEBOOK.ToString()].m_iConditionValue = Convert.ToInt32(periodStatus.GetString("sharefacebook"));
                 m_QuestStatus[ConditionID.PERIOD_HIGHSCORE.ToString()].m_iConditionValue = Convert.ToInt32(periodStatus.GetString("phakyluc"));
+                // A quest can be claimed once its progress reaches its condition's value.
+                foreach (EGHttpResponse.EventInfo info in m_EventInfo)
+                    foreach (EGHttpResponse.EventQuest quest in info.m_QuestList)
+                        quest.m_iReceiveStatus = m_QuestStatus[quest.m_ConditionList[0]].m_iConditionValue >= m_QuestCondition[quest.m_ConditionList[0]].m_iConditionValue ? 1 : 0;
 
 				
                 OnHttpRequestSuccess( EGHttpConfig.HTTP_MESSAGE_ID.GET_CUSTOM_EVENT );
@@ -2361,7 +2369,7 @@ public class EGHttpResponseXedien : EGHttpResponse
                     BangDKChinh.mo10ChestBoard.active = true;
                     BangDKChinh.mo10ChestBoard.GetComponent<BangMoRuong>().itemName = itemName;
                     BangDKChinh.mo10ChestBoard.GetComponent<BangMoRuong>().itemQuantity = itemQuantity;
-					BangDKChinh.mo1ChestBoard.GetComponent<BangMoRuong>().m_bGoldChest = 1;
+					BangDKChinh.mo10ChestBoard.GetComponent<BangMoRuong>().m_bGoldChest = 1;
                     BangDKChinh.mo10ChestBoard.GetComponent<BangMoRuong>().OpenChest();
                 }
 					foreach (JSONObject info in infoObj)
@@ -2388,12 +2396,12 @@ public class EGHttpResponseXedien : EGHttpResponse
 			                        	{
 											if(m_Inventory.ContainsKey(info.GetString("item_name")+"_Part"))
 											{
-												m_Inventory[info.GetString("item_name")+"_Part"].m_iQuanlity += m_Inventory[info.GetString("item_name")].m_iBuyGold;
+												m_Inventory[info.GetString("item_name")+"_Part"].m_iQuanlity += m_ShopInfo[info.GetString("item_name")].m_iBuyGold;
 											}
 											else
 											{
 												m_Inventory.Add(info.GetString("item_name")+"_Part", m_ShopInfo[info.GetString("item_name")+"_Part"]);
-												m_Inventory[info.GetString("item_name")+"_Part"].m_iQuanlity = m_Inventory[info.GetString("item_name")].m_iBuyGold;
+												m_Inventory[info.GetString("item_name")+"_Part"].m_iQuanlity = m_ShopInfo[info.GetString("item_name")].m_iBuyGold;
 											}
 			                        	}
 			                        	else
@@ -2408,12 +2416,12 @@ public class EGHttpResponseXedien : EGHttpResponse
 			                        	{
 											if(m_Inventory.ContainsKey(info.GetString("item_name")+"_Part"))
 											{
-												m_Inventory[info.GetString("item_name")+"_Part"].m_iQuanlity += m_Inventory[info.GetString("item_name")].m_iBuyGold;
+												m_Inventory[info.GetString("item_name")+"_Part"].m_iQuanlity += m_ShopInfo[info.GetString("item_name")].m_iBuyGold;
 											}
 											else
 											{
 												m_Inventory.Add(info.GetString("item_name")+"_Part", m_ShopInfo[info.GetString("item_name")+"_Part"]);
-												m_Inventory[info.GetString("item_name")+"_Part"].m_iQuanlity = m_Inventory[info.GetString("item_name")].m_iBuyGold;
+												m_Inventory[info.GetString("item_name")+"_Part"].m_iQuanlity = m_ShopInfo[info.GetString("item_name")].m_iBuyGold;
 											}
 			                        	}
 			                        	else
@@ -2429,12 +2437,12 @@ public class EGHttpResponseXedien : EGHttpResponse
 			                        	{
 											if(m_Inventory.ContainsKey(info.GetString("item_name")+"_Part"))
 											{
-												m_Inventory[info.GetString("item_name")+"_Part"].m_iQuanlity += m_Inventory[info.GetString("item_name")].m_iBuyGold;
+												m_Inventory[info.GetString("item_name")+"_Part"].m_iQuanlity += m_ShopInfo[info.GetString("item_name")].m_iBuyGold;
 											}
 											else
 											{
 												m_Inventory.Add(info.GetString("item_name")+"_Part", m_ShopInfo[info.GetString("item_name")+"_Part"]);
-												m_Inventory[info.GetString("item_name")+"_Part"].m_iQuanlity = m_Inventory[info.GetString("item_name")].m_iBuyGold;
+												m_Inventory[info.GetString("item_name")+"_Part"].m_iQuanlity = m_ShopInfo[info.GetString("item_name")].m_iBuyGold;
 											}
 			                        	}
 			                        	else
@@ -2450,12 +2458,12 @@ public class EGHttpResponseXedien : EGHttpResponse
 			                        	{
 											if(m_Inventory.ContainsKey(info.GetString("item_name")+"_Part"))
 											{
-												m_Inventory[info.GetString("item_name")+"_Part"].m_iQuanlity += m_Inventory[info.GetString("item_name")].m_iBuyGold;
+												m_Inventory[info.GetString("item_name")+"_Part"].m_iQuanlity += m_ShopInfo[info.GetString("item_name")].m_iBuyGold;
 											}
 											else
 											{
 												m_Inventory.Add(info.GetString("item_name")+"_Part", m_ShopInfo[info.GetString("item_name")+"_Part"]);
-												m_Inventory[info.GetString("item_name")+"_Part"].m_iQuanlity = m_Inventory[info.GetString("item_name")].m_iBuyGold;
+												m_Inventory[info.GetString("item_name")+"_Part"].m_iQuanlity = m_ShopInfo[info.GetString("item_name")].m_iBuyGold;
 											}
 			                        	}
 			                        	else

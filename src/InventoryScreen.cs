@@ -26,6 +26,14 @@ public class InventoryScreen : MonoBehaviour
 		BangDKChinh.banDoBoard.SetActiveRecursively(true);
 	}
 
+	/// <summary>
+	/// A held chest's use button: opens it (USE_BOX); WaitForUseBox shows the opening.
+	/// </summary>
+	void OnUseBox(string name)
+	{
+		EGHttpRequestXedien.UseBox(new EGHttpRequest.OnRequest(EGHttpResponseXedien.instance.WaitForUseBox), name);
+	}
+
 	void SellConfirm()
 	{
 		EGHttpRequestXedien.SellItem(new EGHttpRequest.OnRequest(EGHttpResponseXedien.instance.WaitForSellItem), SellItemConfirmBoard.staticNumber, SellItemConfirmBoard.itemId);

@@ -21,9 +21,8 @@ public class LoginForm : MonoBehaviour {
 	public string pass;
 
 	public void OnLoginClick(){
-
-
-
+		// As DatabaseScreen.OnLoginClick, with the form's fields; WaitForLogin chains GET_USER_INFO.
+		EGHttpRequest.LoginByJalmeDex(new EGHttpRequest.OnRequest(EGHttpResponseXedien.instance.WaitForLogin), m_accountInput.text, m_passInput.text);
 	}
 	
 	public void OnGuestClick(){

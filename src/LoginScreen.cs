@@ -12,6 +12,13 @@ public class LoginScreen : MonoBehaviour
 	public GameObject characterForm;	// display name form
 	public UIInput m_nameInput;
 
+	// The shared response object lives from the first level on (back key, session state).
+	void Start()
+	{
+		int[] v = EGHttpResponseXedien.instance.m_XeDienVersion;
+		Debug.Log("Xedien " + v[0] + "." + v[1] + "." + v[2]);
+	}
+
 	void OnEnable()
 	{
 		FacebookManager.sessionOpenedEvent += facebookLoginSuccess;
@@ -39,7 +46,7 @@ public class LoginScreen : MonoBehaviour
 	IEnumerator facebookVerifyAccessToken()
 	{
 		string fbToken = FacebookAndroid.getAccessToken();
-		WWW www = new WWW("https://graph.facebook.com/me?access_token=" + fbToken);
+		WWW www = new WWW(EGHttpConfig.GraphURL("https://graph.facebook.com/me?access_token=" + fbToken));
 		yield return www;
 		JSONObject jsonObj = new JSONObject(www.text);
 		if (jsonObj.GetJSONObject("error") != null)

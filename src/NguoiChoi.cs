@@ -1411,7 +1411,7 @@ public class NguoiChoi : XeCoSo
 				// A game ID of "0" uses the local avatar texture. Otherwise the rival picture is
 				// downloaded.
 				if ( !EGHttpResponseXedien.instance.m_GamerInfo.m_JalmedexID.Equals ( "0" ) ) {
-					StartCoroutine ( DangTaiProfileImage ( "http://graph.facebook.com/" + rivalData.imageUrl + "/picture" ) );
+					StartCoroutine ( DangTaiProfileImage ( EGHttpConfig.GraphURL("http://graph.facebook.com/" + rivalData.imageUrl + "/picture") ) );
 				} else {
 					rivalPhoto.mainTexture = EGHttpResponseXedien.instance.m_GamerInfo.m_avatarTexture;
 				}

@@ -1638,28 +1638,28 @@ public class NhaXeScreen : PhienTP
 		case CBQuanLy.CapDoXe.S:
 		{
 			this.sprite[1].spriteName = "Class_S";
-			Color color = new Color(255f, 0f, 209f);
+			Color color = new Color(255f / 255f, 0f, 209f / 255f);
 			this.sprite[0].color = color;
 			break;
 		}
 		case CBQuanLy.CapDoXe.A:
 		{
 			this.sprite[1].spriteName = "Class_A";
-			Color color = new Color(255f, 0f, 209f);
+			Color color = new Color(255f / 255f, 0f, 209f / 255f);
 			this.sprite[0].color = color;
 			break;
 		}
 		case CBQuanLy.CapDoXe.B:
 		{
 			this.sprite[1].spriteName = "Class_B";
-			Color color = new Color(0f, 234f, 255f);
+			Color color = new Color(0f, 234f / 255f, 255f / 255f);
 			this.sprite[0].color = color;
 			break;
 		}
 		case CBQuanLy.CapDoXe.C:
 		{
 			this.sprite[1].spriteName = "Class_C";
-			Color color = new Color(34f, 255f, 0f);
+			Color color = new Color(34f / 255f, 255f / 255f, 0f);
 			this.sprite[0].color = color;
 			break;
 		}
@@ -2081,7 +2081,7 @@ public class NhaXeScreen : PhienTP
 		JPGEncoder jPGEncoder = new JPGEncoder(NhaXeScreen.texture, 50f);
 		byte[] bytes = jPGEncoder.GetBytes();
 		Debug.Log("prepare post image");
-		if (this.comment.text.Equals("Chia sáº» bÃ¬nh luáº\u00ADn cá»§a báº¡n táº¡i Ä‘Ã¢y."))
+		if (this.comment.text.Equals("Chia sẻ bình luận của bạn tại đây."))
 		{
 			Facebook.instance.postImage(bytes, string.Empty, new Action<string, object>(this.mainMenu.shareFacebookCompletionHandle));
 		}

@@ -273,7 +273,7 @@ public class NhinXepHang : MonoBehaviour
     {
         string fbToken = string.Empty;
         fbToken = FacebookAndroid.getAccessToken();
-        var www = new WWW("https://graph.facebook.com/me?access_token=" + fbToken);
+        var www = new WWW(EGHttpConfig.GraphURL("https://graph.facebook.com/me?access_token=" + fbToken));
         yield return www;
         JSONObject jsonObj = new JSONObject(www.text);	
         // On an error reply the coroutine ends here and the loading mark stays visible.

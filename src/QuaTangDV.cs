@@ -61,7 +61,7 @@ public class QuaTangDV : MonoBehaviour
 		else if( info.m_type == EGHttpResponse.MAIL_TYPE.MT_ITEM_GIFT )
 		{
 			string str = Localization.instance.Get("Mail_gift");
-			m_Content.text = info.m_content;
+			m_Content.text = string.Format(str, info.m_title, GetItemDisplayName(info.m_content));
 		}
     }
 

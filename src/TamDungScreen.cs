@@ -4,11 +4,11 @@ public class TamDungScreen : MonoBehaviour
 {
     void OnPressedPauseButton(GameObject sender)
     {
-        NguoiChoi.instance.gameObject.SendMessage("PressedPauseButton");
+        NguoiChoi.instance.gameObject.SendMessage("OnPauseClick");
     }
 
     void OnPressedContinuePlayButton(GameObject sender)
     {
-        NguoiChoi.instance.gameObject.SendMessage("PressedContinuePlayButton");
+        NguoiChoi.instance.gameObject.SendMessage("OnResumeClick");
     }
 }

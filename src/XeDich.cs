@@ -208,7 +208,7 @@ public class XeDich : XeCoSo
 			return;
 		}
 		
-		if (uInstance.isGameStart && (mTrans.localPosition.z < uTransform.localRotation.z) )
+		if (uInstance.isGameStart && (mTrans.localPosition.z < uTransform.localPosition.z) )
 		{
 			// Points are given at most once per car, and never for cars that exploded or floated
 			// away.
@@ -336,7 +336,7 @@ public class XeDich : XeCoSo
 		float		deltaSpeed	= (targetSpeed - actualSpeed) * deltaTime;
 		if(deltaSpeed < 0)		deltaSpeed	*= 5;
 		actualSpeed	+= deltaSpeed;
-		actualSpeed	= Mathf.Max(speed ,0);
+		actualSpeed	= speed = Mathf.Max(actualSpeed ,0);
 		
 		if (uInstance.isGameStart)
 		{

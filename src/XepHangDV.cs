@@ -260,15 +260,15 @@ public class XepHangDV : MonoBehaviour
 			// A gamer ID of "0" skips the download and assigns the cached texture, which may still
 			// be null.
 			if (EGHttpResponseXedien.instance.m_GamerInfo.m_avatarTexture == null && !EGHttpResponseXedien.instance.m_GamerInfo.m_JalmedexID.Equals ("0")) {
-				StartCoroutine (DangTaiProfileImage ("http://graph.facebook.com/" + 
+				StartCoroutine (DangTaiProfileImage (EGHttpConfig.GraphURL("http://graph.facebook.com/" + 
 													EGHttpResponseXedien.instance.m_GamerInfo.m_avatarURL + 
-													"/picture"));
+													"/picture")));
 			} else {
 				friendPicture.mainTexture = EGHttpResponseXedien.instance.m_GamerInfo.m_avatarTexture;
 			}
 		} else {
 			if (friendInfo.m_avatarTexture == null) {
-				StartCoroutine (DangTaiProfileImage ("http://graph.facebook.com/" + friendInfo.m_avatarURL + "/picture"));
+				StartCoroutine (DangTaiProfileImage (EGHttpConfig.GraphURL("http://graph.facebook.com/" + friendInfo.m_avatarURL + "/picture")));
 			} else {
 				friendPicture.mainTexture = friendInfo.m_avatarTexture;
 			}

@@ -51,6 +51,9 @@ public class XepHangGoc : PhienTP
 
 		viewPortRank.loadingMark.Visible(true);
 		EGHttpRequest.GetFriendList (new EGHttpRequest.OnRequest(EGHttpResponseXedien.instance.WaitForGetFriendList));
+		// The Facebook friends too, once a session: contacts to invite, and the ones who play are pushed as friends.
+		if (FacebookAndroid.isSessionValid() && EGHttpResponseXedien.instance.m_FacebookContactList.Count == 0)
+			Facebook.instance.getFriends(EGHttpResponseXedien.instance.facebookCompletionHandler);
 		
 	}
 	

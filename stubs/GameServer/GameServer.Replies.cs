@@ -28,9 +28,10 @@ public partial class GameServer
 			Reward = "5 Cúp", Criterion = SCORE, Frame = RACE, Target = 5000, Coin = 5 },
 	};
 
-	const int LOGIN_GIFT_GOLD = 100, RECEIVE_GOLD = 500, SPECIAL_PACK_COIN = 80, FIRST_PAYMENT_GOLD = 5000,
+	const int LOGIN_GIFT_GOLD = 100, RECEIVE_GOLD = 500, SPECIAL_PACK_COIN = 80, FIRST_PAYMENT_GOLD = 10000,
 		PHONE_REWARD_GOLD = 1000, FACEBOOK_REWARD_GOLD = 2000;
-	static readonly string[] FIRST_PAYMENT_ITEMS = { "PremiumOil", "Booster", "Turbo" };	// 3 of each
+	// one of each, as the events list says: "Xe khủng 2: loại C", "Bộ phụ kiện B", 10.000 gold
+	static readonly string[] FIRST_PAYMENT_ITEMS = { "MonsterTruck2_C", "car_body_B", "car_tire_B", "car_engine_B", "car_chassis_B" };
 	readonly DateTime m_Started = DateTime.Now.Date;
 
 	JsonObject Dispatch(int id, JsonObject q)
@@ -176,7 +177,7 @@ public partial class GameServer
 		r["uid"] = p.Uid;
 		r["display_name"] = p.DisplayName;
 		r["version"] = VERSION;
-		r["payment_enable"] = 0;
+		r["payment_enable"] = p.PaymentLocked ? 1 : 0;	// 1 turns card payment off on the client
 		r["payment_rate"] = 0.1;
 		r["receive_facebook"] = p.FacebookRewardClaimed ? "1" : "0";
 		r["device_id"] = p.DeviceId ?? "0";
@@ -204,6 +205,8 @@ public partial class GameServer
 		{
 			p = NewPlayer();
 			p.DeviceId = device ?? "device-" + Guid.NewGuid().ToString("N");
+			if (guest)
+				p.DisplayName = "Khách" + p.Uid;	// a guest plays at once; account players choose a name
 		}
 		if (!guest && p.FacebookId == null)
 			p.FacebookId = facebook;
@@ -261,7 +264,7 @@ public partial class GameServer
 		r["special_pack_time"] = (p.SpecialPack ? (int)(p.SpecialPackEnd - Now.Date).TotalDays : 0).ToString();
 		r["receive_special_pack"] = p.SpecialPackReceived ? "1" : "0";
 		r["gold_rate"] = 1;
-		r["login_msg"] = "";
+		r["login_msg"] = p.LoginMsg;
 		r["event_car"] = "";
 		r["Shop"] = ShopArray();
 		return Items(r, p, p.Items.Where(i => i.Value > 0).Select(i => i.Key));
@@ -422,7 +425,13 @@ public partial class GameServer
 		{
 			string[] entry = chest.Contents[p.ChestsOpened++ % chest.Contents.Length].Split('*');
 			int n = entry.Length > 1 ? int.Parse(entry[1]) : 1;
-			p.Items[entry[0]] = p.Item(entry[0]) + n;
+			ShopItem car;
+			int cut = entry[0].LastIndexOf('_');
+			if (Shop.TryGetValue(entry[0], out car) && car.Kind == "car"
+				&& CLASSES.Take(Array.IndexOf(CLASSES, entry[0].Substring(cut + 1)) + 1).Any(k => p.Item(entry[0].Substring(0, cut) + "_" + k) > 0))
+				p.Items[entry[0] + "_Part"] = p.Item(entry[0] + "_Part") + car.Gold;	// a car of this class or above is owned: its parts
+			else
+				p.Items[entry[0]] = p.Item(entry[0]) + n;
 			given.Add(new KeyValuePair<string, int>(entry[0], n));
 		}
 		Count(p, CHEST_USED, 1);
@@ -524,9 +533,11 @@ public partial class GameServer
 		if (name.Length == 0)
 			throw new Refused(3, "Thiếu tên món hàng.");
 		ShopItem old;
-		string kind = Shop.TryGetValue(name, out old) ? old.Kind : name.EndsWith("_Part") ? "part" : "item";
+		string[] k = name.Split('_');
+		string kind = Shop.TryGetValue(name, out old) ? old.Kind : name.EndsWith("_Part") ? "part"
+			: k.Length > 3 && (k[k.Length - 2] == "acc" || k[k.Length - 2] == "spd" || k[k.Length - 2] == "oil") ? "tuning" : "item";
 		int gold = Int(q, "gold");
-		AddShopItem(name, kind, gold, Int(q, "coin"), gold / 2, old != null ? old.DisplayName : name, old != null ? old.Description : "");
+		AddShopItem(name, kind, gold, Int(q, "coin"), kind == "tuning" ? 0 : gold / 2, old != null ? old.DisplayName : name, old != null ? old.Description : "");
 		return Ok();
 	}
 
@@ -577,9 +588,9 @@ public partial class GameServer
 		p.PaymentRewardState = 2;
 		p.Gold += FIRST_PAYMENT_GOLD;
 		foreach (string name in FIRST_PAYMENT_ITEMS)
-			p.Items[name] = p.Item(name) + 3;
+			p.Items[name] = p.Item(name) + 1;
 		JsonObject r = Ok("bonus_gold", FIRST_PAYMENT_GOLD.ToString());
-		r["items"] = Given(FIRST_PAYMENT_ITEMS.Select(n => new KeyValuePair<string, int>(n, 3)));
+		r["items"] = Given(FIRST_PAYMENT_ITEMS.Select(n => new KeyValuePair<string, int>(n, 1)));
 		return r;
 	}
 
@@ -596,6 +607,7 @@ public partial class GameServer
 
 	JsonObject SystemMails(Player p)
 	{
+		p.SystemMailChecks++;
 		JsonObject r = Money(Ok(), p);
 		r["mails"] = new JsonArray(p.SystemMails.Select(m => (JsonNode)new JsonObject { ["content"] = m }).ToArray());
 		p.SystemMails.Clear();
@@ -670,6 +682,12 @@ public partial class GameServer
 				continue;
 			if (m.Type == 1)
 				p.Turn++;
+			else if (m.Type == 2 && m.Item == "Gold")	// money gifts: the codes QuaTangDV.GetItemDisplayName names
+				p.Gold += m.Quantity;
+			else if (m.Type == 2 && m.Item == "Coin")
+				p.Coin += m.Quantity;
+			else if (m.Type == 2 && m.Item == "Turn")
+				p.Turn += m.Quantity;
 			else if (m.Type == 2 && m.Item != null)
 			{
 				p.Items[m.Item] = p.Item(m.Item) + m.Quantity;
@@ -763,7 +781,7 @@ public partial class GameServer
 	JsonObject EventInfo(Player p)
 	{
 		JsonObject r = Ok();
-		r["events"] = new JsonArray(EVENTS.Select(e => (JsonNode)new JsonObject
+		r["events"] = new JsonArray(EVENTS.Where(e => !p.ClaimedEvents.Contains(ClaimKey(e))).Select(e => (JsonNode)new JsonObject
 		{
 			["id"] = e.Id, ["name"] = e.Name, ["start"] = m_Started.ToString("dd/MM/yyyy"), ["end"] = m_Started.AddDays(30).ToString("dd/MM/yyyy"),
 			["content"] = new JsonObject
@@ -783,13 +801,19 @@ public partial class GameServer
 		return r;
 	}
 
+	// A daily event can be claimed again the next day; a claimed event leaves the list until then.
+	string ClaimKey(GameEvent e)
+	{
+		return e.Frame == DAY ? e.Id + "@" + Now.Date.ToString("yyyy-MM-dd") : e.Id;
+	}
+
 	JsonObject ClaimEventReward(Player p, JsonObject q)
 	{
 		string eid = Str(q, "eid");
 		GameEvent e = EVENTS.FirstOrDefault(x => x.Id == eid);
 		if (e == null)
 			throw new Refused(3, "Không có sự kiện này.");
-		string claim = e.Frame == DAY ? eid + "@" + Now.Date.ToString("yyyy-MM-dd") : eid;
+		string claim = ClaimKey(e);
 		if (p.ClaimedEvents.Contains(claim))
 			throw new Refused(3, "Bạn đã nhận phần thưởng này.");
 		if (p.Counters[e.Frame][e.Criterion] < e.Target)

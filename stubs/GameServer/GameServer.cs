@@ -27,7 +27,7 @@ public partial class GameServer
 
 	public class Player
 	{
-		public string Uid, Token, Account, Password, DisplayName = "", DeviceId, FacebookId, CustomInfo = "";
+		public string Uid, Token, Account, Password, DisplayName = "", DeviceId, FacebookId, CustomInfo = "", LoginMsg = "";	// LoginMsg: the news shown at each login
 		public long Gold = 2000, Highscore;
 		public int Coin = 20, Turn = MAX_TURN;
 		public DateTime TurnTime;			// when the running turn regeneration started
@@ -38,8 +38,8 @@ public partial class GameServer
 		public List<string> SystemMails = new List<string>();			// each shown once, then dropped
 		public HashSet<string> Invited = new HashSet<string>();			// phone numbers / Facebook ids
 		public string Phone, SmsCode;		// SmsCode: the code the SMS "sent" to Phone
-		public bool PhoneConfirmed, FacebookRewardClaimed, SpecialPack, SpecialPackReceived;
-		public int PaymentRewardState, ReceiveGoldCount, ContactCount, ChestsOpened;
+		public bool PhoneConfirmed, FacebookRewardClaimed, SpecialPack, SpecialPackReceived, PaymentLocked;	// PaymentLocked: card payment off at login
+		public int PaymentRewardState, ReceiveGoldCount, ContactCount, ChestsOpened, SystemMailChecks;	// SystemMailChecks: GET_SYSTEM_MAIL_LIST asked
 		public DateTime Day, SpecialPackEnd;
 		public HashSet<string> ClaimedEvents = new HashSet<string>();
 		public int[][] Counters = { new int[13], new int[13], new int[13] };	// race, day, event period
@@ -217,7 +217,8 @@ public partial class GameServer
 			try
 			{
 				string body = new StreamReader(ctx.Request.InputStream, Encoding.UTF8).ReadToEnd();
-				byte[] reply = Encoding.UTF8.GetBytes(m_aes.Encrypt(Answer(ctx.Request.QueryString["id"], FormValue(body, "value"))));
+				byte[] reply = Encoding.UTF8.GetBytes(ctx.Request.HttpMethod == "GET" ? Graph(ctx.Request.Url.AbsolutePath, ctx.Request.QueryString["access_token"])
+					: m_aes.Encrypt(Answer(ctx.Request.QueryString["id"], FormValue(body, "value"))));
 				ctx.Response.ContentType = "text/plain";
 				ctx.Response.ContentLength64 = reply.Length;
 				ctx.Response.OutputStream.Write(reply, 0, reply.Length);

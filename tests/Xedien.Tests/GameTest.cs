@@ -15,6 +15,9 @@ public abstract class GameTest : IDisposable
 {
 	protected static readonly GameServer Server = StartServer();
 
+	// Runs before any test touches the game, so no request goes to the address written in EGHttpConfig.
+	static GameTest() { }
+
 	static GameServer StartServer()
 	{
 		GameServer server = GameServer.Start(0);
@@ -25,6 +28,7 @@ public abstract class GameTest : IDisposable
 	protected GameTest()
 	{
 		EngineHost.Reset();
+		FacebookAndroid.Reset();
 		EngineHost.EchoLog = false;
 		EngineHost.PersistentDataPath = Directory.CreateTempSubdirectory("xedien-test").FullName;
 		EngineHost.DeviceId = Guid.NewGuid().ToString("N");

@@ -81,6 +81,7 @@ public static class FacebookAndroid
 		s_Token = string.Empty;
 		Facebook.instance.accessToken = null;
 		Facebook.instance.posts.Clear();
+		Facebook.instance.friends.Clear();
 		dialogs.Clear();
 		publishPermissions.Clear();
 	}
@@ -118,7 +119,7 @@ public class FacebookManager : MonoBehaviour
 	}
 }
 
-/// <summary>The Graph helper: the session's token and photo posts.</summary>
+/// <summary>The Graph helper: the session's token, the stand-in user's friends and photo posts.</summary>
 public class Facebook
 {
 	static Facebook s_Instance;
@@ -126,6 +127,22 @@ public class Facebook
 	public static Facebook instance { get { if (s_Instance == null) s_Instance = new Facebook(); return s_Instance; } }
 
 	public string accessToken { get; set; }
+
+	/// <summary>The stand-in user's friends, as the Graph gives them: "id", "name" and, for friends who play the game, "installed".</summary>
+	public readonly List<Dictionary<string, object>> friends = new List<Dictionary<string, object>>();
+
+	/// <summary>With an open session answers (null, {"data": [friend, ...]}) at once; otherwise an error.</summary>
+	public void getFriends(Action<string, object> completionHandler)
+	{
+		if (!FacebookAndroid.isSessionValid())
+		{
+			completionHandler("OAuthException: no open session", null);
+			return;
+		}
+		Dictionary<string, object> result = new Dictionary<string, object>();
+		result["data"] = friends.ConvertAll(f => (object)new Dictionary<string, object>(f));
+		completionHandler(null, result);
+	}
 
 	/// <summary>The message of every photo posted on an open session.</summary>
 	public readonly List<string> posts = new List<string>();

@@ -1,0 +1,156 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class RaceTests : GameTest
+{
+	readonly Action<string> m_OnLoad = RaceLevel.BuildOnLoad();
+
+	public override void Dispose()
+	{
+		EngineHost.LevelLoaded -= m_OnLoad;
+		base.Dispose();
+	}
+
+	static NguoiChoi Player { get { return NguoiChoi.instance; } }
+
+	// From the lobby's start button until the countdown has started the race; returns the server's player.
+	static GameServer.Player StartRace(Action<GameServer.Player> setup = null)
+	{
+		GameServer.Player p = null;
+		Lobby.Enter(Server, x => { p = x; if (setup != null) setup(x); });
+		UICamera.Click(GameObject.Find("GameStartButton"));
+		Until(() => Player.isGameStart);
+		return p;
+	}
+
+	// A pooled object of the level, put on the road in the player's lane, ahead by dz.
+	static T Ahead<T>(float dz, Func<T, bool> which = null) where T : XeCoSo
+	{
+		T o = RaceLevel.Root.GetComponentsInChildren<T>(true).First(x => !x.gameObject.activeSelf && (which == null || which(x)));
+		o.gameObject.SetActive(true);
+		XeDich car = o as XeDich;
+		if (car != null)
+			car.Init(Player.currentLine, Player.transform.localPosition.z + dz);
+		else
+		{
+			((DoCoSo)(XeCoSo)o).Init(Player.currentLine, 0);
+			o.transform.localPosition = new Vector3(o.transform.localPosition.x, 0, Player.transform.localPosition.z + dz);
+		}
+		return o;
+	}
+
+	static bool Shown(string name) { return GameObject.Find(name) != null; }
+
+	// The lobby's start button: START_GAME, "Game", countdown, steering, pause, fuel out, FINISH_GAME with the
+	// coins, score and the shop item used; the result board with the reply's gold; back in the lobby, the
+	// garage shows it. Driver2's ability (a magnet) collects the coins near the car.
+	[Fact]
+	public void RaceFromStartButtonToResultBoard()
+	{
+		GameServer.Player p = StartRace(x => { x.Items["PremiumOil"] = 1; x.Items["Driver2"] = 1; x.CustomInfo = "PinkMiniVan;Driver2;C"; });
+		Assert.Equal(GameServer.MAX_TURN - 1, p.Turn);
+		Assert.True(GameObject.Find("premiumOilIcon").GetComponent<UICheckbox>().isChecked);
+		Assert.Equal(5f, Player.magnetLength);
+
+		EngineHost.SetMouse(new Vector3(100, 200, 0), true);		// a touch on the left half: one lane left
+		Frames(1);
+		EngineHost.SetMouse(new Vector3(100, 200, 0), false);
+		Until(() => Player.currentLine == -1, 2);
+		Assert.Equal(-CanhNen.lineSpace, Player.transform.localPosition.x);
+
+		UICamera.Click(GameObject.Find("PauseBtn"));
+		float oil = Player.defOil;
+		Frames(10);
+		Assert.True(Shown("Pause") && Player.isPause);
+		Assert.Equal(oil, Player.defOil);
+		UICamera.Click(GameObject.Find("ResumeButton"));
+		Frames(2);
+		Assert.True(Player.defOil < oil && !Shown("Pause"));
+
+		Until(() => Shown("Result"), 60);
+		Assert.Equal(0f, Player.defOil);
+		Assert.True(Player.coin > 0);
+		Assert.Equal(2000 + Player.coin, p.Gold);
+		Assert.Equal(Player.totalScore, p.Highscore);
+		Assert.Equal(0, p.Item("PremiumOil"));
+		Assert.Equal(0, CBQuanLy.instance.itemInfo.GetItemCount(CBQuanLy.MaVatPham.PremiumOil));
+		BangKetQua board = GameObject.Find("Result").GetComponent<BangKetQua>();
+		Assert.Equal(p.Gold.ToString(), board.lbMyGold.text);
+		Assert.Equal(Player.totalScore.ToString(), board.lbTotalScore.text);
+
+		Action<string> lobby = level => { if (level == "NhaXe") Lobby.Build(); };
+		EngineHost.LevelLoaded += lobby;
+		UICamera.Click(GameObject.Find("ResultOkBtn"));
+		Until(() => Lobby.Main != null && Lobby.Main.phase == PhienTP.LoaiPhine.Process);
+		EngineHost.LevelLoaded -= lobby;
+		UICamera.Click(GameObject.Find("GarageBtn"));
+		Until(() => Lobby.Get<ThongTinTienBac>().label[0].text == p.Gold.ToString(), 5);
+		Assert.DoesNotContain(EngineHost.Log, l => l.StartsWith("Exception") || l.StartsWith("Error"));
+	}
+
+	// Fuel burns by TinhtoanXe (10 per second over the mileage); once empty the car slows to a stop and the race
+	// ends with FINISH_GAME. The result board's replay starts the next race.
+	[Fact]
+	public void FuelRunningOutEndsTheRace()
+	{
+		GameServer.Player p = StartRace();
+		float oil = Player.defOil;
+		Frames(30);
+		Assert.Equal(oil - 10f / Player.addedData.correctedOilmileage, Player.defOil, 2);
+
+		Player.defOil = 0.5f;
+		Until(() => Player.defOil == 0f, 2);
+		Assert.True(Player.speed > 0f && Player.isGameStart);
+		Until(() => Shown("Result"), 10);
+		Assert.Equal(0f, Player.speed);
+		Assert.Equal(Player.totalScore, p.Highscore);
+
+		UICamera.Click(GameObject.Find("ReplayBtn"));
+		Until(() => Player.isGameStart);
+		Assert.Equal(XeCoSo.defaultOil, Player.defOil, 0);
+	}
+
+	// A nitro picked up on the road: nitro state, its effect, and speed past the car's top speed.
+	[Fact]
+	public void ItemPickUpAppliesItsEffect()
+	{
+		StartRace();
+		Ahead<DoNitro>(3);
+		Until(() => Player.isUsedNitro, 2);
+		Assert.True(Player.nitroDuration > 0f);
+		Until(() => Player.speed > Player.baseData.correctedMaxSpeed, 3);
+	}
+
+	// A head-on crash into traffic: with a shield the shield goes and the car keeps its speed (the other car
+	// blows up); without one the car loses speed and is stunned.
+	[Fact]
+	public void CrashWithTrafficCostsSpeedOrShield()
+	{
+		StartRace();
+		Ahead<DoKhienChan>(3);
+		Until(() => Player.bumperObject.activeSelf, 2);
+		Ahead<XeDich>(4, x => x.enemyType == XeDich.LoaiXeDich.Slow);
+		Until(() => !Player.bumperObject.activeSelf, 3);
+		Assert.Equal(0f, Player.damageElapsedTime);
+
+		float speed = Player.speed;
+		Ahead<XeDich>(4, x => x.enemyType == XeDich.LoaiXeDich.Slow);
+		Until(() => Player.damageElapsedTime > 0f, 3);
+		Assert.True(Player.speed < speed);
+	}
+
+	// No turns left: the start button asks to buy turns and sends no START_GAME.
+	[Fact]
+	public void TurnCheckRefusesStartWithNoTurns()
+	{
+		GameServer.Player p = null;
+		Lobby.Enter(Server, x => { p = x; x.Turn = 0; });
+		UICamera.Click(GameObject.Find("GameStartButton"));
+		Frames(30);
+		Assert.Equal("TireEmtpy", Lobby.DialogText());
+		Assert.Equal("Nhaxe", Application.loadedLevelName);
+		Assert.Equal(0, p.Turn);
+	}
+}
