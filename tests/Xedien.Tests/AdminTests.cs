@@ -52,7 +52,6 @@ public class AdminTests : GameTest
 				Assert.Equal(100, Server.Shop["PinkMiniVan_C_acc_1"].Gold);
 				Assert.Equal("tuning", Server.Shop["BMW_A_spd_9"].Kind);
 				Assert.Equal(8670, Server.Shop["BMW_A_spd_9"].Gold);
-				System.Console.WriteLine("LOG>> " + string.Join("\n", EngineHost.Log.Where(l => !l.StartsWith("Log"))));
 			}
 		}
 		finally

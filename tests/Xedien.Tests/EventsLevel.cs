@@ -18,7 +18,7 @@ public static class EventsLevel
 		Panel(board);
 		Button("ButtonClose", board, board, null);
 		board.AddComponent<GUIEventList>();
-		Button("reward_btn", Lobby.Root, null, null);
+		Button("reward_btn", GameObject.Find("LeftopAnchorEvent"), null, null);
 
 		Panel(main.extraScreenHelp);
 		main.extraScreenHelp.AddComponent<GUIHelpList>();

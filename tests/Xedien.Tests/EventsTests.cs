@@ -23,6 +23,12 @@ public class EventsTests : GameTest
 		Lobby.Settle();
 	}
 
+	// frames for this many seconds of game time, each waiting for the requests on their way
+	static void Run(float seconds)
+	{
+		EngineHost.RunUntil(() => false, seconds);
+	}
+
 	static GameServer.Player Enter(bool facebook, Action<GameServer.Player> setup = null)
 	{
 		GameServer.Player p = null;
@@ -40,6 +46,7 @@ public class EventsTests : GameTest
 	{
 		GameServer.Player p = Enter(true, x => { x.PaymentRewardState = 1; x.Counters[1][0] = 3; });	// 3 races today
 		long gold = p.Gold;
+		Click(GameObject.Find("GarageBtn"));						// the money bar is on screen
 		Click(GameObject.Find("EventButton"));
 		GUIEventList list = GUIEventList.instance;
 		Assert.Equal(new[] { "QUÀ TẶNG", "ĐUA XE MỖI NGÀY", "TAY ĐUA CỪ KHÔI" }, list.items.Select(i => i.titleLabel.text));
@@ -77,6 +84,7 @@ public class EventsTests : GameTest
 	public void FirstPaymentBoardGivesTheReward()
 	{
 		GameServer.Player p = Enter(false, x => x.PaymentRewardState = 1);
+		Click(GameObject.Find("GarageBtn"));
 		GameObject board = BangDKChinh.phanThuongBoard;
 		board.SetActive(true);										// as "reward_btn" shows it
 		FirstPaymentRewardBoard b = board.GetComponent<FirstPaymentRewardBoard>();
@@ -119,9 +127,9 @@ public class EventsTests : GameTest
 		GameServer.Card card = Server.Cards.Single(c => c.Serial == serial);
 		Assert.True(card.Owner == p && card.Vendor == 3 && card.Pincode == "123456789" && !card.Paid);
 
-		Lobby.Frames(30 * 25);
+		Run(25);
 		Assert.Equal(checks + 2, p.SystemMailChecks);
-		Lobby.Frames(30 * 40);
+		Run(40);
 		Assert.Equal(checks + 5, p.SystemMailChecks);
 		Assert.Equal(coin, p.Coin);
 		Assert.Equal(coin, CBQuanLy.instance.myTrophy);
@@ -140,8 +148,8 @@ public class EventsTests : GameTest
 		Lobby.Until(() => Lobby.DialogText() != null, 15);
 		Assert.Equal("Nạp thẻ thành công: bạn nhận được 50 Cúp.", Lobby.Answer());
 		Assert.Equal(coin + 50, CBQuanLy.instance.myTrophy);
-		Assert.Equal((coin + 50).ToString(), GameObject.Find("coin_label").GetComponent<UILabel>().text);
-		Lobby.Frames(30 * 60);
+		Assert.Equal((coin + 50).ToString(), Lobby.Get<ThongTinTienBac>().label[1].text);
+		Run(60);
 		Assert.Equal(checks + 1, p.SystemMailChecks);
 	}
 
@@ -157,6 +165,7 @@ public class EventsTests : GameTest
 	{
 		GameServer.Player p = Enter(facebook, x => x.PaymentLocked = locked);
 		int cards = Server.Cards.Count;
+		Click(GameObject.Find("GarageBtn"));
 		Click(GameObject.Find("TrophyBtn"));
 		MuaXuScreen shop = MuaXuScreen.getThis;
 		if (shop != null)
@@ -193,7 +202,7 @@ public class EventsTests : GameTest
 		Assert.Equal("PopupSendConfirmPhoneNumCodeSuccess", Lobby.Answer());
 		Assert.True(p.PhoneConfirmed);
 		Assert.Equal(gold + 1000, p.Gold);
-		Assert.Equal(p.Gold.ToString(), GameObject.Find("gold_label").GetComponent<UILabel>().text);
+		Assert.Equal(p.Gold.ToString(), Lobby.Get<ThongTinTienBac>().label[0].text);
 		Assert.True(phone.SearchObj.activeSelf && !phone.ConfirmObj.activeSelf);
 	}
 

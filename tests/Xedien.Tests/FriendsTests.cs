@@ -103,7 +103,7 @@ public class FriendsTests : GameTest
 		int loads = Reloads(() =>
 		{
 			Click(main.viewPortRank.facebookButton);
-			EngineHost.RunUntil(() => false, 1f);
+			Lobby.Settle();
 		});
 
 		Assert.Equal(0, loads);

@@ -22,6 +22,7 @@ public abstract class GameTest : IDisposable
 	{
 		GameServer server = GameServer.Start(0);
 		Environment.SetEnvironmentVariable("XEDIEN_SERVER_URL", server.Url);
+		Environment.SetEnvironmentVariable("XEDIEN_GRAPH_URL", server.Url);
 		return server;
 	}
 

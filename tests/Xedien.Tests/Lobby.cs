@@ -18,6 +18,7 @@ public static class Lobby
 	/// </summary>
 	public static BangDKChinh Enter(GameServer server, Action<GameServer.Player> setup = null)
 	{
+		SellItemConfirmBoard.itemName = null;	// a static a previous test's session left; a new process starts without it
 		GameServer.Player p = server.AddPlayer(null, null, "Racer" + Guid.NewGuid().ToString("N").Substring(0, 6));
 		lock (server.Lock)
 		{
@@ -48,6 +49,22 @@ public static class Lobby
 	}
 
 	public static BangDKChinh Main { get { return (BangDKChinh)UnityEngine.Object.FindObjectOfType(typeof(BangDKChinh)); } }
+
+	/// <summary>Clicks the object at path under root as a touch would, as soon as it takes clicks.</summary>
+	public static void Click(Component root, string path)
+	{
+		GameObject go = root.transform.Find(path).gameObject;
+		Frames(1);	// what was just shown has started
+		Until(() => UICamera.Click(go));
+	}
+
+	/// <summary>Shows a lobby screen with its menu button ("GarageBtn"...) and waits until it has settled.</summary>
+	public static T Open<T>(string menuButton) where T : Component
+	{
+		Click(Main, menuButton);
+		Settle();
+		return Get<T>();
+	}
 
 	/// <summary>A component of the level or its screens, active or not.</summary>
 	public static T Get<T>() where T : Component
@@ -128,7 +145,7 @@ public static class Lobby
 		main.driverIcon = Add<UISprite>("DriverIcon", m);
 		main.myCarRoomNewMark = Add<UISprite>("NewMark", m);
 		main.newMailGroup = Go("NewMail", m);
-		main.newMailLabel = Add<UILabel>("NewMailCount", main.newMailGroup);
+		main.newMailLabel = Add<UILabel>("NewMailLabel", main.newMailGroup);
 
 		main.extraMenu = Go("ExtraMenu", root);
 		main.extraBtnHelp = Check("HelpTab", main.extraMenu, m, "OnExtraHelp");
@@ -307,5 +324,23 @@ public static class Lobby
 		cb.startsChecked = false;
 		cb.radioButtonRoot = parent.transform;
 		return cb;
+	}
+}
+
+/// <summary>Base of the lobby's tests: the server's player of a logged-in lobby; no script may have thrown.</summary>
+public abstract class LobbyTest : GameTest
+{
+	protected static GameServer.Player Enter(Action<GameServer.Player> setup = null)
+	{
+		GameServer.Player p = null;
+		Lobby.Enter(Server, x => { p = x; if (setup != null) setup(x); });
+		return p;
+	}
+
+	public override void Dispose()
+	{
+		string[] thrown = EngineHost.Log.Where(l => l.StartsWith("Exception")).ToArray();
+		base.Dispose();
+		Assert.True(thrown.Length == 0, string.Join("\n", thrown));
 	}
 }

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-public class LobbyTests : GameTest
+public class LobbyTests : LobbyTest
 {
 	// Login loads "Nhaxe"; BangDKChinh builds the eight screens, wires them and shows the home ranking.
 	[Fact]
@@ -14,14 +14,14 @@ public class LobbyTests : GameTest
 		Assert.Equal(CBQuanLy.Cuaso.XepHangGoc, main.currentMenu);
 		Assert.NotNull(GameObject.Find("XepHangGoc"));
 		Assert.NotNull(GameObject.Find("0000_XepHangDV"));	// the player's own row of the friend ranking
-		Assert.DoesNotContain(EngineHost.Log, l => l.StartsWith("Exception") || l.StartsWith("Error"));
+		Assert.DoesNotContain(EngineHost.Log, l => l.StartsWith("Error"));
 	}
 
 	// J8: the server's news, then the day's login reward, then each system mail, one dialog at a time.
 	[Fact]
 	public void LoginMessageRewardAndSystemMailsShowInTurn()
 	{
-		Lobby.Enter(Server, p =>
+		Enter(p =>
 		{
 			p.LoginMsg = "Giải đua cuối tuần";
 			p.Day = Server.Now.Date.AddDays(-1);

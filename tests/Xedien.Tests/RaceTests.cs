@@ -35,7 +35,7 @@ public class RaceTests : GameTest
 			car.Init(Player.currentLine, Player.transform.localPosition.z + dz);
 		else
 		{
-			((DoCoSo)(XeCoSo)o).Init(Player.currentLine, 0);
+			(o as DoCoSo).Init(Player.currentLine, 0);
 			o.transform.localPosition = new Vector3(o.transform.localPosition.x, 0, Player.transform.localPosition.z + dz);
 		}
 		return o;
