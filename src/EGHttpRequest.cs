@@ -139,6 +139,15 @@ public class EGHttpRequest : MonoBehaviour
 		instance.SendRequest(message, EGHttpConfig.m_URL, writer.ToString(), request);
 	}
 
+	// A session body with one string key.
+	static void Send(EGHttpConfig.HTTP_MESSAGE_ID message, string name, string value, OnRequest request)
+	{
+		JsonWriter writer = SessionWriter();
+		writer.WritePropertyName(name);
+		writer.Write(value);
+		Send(message, writer, request);
+	}
+
 	static void WriteStrings(JsonWriter writer, string name, IEnumerable<string> values)
 	{
 		writer.WritePropertyName(name);
@@ -190,10 +199,7 @@ public class EGHttpRequest : MonoBehaviour
 
 	public static void SetDisplayName(OnRequest request, string name)
 	{
-		JsonWriter writer = SessionWriter();
-		writer.WritePropertyName("display_name");
-		writer.Write(name);
-		Send(EGHttpConfig.HTTP_MESSAGE_ID.SET_DISPLAY_NAME, writer, request);
+		Send(EGHttpConfig.HTTP_MESSAGE_ID.SET_DISPLAY_NAME, "display_name", name, request);
 	}
 
 	// type is "0" for a normal card charge and "1" for the special pack.
@@ -283,10 +289,7 @@ public class EGHttpRequest : MonoBehaviour
 	public static void SetCustomInfo(OnRequest request, string info)
 	{
 		s_CustomInfo = info;
-		JsonWriter writer = SessionWriter();
-		writer.WritePropertyName("custom_info");
-		writer.Write(info);
-		Send(EGHttpConfig.HTTP_MESSAGE_ID.SET_CUSTOM_INFO, writer, request);
+		Send(EGHttpConfig.HTTP_MESSAGE_ID.SET_CUSTOM_INFO, "custom_info", info, request);
 	}
 
 	// type "0": target is a phone number; type "1": a Facebook id.
@@ -315,26 +318,17 @@ public class EGHttpRequest : MonoBehaviour
 
 	public static void SendMyPhoneNum(OnRequest request, string phone)
 	{
-		JsonWriter writer = SessionWriter();
-		writer.WritePropertyName("phone");
-		writer.Write(phone);
-		Send(EGHttpConfig.HTTP_MESSAGE_ID.SEND_MY_PHONE_NUM, writer, request);
+		Send(EGHttpConfig.HTTP_MESSAGE_ID.SEND_MY_PHONE_NUM, "phone", phone, request);
 	}
 
 	public static void SendConfirmPhoneNumCode(OnRequest request, string code)
 	{
-		JsonWriter writer = SessionWriter();
-		writer.WritePropertyName("code");
-		writer.Write(code);
-		Send(EGHttpConfig.HTTP_MESSAGE_ID.SEND_CONFIRM_PHONE_NUM_CODE, writer, request);
+		Send(EGHttpConfig.HTTP_MESSAGE_ID.SEND_CONFIRM_PHONE_NUM_CODE, "code", code, request);
 	}
 
 	public static void InviteFriend(OnRequest request, string uid)
 	{
-		JsonWriter writer = SessionWriter();
-		writer.WritePropertyName("friend_uid");
-		writer.Write(uid);
-		Send(EGHttpConfig.HTTP_MESSAGE_ID.INVITE_FRIEND, writer, request);
+		Send(EGHttpConfig.HTTP_MESSAGE_ID.INVITE_FRIEND, "friend_uid", uid, request);
 	}
 
 	public static void AddItemToShop(OnRequest request, string name, int gold, int coin)

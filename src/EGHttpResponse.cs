@@ -375,6 +375,24 @@ public class EGHttpResponse : MonoBehaviour
 		return null;
 	}
 
+	/// <summary>
+	/// The body of every handler: waits for the reply and, when ReadReply returns it, lets read take
+	/// its keys (null: errorCode only) before the success hook.
+	/// </summary>
+	IEnumerator WaitForReply(WWW www, EGHttpRequest.RequestInfo request, EGHttpConfig.HTTP_MESSAGE_ID message, Action<JSONObject> read)
+	{
+		yield return www;
+		JSONObject jsonObj = ReadReply(www, request, message);
+		if (jsonObj != null)
+		{
+			if (read != null)
+			{
+				read(jsonObj);
+			}
+			OnHttpRequestSuccess(message);
+		}
+	}
+
 	// Numbers come as strings ("1200"), as the written handlers read them; a JSON number is read too.
 	protected static int ReadInt(JSONObject obj, string key)
 	{
@@ -550,14 +568,11 @@ public class EGHttpResponse : MonoBehaviour
 	/// </summary>
 	public IEnumerator WaitForLogin(WWW www, EGHttpRequest.RequestInfo request)
 	{
-		yield return www;
-		JSONObject jsonObj = ReadReply(www, request, EGHttpConfig.HTTP_MESSAGE_ID.LOGIN);
-		if (jsonObj != null)
+		return WaitForReply(www, request, EGHttpConfig.HTTP_MESSAGE_ID.LOGIN, jsonObj =>
 		{
 			ReadLogin(jsonObj);
 			EGHttpRequest.GetUserInfo(new EGHttpRequest.OnRequest(EGHttpResponse.instance.WaitForGetUserInfo));
-			OnHttpRequestSuccess(EGHttpConfig.HTTP_MESSAGE_ID.LOGIN);
-		}
+		});
 	}
 
 	/// <summary>
@@ -569,9 +584,7 @@ public class EGHttpResponse : MonoBehaviour
 	/// </summary>
 	public IEnumerator WaitForGetUserInfo(WWW www, EGHttpRequest.RequestInfo request)
 	{
-		yield return www;
-		JSONObject jsonObj = ReadReply(www, request, EGHttpConfig.HTTP_MESSAGE_ID.GET_USER_INFO);
-		if (jsonObj != null)
+		return WaitForReply(www, request, EGHttpConfig.HTTP_MESSAGE_ID.GET_USER_INFO, jsonObj =>
 		{
 			string uid = jsonObj.GetString("uid");
 			m_GamerInfo.m_uid = uid != null ? uid : m_uid;
@@ -608,9 +621,7 @@ public class EGHttpResponse : MonoBehaviour
 			m_fGoldRate = gold_rate > 0 ? (float)gold_rate : 1f;
 			m_loginMsg = ReadString(jsonObj, "login_msg");
 			m_EventCarName = ReadString(jsonObj, "event_car");
-
-			OnHttpRequestSuccess(EGHttpConfig.HTTP_MESSAGE_ID.GET_USER_INFO);
-		}
+		});
 	}
 
 	/// <summary>
@@ -618,12 +629,7 @@ public class EGHttpResponse : MonoBehaviour
 	/// </summary>
 	public IEnumerator WaitForRegisterJalmedexAccount(WWW www, EGHttpRequest.RequestInfo request)
 	{
-		yield return www;
-		JSONObject jsonObj = ReadReply(www, request, EGHttpConfig.HTTP_MESSAGE_ID.REGISTER_JALMEDEX_ACCOUNT);
-		if (jsonObj != null)
-		{
-			OnHttpRequestSuccess(EGHttpConfig.HTTP_MESSAGE_ID.REGISTER_JALMEDEX_ACCOUNT);
-		}
+		return WaitForReply(www, request, EGHttpConfig.HTTP_MESSAGE_ID.REGISTER_JALMEDEX_ACCOUNT, null);
 	}
 
 	/// <summary>
@@ -631,17 +637,14 @@ public class EGHttpResponse : MonoBehaviour
 	/// </summary>
 	public IEnumerator WaitForSetDisplayName(WWW www, EGHttpRequest.RequestInfo request)
 	{
-		yield return www;
-		JSONObject jsonObj = ReadReply(www, request, EGHttpConfig.HTTP_MESSAGE_ID.SET_DISPLAY_NAME);
-		if (jsonObj != null)
+		return WaitForReply(www, request, EGHttpConfig.HTTP_MESSAGE_ID.SET_DISPLAY_NAME, jsonObj =>
 		{
 			string name = jsonObj.GetString("display_name");
 			if (name != null)
 			{
 				m_GamerInfo.m_Name = name;
 			}
-			OnHttpRequestSuccess(EGHttpConfig.HTTP_MESSAGE_ID.SET_DISPLAY_NAME);
-		}
+		});
 	}
 
 	/// <summary>
@@ -650,9 +653,7 @@ public class EGHttpResponse : MonoBehaviour
 	/// </summary>
 	public IEnumerator WaitForSetCustomInfo(WWW www, EGHttpRequest.RequestInfo request)
 	{
-		yield return www;
-		JSONObject jsonObj = ReadReply(www, request, EGHttpConfig.HTTP_MESSAGE_ID.SET_CUSTOM_INFO);
-		if (jsonObj != null)
+		return WaitForReply(www, request, EGHttpConfig.HTTP_MESSAGE_ID.SET_CUSTOM_INFO, jsonObj =>
 		{
 			string info = jsonObj.GetString("custom_info");
 			if (info == null)
@@ -663,8 +664,7 @@ public class EGHttpResponse : MonoBehaviour
 			{
 				m_GamerInfo.m_CustomInfo = info;
 			}
-			OnHttpRequestSuccess(EGHttpConfig.HTTP_MESSAGE_ID.SET_CUSTOM_INFO);
-		}
+		});
 	}
 
 	/// <summary>
@@ -672,12 +672,7 @@ public class EGHttpResponse : MonoBehaviour
 	/// </summary>
 	public IEnumerator WaitForSendMyPhoneNum(WWW www, EGHttpRequest.RequestInfo request)
 	{
-		yield return www;
-		JSONObject jsonObj = ReadReply(www, request, EGHttpConfig.HTTP_MESSAGE_ID.SEND_MY_PHONE_NUM);
-		if (jsonObj != null)
-		{
-			OnHttpRequestSuccess(EGHttpConfig.HTTP_MESSAGE_ID.SEND_MY_PHONE_NUM);
-		}
+		return WaitForReply(www, request, EGHttpConfig.HTTP_MESSAGE_ID.SEND_MY_PHONE_NUM, null);
 	}
 
 	/// <summary>
@@ -685,14 +680,11 @@ public class EGHttpResponse : MonoBehaviour
 	/// </summary>
 	public IEnumerator WaitForSendConfirmPhoneNumCode(WWW www, EGHttpRequest.RequestInfo request)
 	{
-		yield return www;
-		JSONObject jsonObj = ReadReply(www, request, EGHttpConfig.HTTP_MESSAGE_ID.SEND_CONFIRM_PHONE_NUM_CODE);
-		if (jsonObj != null)
+		return WaitForReply(www, request, EGHttpConfig.HTTP_MESSAGE_ID.SEND_CONFIRM_PHONE_NUM_CODE, jsonObj =>
 		{
 			ReadItems(jsonObj);
 			ReadMoney(jsonObj);
-			OnHttpRequestSuccess(EGHttpConfig.HTTP_MESSAGE_ID.SEND_CONFIRM_PHONE_NUM_CODE);
-		}
+		});
 	}
 
 	#endregion
@@ -704,14 +696,11 @@ public class EGHttpResponse : MonoBehaviour
 	/// </summary>
 	public IEnumerator WaitForBuyItem(WWW www, EGHttpRequest.RequestInfo request)
 	{
-		yield return www;
-		JSONObject jsonObj = ReadReply(www, request, EGHttpConfig.HTTP_MESSAGE_ID.BUY_ITEM);
-		if (jsonObj != null)
+		return WaitForReply(www, request, EGHttpConfig.HTTP_MESSAGE_ID.BUY_ITEM, jsonObj =>
 		{
 			ReadItems(jsonObj);
 			ReadMoney(jsonObj);
-			OnHttpRequestSuccess(EGHttpConfig.HTTP_MESSAGE_ID.BUY_ITEM);
-		}
+		});
 	}
 
 	/// <summary>
@@ -719,13 +708,7 @@ public class EGHttpResponse : MonoBehaviour
 	/// </summary>
 	public IEnumerator WaitForUseItem(WWW www, EGHttpRequest.RequestInfo request)
 	{
-		yield return www;
-		JSONObject jsonObj = ReadReply(www, request, EGHttpConfig.HTTP_MESSAGE_ID.USE_ITEM);
-		if (jsonObj != null)
-		{
-			ReadItems(jsonObj);
-			OnHttpRequestSuccess(EGHttpConfig.HTTP_MESSAGE_ID.USE_ITEM);
-		}
+		return WaitForReply(www, request, EGHttpConfig.HTTP_MESSAGE_ID.USE_ITEM, ReadItems);
 	}
 
 	/// <summary>
@@ -733,16 +716,13 @@ public class EGHttpResponse : MonoBehaviour
 	/// </summary>
 	public IEnumerator WaitForStartGame(WWW www, EGHttpRequest.RequestInfo request)
 	{
-		yield return www;
-		JSONObject jsonObj = ReadReply(www, request, EGHttpConfig.HTTP_MESSAGE_ID.START_GAME);
-		if (jsonObj != null)
+		return WaitForReply(www, request, EGHttpConfig.HTTP_MESSAGE_ID.START_GAME, jsonObj =>
 		{
 			ReadMoney(jsonObj);
 			m_EventCarName = ReadString(jsonObj, "event_car");
 			double gold_rate = jsonObj.GetDouble("gold_rate");
 			m_fGoldRate = gold_rate > 0 ? (float)gold_rate : 1f;
-			OnHttpRequestSuccess(EGHttpConfig.HTTP_MESSAGE_ID.START_GAME);
-		}
+		});
 	}
 
 	/// <summary>
@@ -750,9 +730,7 @@ public class EGHttpResponse : MonoBehaviour
 	/// </summary>
 	public IEnumerator WaitForFinishGame(WWW www, EGHttpRequest.RequestInfo request)
 	{
-		yield return www;
-		JSONObject jsonObj = ReadReply(www, request, EGHttpConfig.HTTP_MESSAGE_ID.FINISH_GAME);
-		if (jsonObj != null)
+		return WaitForReply(www, request, EGHttpConfig.HTTP_MESSAGE_ID.FINISH_GAME, jsonObj =>
 		{
 			ReadItems(jsonObj);
 			ReadMoney(jsonObj);
@@ -761,8 +739,7 @@ public class EGHttpResponse : MonoBehaviour
 			{
 				SetHighscore(Convert.ToInt64(highscore));
 			}
-			OnHttpRequestSuccess(EGHttpConfig.HTTP_MESSAGE_ID.FINISH_GAME);
-		}
+		});
 	}
 
 	/// <summary>
@@ -770,12 +747,7 @@ public class EGHttpResponse : MonoBehaviour
 	/// </summary>
 	public IEnumerator WaitForPayment(WWW www, EGHttpRequest.RequestInfo request)
 	{
-		yield return www;
-		JSONObject jsonObj = ReadReply(www, request, EGHttpConfig.HTTP_MESSAGE_ID.PAYMENT);
-		if (jsonObj != null)
-		{
-			OnHttpRequestSuccess(EGHttpConfig.HTTP_MESSAGE_ID.PAYMENT);
-		}
+		return WaitForReply(www, request, EGHttpConfig.HTTP_MESSAGE_ID.PAYMENT, null);
 	}
 
 	/// <summary>
@@ -783,12 +755,7 @@ public class EGHttpResponse : MonoBehaviour
 	/// </summary>
 	public IEnumerator WaitForAddItemToShop(WWW www, EGHttpRequest.RequestInfo request)
 	{
-		yield return www;
-		JSONObject jsonObj = ReadReply(www, request, EGHttpConfig.HTTP_MESSAGE_ID.ADD_ITEM_TO_SHOP);
-		if (jsonObj != null)
-		{
-			OnHttpRequestSuccess(EGHttpConfig.HTTP_MESSAGE_ID.ADD_ITEM_TO_SHOP);
-		}
+		return WaitForReply(www, request, EGHttpConfig.HTTP_MESSAGE_ID.ADD_ITEM_TO_SHOP, null);
 	}
 
 	/// <summary>
@@ -796,12 +763,7 @@ public class EGHttpResponse : MonoBehaviour
 	/// </summary>
 	public IEnumerator WaitForClearShop(WWW www, EGHttpRequest.RequestInfo request)
 	{
-		yield return www;
-		JSONObject jsonObj = ReadReply(www, request, EGHttpConfig.HTTP_MESSAGE_ID.CLEAR_SHOP_LIST);
-		if (jsonObj != null)
-		{
-			OnHttpRequestSuccess(EGHttpConfig.HTTP_MESSAGE_ID.CLEAR_SHOP_LIST);
-		}
+		return WaitForReply(www, request, EGHttpConfig.HTTP_MESSAGE_ID.CLEAR_SHOP_LIST, null);
 	}
 
 	#endregion
@@ -814,9 +776,7 @@ public class EGHttpResponse : MonoBehaviour
 	/// </summary>
 	public IEnumerator WaitForGetFriendList(WWW www, EGHttpRequest.RequestInfo request)
 	{
-		yield return www;
-		JSONObject jsonObj = ReadReply(www, request, EGHttpConfig.HTTP_MESSAGE_ID.GET_FRIEND_LIST);
-		if (jsonObj != null)
+		return WaitForReply(www, request, EGHttpConfig.HTTP_MESSAGE_ID.GET_FRIEND_LIST, jsonObj =>
 		{
 			m_PlayGameFriend.Clear();
 			JSONObject[] friends = jsonObj.GetJSONArray("friends");
@@ -840,8 +800,7 @@ public class EGHttpResponse : MonoBehaviour
 					m_PlayGameFriend[info.m_jalmedexAccount] = info;
 				}
 			}
-			OnHttpRequestSuccess(EGHttpConfig.HTTP_MESSAGE_ID.GET_FRIEND_LIST);
-		}
+		});
 	}
 
 	/// <summary>
@@ -850,9 +809,7 @@ public class EGHttpResponse : MonoBehaviour
 	/// </summary>
 	public IEnumerator WaitForSendTurn(WWW www, EGHttpRequest.RequestInfo request)
 	{
-		yield return www;
-		JSONObject jsonObj = ReadReply(www, request, EGHttpConfig.HTTP_MESSAGE_ID.SEND_TURN);
-		if (jsonObj != null)
+		return WaitForReply(www, request, EGHttpConfig.HTTP_MESSAGE_ID.SEND_TURN, jsonObj =>
 		{
 			string key = jsonObj.GetString("jalmedex_account");
 			FriendInfo info;
@@ -861,8 +818,7 @@ public class EGHttpResponse : MonoBehaviour
 				info.m_iSendTurnSec = ReadInt(jsonObj, "send_turn_sec");
 				info.m_SendTurnTime = DateTime.Now;
 			}
-			OnHttpRequestSuccess(EGHttpConfig.HTTP_MESSAGE_ID.SEND_TURN);
-		}
+		});
 	}
 
 	/// <summary>
@@ -871,9 +827,7 @@ public class EGHttpResponse : MonoBehaviour
 	/// </summary>
 	public IEnumerator WaitGetWorldScore(WWW www, EGHttpRequest.RequestInfo request)
 	{
-		yield return www;
-		JSONObject jsonObj = ReadReply(www, request, EGHttpConfig.HTTP_MESSAGE_ID.GET_WORLD_SCORE);
-		if (jsonObj != null)
+		return WaitForReply(www, request, EGHttpConfig.HTTP_MESSAGE_ID.GET_WORLD_SCORE, jsonObj =>
 		{
 			m_WorldPlayerList.Clear();
 			JSONObject[] players = jsonObj.GetJSONArray("players");
@@ -892,8 +846,7 @@ public class EGHttpResponse : MonoBehaviour
 					m_WorldPlayerList.Add(info);
 				}
 			}
-			OnHttpRequestSuccess(EGHttpConfig.HTTP_MESSAGE_ID.GET_WORLD_SCORE);
-		}
+		});
 	}
 
 	/// <summary>
@@ -901,9 +854,7 @@ public class EGHttpResponse : MonoBehaviour
 	/// </summary>
 	public IEnumerator WaitSendPlayGameInvite(WWW www, EGHttpRequest.RequestInfo request)
 	{
-		yield return www;
-		JSONObject jsonObj = ReadReply(www, request, EGHttpConfig.HTTP_MESSAGE_ID.SEND_PLAY_GAME_INVITE);
-		if (jsonObj != null)
+		return WaitForReply(www, request, EGHttpConfig.HTTP_MESSAGE_ID.SEND_PLAY_GAME_INVITE, jsonObj =>
 		{
 			string total = jsonObj.GetString("total_invite");
 			if (total != null)
@@ -912,8 +863,7 @@ public class EGHttpResponse : MonoBehaviour
 			}
 			ReadItems(jsonObj);
 			ReadMoney(jsonObj);
-			OnHttpRequestSuccess(EGHttpConfig.HTTP_MESSAGE_ID.SEND_PLAY_GAME_INVITE);
-		}
+		});
 	}
 
 	/// <summary>
@@ -921,12 +871,7 @@ public class EGHttpResponse : MonoBehaviour
 	/// </summary>
 	public IEnumerator WaitForInviteFriend(WWW www, EGHttpRequest.RequestInfo request)
 	{
-		yield return www;
-		JSONObject jsonObj = ReadReply(www, request, EGHttpConfig.HTTP_MESSAGE_ID.INVITE_FRIEND);
-		if (jsonObj != null)
-		{
-			OnHttpRequestSuccess(EGHttpConfig.HTTP_MESSAGE_ID.INVITE_FRIEND);
-		}
+		return WaitForReply(www, request, EGHttpConfig.HTTP_MESSAGE_ID.INVITE_FRIEND, null);
 	}
 
 	/// <summary>
@@ -935,9 +880,7 @@ public class EGHttpResponse : MonoBehaviour
 	/// </summary>
 	public IEnumerator WaitForGetMailList(WWW www, EGHttpRequest.RequestInfo request)
 	{
-		yield return www;
-		JSONObject jsonObj = ReadReply(www, request, EGHttpConfig.HTTP_MESSAGE_ID.GET_MAIL_LIST);
-		if (jsonObj != null)
+		return WaitForReply(www, request, EGHttpConfig.HTTP_MESSAGE_ID.GET_MAIL_LIST, jsonObj =>
 		{
 			m_Mailbox.Clear();
 			JSONObject[] mails = jsonObj.GetJSONArray("mails");
@@ -953,8 +896,7 @@ public class EGHttpResponse : MonoBehaviour
 					m_Mailbox[mail.m_mid] = mail;
 				}
 			}
-			OnHttpRequestSuccess(EGHttpConfig.HTTP_MESSAGE_ID.GET_MAIL_LIST);
-		}
+		});
 	}
 
 	/// <summary>
@@ -962,9 +904,7 @@ public class EGHttpResponse : MonoBehaviour
 	/// </summary>
 	public IEnumerator WaitForUseMailList(WWW www, EGHttpRequest.RequestInfo request)
 	{
-		yield return www;
-		JSONObject jsonObj = ReadReply(www, request, EGHttpConfig.HTTP_MESSAGE_ID.USE_MAIL);
-		if (jsonObj != null)
+		return WaitForReply(www, request, EGHttpConfig.HTTP_MESSAGE_ID.USE_MAIL, jsonObj =>
 		{
 			JSONObject[] used = jsonObj.GetJSONArray("used");
 			if (used != null)
@@ -976,8 +916,7 @@ public class EGHttpResponse : MonoBehaviour
 			}
 			ReadItems(jsonObj);
 			ReadMoney(jsonObj);
-			OnHttpRequestSuccess(EGHttpConfig.HTTP_MESSAGE_ID.USE_MAIL);
-		}
+		});
 	}
 
 	/// <summary>
@@ -986,9 +925,7 @@ public class EGHttpResponse : MonoBehaviour
 	/// </summary>
 	public IEnumerator WaitForGetSystemMailList(WWW www, EGHttpRequest.RequestInfo request)
 	{
-		yield return www;
-		JSONObject jsonObj = ReadReply(www, request, EGHttpConfig.HTTP_MESSAGE_ID.GET_SYSTEM_MAIL_LIST);
-		if (jsonObj != null)
+		return WaitForReply(www, request, EGHttpConfig.HTTP_MESSAGE_ID.GET_SYSTEM_MAIL_LIST, jsonObj =>
 		{
 			JSONObject[] mails = jsonObj.GetJSONArray("mails");
 			if (mails != null)
@@ -1003,8 +940,7 @@ public class EGHttpResponse : MonoBehaviour
 			}
 			ReadItems(jsonObj);
 			ReadMoney(jsonObj);
-			OnHttpRequestSuccess(EGHttpConfig.HTTP_MESSAGE_ID.GET_SYSTEM_MAIL_LIST);
-		}
+		});
 	}
 
 	#endregion

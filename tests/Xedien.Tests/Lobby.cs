@@ -291,14 +291,15 @@ public static class Lobby
 		return Enumerable.Range(0, n).Select(i => Add<T>(name + i, parent)).ToArray();
 	}
 
-	static GameObject Go(string name, GameObject parent)
+	/// <summary>A new object under parent, as the level holds it (the race level builds with these too).</summary>
+	public static GameObject Go(string name, GameObject parent)
 	{
 		GameObject go = new GameObject(name);
 		go.transform.parent = parent.transform;
 		return go;
 	}
 
-	static T Add<T>(string name, GameObject parent) where T : Component
+	public static T Add<T>(string name, GameObject parent) where T : Component
 	{
 		return Go(name, parent).AddComponent<T>();
 	}

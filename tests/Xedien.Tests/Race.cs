@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using UnityEngine;
+using static Lobby;	// Go, Add
 
 /// <summary>
 /// The "Game" level as the scene holds it: only the objects the race code finds by name or type, binds or
@@ -59,6 +60,14 @@ public static class RaceLevel
 		board.newRecordPrefab = (GameObject)Resources.Load("Effect/KyLucMoi");
 		Button("ResultOkBtn", result, "OnResultOkClick");
 		Button("ReplayBtn", result, "OnPressedGameStart", result).AddComponent<UIImageButton>();
+		Button("ShareFacebookBtn", result, "OnShareFacebookButton", result);
+		GameObject shot = board.screenShotBoard = Go("ScreenShotBoard", result);
+		Add<UITexture>("Texture", shot);
+		board.comment = Add<UIInput>("Comment", shot);
+		board.comment.text = "Chia sẻ bình luận của bạn tại đây.";	// the input's placeholder
+		Button("ShareFinishBtn", shot, "OnShareFacebookFinishButton", result);
+		Button("ShareCancelBtn", shot, "OnShareFacebookCancelButton", result);
+		shot.SetActive(false);
 		Go("ResultCanhNen", ui);
 		Add<BangMoRuong>("Mo1Chest", ui);
 
@@ -195,16 +204,4 @@ public static class RaceLevel
 	}
 
 	static UILabel Label(string name, GameObject parent) { return Add<UILabel>(name, parent); }
-
-	static GameObject Go(string name, GameObject parent)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		return go;
-	}
-
-	static T Add<T>(string name, GameObject parent) where T : Component
-	{
-		return Go(name, parent).AddComponent<T>();
-	}
 }

@@ -112,6 +112,30 @@ public class RaceTests : GameTest
 		Assert.Equal(XeCoSo.defaultOil, Player.defOil, 0);
 	}
 
+	// J26 from the result board: the first share press signs in, the second captures the screen; the preview's
+	// share posts the JPG with the comment through Facebook, then SHARE_FACEBOOK counts it on the server.
+	[Fact]
+	public void ShareResultOnFacebook()
+	{
+		GameServer.Player p = StartRace();
+		Player.defOil = 0f;
+		Until(() => Shown("Result"), 10);
+		BangKetQua board = GameObject.Find("Result").GetComponent<BangKetQua>();
+		Lobby.Click(board, "ShareFacebookBtn");
+		Assert.True(FacebookAndroid.isSessionValid());
+		Lobby.Click(board, "ShareFacebookBtn");
+		Until(() => board.screenShotBoard.activeSelf);
+		Assert.Same(BangKetQua.texture, board.screenShotBoard.transform.Find("Texture").GetComponent<UITexture>().mainTexture);
+		board.comment.text = "My best run";
+		Lobby.Click(board, "ScreenShotBoard/ShareFinishBtn");
+		Assert.Equal("Facebook_Share_Success", Lobby.Answer());
+		Lobby.Settle();
+
+		Assert.Equal(new[] { "My best run" }, Facebook.instance.posts);
+		Assert.False(board.screenShotBoard.activeSelf);
+		Assert.Equal(1, p.Counters[1][11]);	// the day's "sharefacebook" counter
+	}
+
 	// A nitro picked up on the road: nitro state, its effect, and speed past the car's top speed.
 	[Fact]
 	public void ItemPickUpAppliesItsEffect()
