@@ -9,9 +9,16 @@ public class EGHttpConfig : MonoBehaviour {
 	public static readonly string m_JalmeDex_GameID = "xxxx" ;
 	public static readonly float m_fHttpTimeOut = 30f ;
 	// The message id travels in the query string as a number: <url>?id=<id>.
-	public static string URLRequestForMessage(HTTP_MESSAGE_ID message, string url = null) { return (url ?? m_URL) + "?id=" + (int)message; }
+	public static string URLRequestForMessage(HTTP_MESSAGE_ID message, string url = null)
+	{
+		return (url ?? m_URL) + "?id=" + (int)message;
+	}
 	// Graph API addresses go to XEDIEN_GRAPH_URL when it is set (a stand-in), else to the written address.
-	public static string GraphURL(string url) { string graph = System.Environment.GetEnvironmentVariable("XEDIEN_GRAPH_URL"); return graph == null ? url : graph + url.Substring(url.IndexOf(".com/") + 5); }
+	public static string GraphURL(string url)
+	{
+		string graph = System.Environment.GetEnvironmentVariable("XEDIEN_GRAPH_URL");
+		return graph == null ? url : graph + url.Substring(url.IndexOf(".com/") + 5);
+	}
 	// Use this for initialization
 	void Start () {
 	
