@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Lobby;	// Click
 
 public class EventsTests : GameTest
 {
@@ -16,12 +17,6 @@ public class EventsTests : GameTest
 	static UIButton Claim(GUIEventItem row, int quest) { return row.questItems[quest].buttonClaim; }
 
 	static string ClaimText(GUIEventItem row, int quest) { return Claim(row, quest).transform.Find("Label").GetComponent<UILabel>().text; }
-
-	static void Click(GameObject go)
-	{
-		Assert.True(UICamera.Click(go), go.name + " cannot be clicked");
-		Lobby.Settle();
-	}
 
 	// frames for this many seconds of game time, each waiting for the requests on their way
 	static void Run(float seconds)

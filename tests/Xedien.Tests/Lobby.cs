@@ -58,6 +58,13 @@ public static class Lobby
 		Until(() => UICamera.Click(go));
 	}
 
+	/// <summary>Clicks go, which must take the click at once, then waits until no request is out.</summary>
+	public static void Click(GameObject go)
+	{
+		Assert.True(UICamera.Click(go), go.name + " cannot be clicked");
+		Settle();
+	}
+
 	/// <summary>Shows a lobby screen with its menu button ("GarageBtn"...) and waits until it has settled.</summary>
 	public static T Open<T>(string menuButton) where T : Component
 	{

@@ -3,6 +3,18 @@ using System.Linq;
 using UnityEngine;
 using static Lobby;	// Go, Add
 
+/// <summary>A test whose races build the "Game" level when it loads.</summary>
+public abstract class RaceLevelTest : GameTest
+{
+	readonly Action<string> m_OnLoad = RaceLevel.BuildOnLoad();
+
+	public override void Dispose()
+	{
+		EngineHost.LevelLoaded -= m_OnLoad;
+		base.Dispose();
+	}
+}
+
 /// <summary>
 /// The "Game" level as the scene holds it: only the objects the race code finds by name or type, binds or
 /// sends to (NguoiChoi.Init, DemNguoc, CanhNen, DoQuanLy, XeDichQuanLy, the HUD, BangKetQua, HuongDanQuanLy).

@@ -3,16 +3,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class RaceTests : GameTest
+public class RaceTests : RaceLevelTest
 {
-	readonly Action<string> m_OnLoad = RaceLevel.BuildOnLoad();
-
-	public override void Dispose()
-	{
-		EngineHost.LevelLoaded -= m_OnLoad;
-		base.Dispose();
-	}
-
 	static NguoiChoi Player { get { return NguoiChoi.instance; } }
 
 	// From the lobby's start button until the countdown has started the race; returns the server's player.

@@ -3,25 +3,11 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class SettingsTests : GameTest
+public class SettingsTests : RaceLevelTest
 {
-	readonly Action<string> m_OnLoad = RaceLevel.BuildOnLoad();
-
-	public override void Dispose()
-	{
-		EngineHost.LevelLoaded -= m_OnLoad;
-		base.Dispose();
-	}
-
 	static EGHttpResponseXedien Response { get { return EGHttpResponseXedien.instance; } }
 
-	static void Click(GameObject go)
-	{
-		Assert.True(UICamera.Click(go), go.name + " cannot be clicked");
-		Lobby.Settle();
-	}
-
-	static void Click(string name) { Click(GameObject.Find(name)); }
+	static void Click(string name) { Lobby.Click(GameObject.Find(name)); }
 
 	static GameServer.Player Enter(Action<GameServer.Player> setup = null)
 	{
@@ -102,10 +88,10 @@ public class SettingsTests : GameTest
 		Assert.True(help.items[0].isOpened);
 		Assert.True(help.items[0].goLink.activeSelf);
 
-		Click(help.items[2].titleBackground.gameObject);
+		Lobby.Click(help.items[2].titleBackground.gameObject);
 		Assert.True(help.items[2].isOpened && !help.items[0].isOpened);
 		Assert.False(help.items[0].goLink.activeSelf);
-		Click(help.items[2].goLink);
+		Lobby.Click(help.items[2].goLink);
 		Assert.Equal(new[] { "http://www.youtube.com/watch?v=wvbapAfjJC0" }, EngineHost.OpenedURLs);
 	}
 
@@ -121,11 +107,11 @@ public class SettingsTests : GameTest
 		GameObject swipe = garage.m_LeftTouchMent;
 		for (int i = 1; i <= 5; i++)
 		{
-			Click(garage.transform.Find("Tabs/TabPremium").gameObject);
+			Lobby.Click(garage.transform.Find("Tabs/TabPremium").gameObject);
 			Assert.Equal(i <= 3, premium.activeSelf);
-			Click(garage.transform.Find("RightArrow").gameObject);
+			Lobby.Click(garage.transform.Find("RightArrow").gameObject);
 			Assert.Equal(i <= 4, swipe.activeSelf);
-			Click(garage.transform.Find("Tabs/TabHave").gameObject);
+			Lobby.Click(garage.transform.Find("Tabs/TabHave").gameObject);
 		}
 		Assert.Equal(3, PlayerPrefs.GetInt("premiumMentCount"));
 		Assert.Equal(4, PlayerPrefs.GetInt("TouchHelpCount"));
