@@ -1,27 +1,38 @@
-// The start: plays the engine host for the game. Starts the stand-in server on a free loopback port
-// (unless XEDIEN_SERVER_URL is set), puts the Login level's objects in place, runs frames and delivers
-// each typed line "<object> <method> [argument]" as SendMessage, as a button would (a dialog is
-// "Dialog(Clone)": "Dialog(Clone) OnOkClick"); "<field> text <value>" types into a UIInput. With no input it plays the guest login and prints
-// the player that the server gave.
+// The start: plays the engine host for the game. Starts the stand-in server on a free loopback port (unless
+// XEDIEN_SERVER_URL is set; the Graph calls go to the game server's address unless XEDIEN_GRAPH_URL is set),
+// loads the first level ("Login", or the one named by the argument, e.g. "Database"), builds each level as it
+// loads (Levels), runs frames and prints each level that loads, each dialog that opens and the name form.
+// Typed lines:
+//   <object> <method> [argument]   SendMessage, as a button would ("Dialog(Clone) OnOkClick")
+//   <field> text <value>           types into a UIInput
+//   click <object>                 a touch on a button (UICamera.Click); "Parent/Child" names one of several
+//   show <object>                  the texts of the labels and inputs under it
+//   key <KeyCode>                  presses a key for one frame ("key Escape" is the back key)
+//   tap <x> <y>                    touches the screen at that point for one frame (steering in a race)
+//   wait <seconds>                 runs that much game time at once
+// With no input it plays the guest login and prints the player that the server gave.
 using System;
 using System.Collections.Concurrent;
+using System.Linq;
 using System.Threading;
 using UnityEngine;
 
 static class Example
 {
-	static int Main()
+	static BangQC s_ShownDialog;
+	static bool s_NameFormShown;
+
+	static int Main(string[] args)
 	{
 		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("XEDIEN_SERVER_URL")))
-		{
-			string url = GameServer.Start(0).Url;
-			Environment.SetEnvironmentVariable("XEDIEN_SERVER_URL", url);
-			if (Environment.GetEnvironmentVariable("XEDIEN_GRAPH_URL") == null)
-				Environment.SetEnvironmentVariable("XEDIEN_GRAPH_URL", url);	// its Graph stand-in, too
-		}
+			Environment.SetEnvironmentVariable("XEDIEN_SERVER_URL", GameServer.Start(0).Url);
+		if (Environment.GetEnvironmentVariable("XEDIEN_GRAPH_URL") == null)
+			Environment.SetEnvironmentVariable("XEDIEN_GRAPH_URL", Environment.GetEnvironmentVariable("XEDIEN_SERVER_URL"));	// its Graph stand-in
 		Console.WriteLine("Server: " + EGHttpConfig.m_URL);
-		EngineHost.LevelLoaded += name => { if (name == "Login") BuildLogin(); };
-		BuildLogin();
+		EngineHost.LevelLoaded += name => Console.WriteLine("Level: " + name);
+		EngineHost.LevelLoaded += Levels.Build;
+		Application.LoadLevel(args.Length > 0 ? args[0] : "Login");
+		Frame();
 
 		// Lines are read on their own thread; frames go on meanwhile.
 		ConcurrentQueue<string> lines = new ConcurrentQueue<string>();
@@ -32,41 +43,117 @@ static class Example
 			string line;
 			while (lines.TryDequeue(out line))
 				typed |= Deliver(line);
-			EngineHost.Frame();
+			Frame();
 			Thread.Sleep(30);
 		}
 
-		if (!typed)
+		if (!typed && Application.loadedLevelName == "Login")
 		{
-			Deliver("LoginForm OnGuestClick");
-			EngineHost.RunUntil(() => BangQC.GetCurrentBangQC() != null, 5f);
-			Deliver("Dialog(Clone) OnOkClick");
-			EngineHost.RunUntil(() => Application.loadedLevelName == "Nhaxe", 30f);
+			Deliver("click GuestBtn");
+			Deliver("click BtnOk");
+			Run(() => Application.loadedLevelName == "Nhaxe", 30f);
 		}
 		else
-			EngineHost.RunUntil(() => false, 3f);	// replies still on their way
+			Run(() => false, 3f);	// replies still on their way
 
 		EGHttpResponse r = EGHttpResponse.instance;
 		if (r.m_uid.Length == 0)
 		{
 			Console.WriteLine("No player: not logged in.");
-			return 1;
+			return Application.loadedLevelName == "Login" ? 1 : 0;
 		}
 		Console.WriteLine("Player: uid " + r.m_uid + ", name " + r.m_GamerInfo.m_Name + ", gold " + r.m_GamerInfo.m_iGold
 			+ ", coin " + r.m_GamerInfo.m_iCoin + ", turns " + r.m_GamerInfo.m_iTurn + "; level " + Application.loadedLevelName);
 		return 0;
 	}
 
-	// "<object> <method> [argument]" -> SendMessage; false for a blank line.
+	// One frame, then what the player now sees.
+	static void Frame()
+	{
+		EngineHost.Frame();
+		Watch();
+	}
+
+	// Frames until done() or that much game time has passed (each frame waits a little for the replies on their way).
+	static bool Run(Func<bool> done, float seconds)
+	{
+		return EngineHost.RunUntil(() => { Watch(); return done(); }, seconds);
+	}
+
+	// Prints a dialog that has opened (its text, arguments and buttons) and the name form when it shows.
+	static void Watch()
+	{
+		BangQC d = BangQC.GetCurrentBangQC();
+		if (d != null && d != s_ShownDialog && d.phase == PhienTP.LoaiPhine.Process)
+		{
+			s_ShownDialog = d;
+			Console.WriteLine("Dialog: " + d.localPool.GetLabel("dialog_content").text
+				+ (d.list != null && d.list.Length > 0 ? " (" + string.Join(", ", d.list) + ")" : "")
+				+ " [" + string.Join(" ", d.button.Where(b => b.gameObject.activeSelf).Select(b => b.name)) + "]");
+		}
+		LoginScreen login = (LoginScreen)UnityEngine.Object.FindObjectOfType(typeof(LoginScreen));
+		bool nameForm = login != null && login.characterForm.activeInHierarchy;
+		if (nameForm && !s_NameFormShown)
+			Console.WriteLine("Name form: Name text <name>, then click NameOkBtn");
+		s_NameFormShown = nameForm;
+	}
+
+	// One typed line; false for a blank line.
 	static bool Deliver(string line)
 	{
 		string[] w = line.Trim().Split((char[])null, 3, StringSplitOptions.RemoveEmptyEntries);
 		if (w.Length == 0)
 			return false;
-		EngineHost.RunUntil(() => GameObject.Find(w[0]) != null, 10f);	// e.g. a form a reply opens
-		GameObject go = GameObject.Find(w[0]);
-		if (go == null || w.Length < 2)
-			Console.WriteLine(go == null ? "No object " + w[0] : "Usage: <object> <method> [argument]");
+		float n;
+		switch (w[0])
+		{
+			case "key":
+				KeyCode key;
+				if (w.Length < 2 || !Enum.TryParse(w[1], out key))
+					Console.WriteLine("Usage: key <KeyCode>");
+				else
+				{
+					EngineHost.PressKey(key);
+					Frame();
+				}
+				return true;
+			case "tap":
+				float x, y;
+				if (w.Length < 3 || !float.TryParse(w[1], out x) || !float.TryParse(w[2], out y))
+					Console.WriteLine("Usage: tap <x> <y>");
+				else
+				{
+					EngineHost.SetMouse(new Vector3(x, y, 0), true);
+					Frame();
+					EngineHost.SetMouse(new Vector3(x, y, 0), false);
+				}
+				return true;
+			case "wait":
+				if (w.Length < 2 || !float.TryParse(w[1], out n))
+					Console.WriteLine("Usage: wait <seconds>");
+				else
+					Run(() => false, n);
+				return true;
+		}
+		string name = w[0] == "click" || w[0] == "show" ? (w.Length > 1 ? w[1] : "") : w[0];
+		Run(() => GameObject.Find(name) != null, 10f);	// e.g. a form a reply opens
+		GameObject go = GameObject.Find(name);
+		if (go == null)
+			Console.WriteLine("No object " + name);
+		else if (w[0] == "click")
+		{
+			if (!Run(() => UICamera.Click(go), 5f))	// as soon as it takes clicks
+				Console.WriteLine(name + " takes no click now");
+		}
+		else if (w[0] == "show")
+		{
+			foreach (UILabel l in go.GetComponentsInChildren<UILabel>())
+				Console.WriteLine("  " + l.name + ": " + l.text);
+			foreach (UIInput i in go.GetComponentsInChildren<UIInput>())
+				Console.WriteLine("  " + i.name + " (input): " + i.text);
+		}
+		else if (w.Length < 2)
+			Console.WriteLine("Usage: <object> <method> [argument]");
 		else if (w[1] == "text" && go.GetComponent<UIInput>() != null)
 			go.GetComponent<UIInput>().text = w.Length > 2 ? w[2] : "";	// typing into a field
 		else if (w.Length == 2)
@@ -74,32 +161,5 @@ static class Example
 		else
 			go.SendMessage(w[1], w[2]);
 		return true;
-	}
-
-	// The Login level: LoginScreen with its login form (LoginForm, RegisterForm on "Register") and the
-	// name form (hidden until a new player names himself).
-	static void BuildLogin()
-	{
-		LoginScreen screen = Make<LoginScreen>("LoginScreen", null);
-		LoginForm form = Make<LoginForm>("LoginForm", screen.gameObject);
-		form.m_accountInput = Make<UIInput>("Account", form.gameObject);
-		form.m_passInput = Make<UIInput>("Pass", form.gameObject);
-		RegisterForm register = Make<RegisterForm>("Register", form.gameObject);
-		register.m_accountInput = Make<UIInput>("RegisterAccount", register.gameObject);
-		register.m_passInput = Make<UIInput>("RegisterPass", register.gameObject);
-		register.m_confirmPassInput = Make<UIInput>("RegisterConfirmPass", register.gameObject);
-		register.m_loginForm = form;
-		screen.loginForm = form.gameObject;
-		screen.m_nameInput = Make<UIInput>("Name", screen.gameObject);
-		screen.characterForm = screen.m_nameInput.gameObject;
-		screen.characterForm.SetActive(false);
-	}
-
-	static T Make<T>(string name, GameObject parent) where T : Component
-	{
-		GameObject go = new GameObject(name);
-		if (parent != null)
-			go.transform.parent = parent.transform;
-		return go.AddComponent<T>();
 	}
 }

@@ -2744,7 +2744,7 @@ public class NguoiChoi : XeCoSo
 		Clear ();
 
 		DangTai.CreateInGame ( string.Empty );
-		Application.LoadLevelAsync ( "NhaXe" );
+		Application.LoadLevelAsync ( "Nhaxe" );
 	}
 
 	public void OnQuitClick () {	// [QuitButton] 차고지로 이동하기 (일시정지 중 차고지 이동시)
@@ -2755,7 +2755,7 @@ public class NguoiChoi : XeCoSo
 		
 		Clear ();
 
-		Application.LoadLevel ( "NhaXe" );
+		Application.LoadLevel ( "Nhaxe" );
 	}
 	
 	void OnPressCamera () {	// 카메라 각도 전환( 기본 코멘트 -> 아래 코멘트 -> 기본 코멘트 -> ...

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Return-to-lobby buttons for a race: each sets which lobby screen to open, then loads "Lobby"
+/// Return-to-lobby buttons for a race: each sets which lobby screen to open, then loads "Nhaxe"
 /// asynchronously.
 /// </summary>
 public class QuayLaiBangDK : MonoBehaviour 
@@ -29,7 +29,7 @@ public class QuayLaiBangDK : MonoBehaviour
             Time.timeScale = 1.0f;
             button.isEnabled = false;
         }
-		Application.LoadLevelAsync("Lobby");
+		Application.LoadLevelAsync("Nhaxe");
     }
 	
 	public void OnReturnShop(GameObject sender)
@@ -47,7 +47,7 @@ public class QuayLaiBangDK : MonoBehaviour
             Time.timeScale = 1.0f;
             button.isEnabled = false;
         }
-		Application.LoadLevelAsync("Lobby");
+		Application.LoadLevelAsync("Nhaxe");
     }
 
     public void OnReturnReady(GameObject sender)
@@ -65,6 +65,6 @@ public class QuayLaiBangDK : MonoBehaviour
             Time.timeScale = 1.0f;
             button.isEnabled = false;
         }		
-		Application.LoadLevelAsync("Lobby");
+		Application.LoadLevelAsync("Nhaxe");
     }
 }

@@ -33,23 +33,12 @@ public class AccountTests : GameTest
 	static EGHttpResponseXedien Response { get { return EGHttpResponseXedien.instance; } }
 	static string AccountFile { get { return Path.Combine(Application.persistentDataPath, "account"); } }
 
-	// The Login level: LoginScreen with its login form (LoginForm, and RegisterForm on "Register")
-	// and the hidden name form.
+	// The Login level, as the start builds it.
 	void BuildLogin()
 	{
-		m_screen = Make<LoginScreen>("LoginScreen");
-		m_form = Make<LoginForm>("LoginForm", m_screen.gameObject);
-		m_form.m_accountInput = Input("Account", "", m_form.gameObject);
-		m_form.m_passInput = Input("Pass", "", m_form.gameObject);
-		m_register = Make<RegisterForm>("Register", m_form.gameObject);
-		m_register.m_accountInput = Input("Account", "", m_register.gameObject);
-		m_register.m_passInput = Input("Pass", "", m_register.gameObject);
-		m_register.m_confirmPassInput = Input("ConfirmPass", "", m_register.gameObject);
-		m_register.m_loginForm = m_form;
-		m_screen.loginForm = m_form.gameObject;
-		m_screen.m_nameInput = Input("Name", "", m_screen.gameObject);
-		m_screen.characterForm = m_screen.m_nameInput.gameObject;
-		m_screen.characterForm.SetActive(false);
+		m_screen = Levels.BuildLogin();
+		m_form = m_screen.loginForm.GetComponent<LoginForm>();
+		m_register = m_form.GetComponentInChildren<RegisterForm>();
 	}
 
 	// Waits for the dialog (with this key) and presses its first button: Ok, Yes or Done.
@@ -205,9 +194,9 @@ public class AccountTests : GameTest
 	public void LogoutRemovesTheAccountFileAndLoadsLogin()
 	{
 		GuestLogin();
-		TuyChinhScreen settings = Make<TuyChinhScreen>("TuyChinhScreen");
-
-		settings.SendMessage("OnLogOut");
+		Lobby.Settle();
+		foreach (string button in new[] { "OptionBtn", "SettingTab", "LogoutBtn" })
+			Lobby.Click(GameObject.Find(button));
 		Press("Popup_Logout");
 		Until(() => m_levels.Contains("Login"));
 

@@ -22,7 +22,7 @@ public class AdminTests : GameTest
 			lock (Server.Lock)
 				demo.Mailbox.Add(new GameServer.Mail { Mid = "7", Type = 1, Title = "Bạn Admin" });
 			int turns = demo.Turn = 3;
-			DatabaseScreen screen = Make<DatabaseScreen>("DatabaseScreen");
+			DatabaseScreen screen = Levels.BuildDatabase();
 			EGHttpResponseXedien response = EGHttpResponseXedien.instance;
 
 			screen.SendMessage("OnRegAccClick");

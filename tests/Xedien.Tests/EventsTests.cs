@@ -30,8 +30,14 @@ public class EventsTests : GameTest
 		if (facebook)
 			FacebookAndroid.login();
 		Lobby.Enter(Server, x => { p = x; x.Day = Server.Now.Date; x.FacebookId = facebook ? FacebookAndroid.standInUserId : null; if (setup != null) setup(x); });
-		EventsLevel.Build();
 		return p;
+	}
+
+	// the phone check board, as its lobby button shows it
+	static XacThucPhone Phone()
+	{
+		Click(GameObject.Find("PhoneBtn"));
+		return Lobby.Get<XacThucPhone>();
 	}
 
 	// J25: the event button lists the fixed gifts and the server's events with their progress; each claim goes
@@ -81,7 +87,7 @@ public class EventsTests : GameTest
 		GameServer.Player p = Enter(false, x => x.PaymentRewardState = 1);
 		Click(GameObject.Find("GarageBtn"));
 		GameObject board = BangDKChinh.phanThuongBoard;
-		board.SetActive(true);										// as "reward_btn" shows it
+		Click(GameObject.Find("reward_btn"));
 		FirstPaymentRewardBoard b = board.GetComponent<FirstPaymentRewardBoard>();
 		Assert.True(b.rewardBtn.isEnabled && !b.payBtn.gameObject.activeSelf);
 
@@ -97,7 +103,7 @@ public class EventsTests : GameTest
 	// the coin shop from the first-payment board's pay button, a phone card typed in; the serial sent
 	static string SendCard(GameServer.Player p)
 	{
-		BangDKChinh.phanThuongBoard.SetActive(true);
+		Click(GameObject.Find("reward_btn"));
 		Click(GameObject.Find("PayBtn"));
 		MuaXuScreen shop = MuaXuScreen.getThis;
 		Click(shop.transform.Find("Main/NapBangThe").gameObject);
@@ -183,7 +189,7 @@ public class EventsTests : GameTest
 	public void PhoneCheckSendsTheNumberThenTheCodeAndRewards()
 	{
 		GameServer.Player p = Enter(false);
-		XacThucPhone phone = EventsLevel.Phone();
+		XacThucPhone phone = Phone();
 		Click(GameObject.Find("VerifyBtn"));
 		Assert.Equal(Response.m_ContactsHelper.GetDeviceNumber(), phone.PhoneInput.text);
 		Click(GameObject.Find("SendBtn"));
@@ -210,7 +216,7 @@ public class EventsTests : GameTest
 	public void PhoneCheckRefusesBadInputLocally(string number, string code, string key)
 	{
 		GameServer.Player p = Enter(false);
-		XacThucPhone phone = EventsLevel.Phone();
+		XacThucPhone phone = Phone();
 		Click(GameObject.Find("VerifyBtn"));
 		if (number != null)
 			phone.PhoneInput.text = number;

@@ -9,10 +9,9 @@ public class FrameworkTests : GameTest
 	[Fact]
 	public void PendingRequestTimesOut()
 	{
-		RegisterForm form = Make<RegisterForm>("Register");
-		form.m_accountInput = Input("account", "late" + EngineHost.DeviceId.Substring(0, 8), form.gameObject);
-		form.m_passInput = Input("pass", "secret", form.gameObject);
-		form.m_confirmPassInput = Input("confirm", "secret", form.gameObject);
+		RegisterForm form = Levels.BuildLogin().GetComponentInChildren<RegisterForm>();
+		form.m_accountInput.text = "late" + EngineHost.DeviceId.Substring(0, 8);
+		form.m_passInput.text = form.m_confirmPassInput.text = "secret";
 
 		Monitor.Enter(Server.Lock);		// the server answers nothing meanwhile
 		try

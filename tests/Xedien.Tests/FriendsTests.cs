@@ -63,10 +63,7 @@ public class FriendsTests : GameTest
 	{
 		GameServer.Player p = Player("Fb");
 		p.FacebookId = FacebookAndroid.standInUserId;
-		LoginScreen screen = Make<LoginScreen>("LoginScreen");
-		screen.loginForm = Make<LoginForm>("LoginForm", screen.gameObject).gameObject;
-
-		screen.loginForm.SendMessage("FacebookLogin");
+		UICamera.Click(Levels.BuildLogin().transform.Find("LoginForm/FacebookBtn").gameObject);
 		Until(() => Application.loadedLevelName == "Nhaxe");
 
 		Assert.Equal(p.Uid, EGHttpResponse.instance.m_uid);
@@ -83,7 +80,7 @@ public class FriendsTests : GameTest
 		int loads = Reloads(() =>
 		{
 			Click(main.viewPortRank.facebookButton);
-			Until(() => Application.loadedLevelName == "Nhaxe" && Lobby.Main == null);
+			Until(() => main == null && Lobby.Main != null);	// the lobby reloaded
 		});
 
 		Assert.Equal(1, loads);

@@ -23,6 +23,7 @@ public abstract class GameTest : IDisposable
 		GameServer server = GameServer.Start(0);
 		Environment.SetEnvironmentVariable("XEDIEN_SERVER_URL", server.Url);
 		Environment.SetEnvironmentVariable("XEDIEN_GRAPH_URL", server.Url);
+		EngineHost.LevelLoaded += Levels.Build;	// each level is built when it loads, as the start builds it
 		return server;
 	}
 
@@ -40,22 +41,6 @@ public abstract class GameTest : IDisposable
 	public virtual void Dispose()
 	{
 		EngineHost.Reset();
-	}
-
-	/// <summary>A new object with one component, as the level holds it.</summary>
-	protected static T Make<T>(string name, GameObject parent = null) where T : Component
-	{
-		GameObject go = new GameObject(name);
-		if (parent != null)
-			go.transform.parent = parent.transform;
-		return go.AddComponent<T>();
-	}
-
-	protected static UIInput Input(string name, string text, GameObject parent = null)
-	{
-		UIInput input = Make<UIInput>(name, parent);
-		input.text = text;
-		return input;
 	}
 
 	protected static void Until(Func<bool> done, float seconds = 30f)

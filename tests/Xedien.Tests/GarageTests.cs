@@ -29,24 +29,16 @@ public class GarageTests : LobbyTest
 	[Fact]
 	public void ChosenCarIsRaced()
 	{
-		Action<string> race = RaceLevel.BuildOnLoad();
-		try
-		{
-			GameServer.Player p = Enter();
-			NhaXeScreen garage = Lobby.Open<NhaXeScreen>("GarageBtn");
-			Lobby.Click(garage, "RightArrow");
-			Until(() => CBQuanLy.instance.rideCar == CBQuanLy.LoaiXe.BH);
-			Lobby.Click(garage, "GameStartBtn");
-			Until(() => NguoiChoi.instance.isGameStart);
-			Lobby.Settle();
+		GameServer.Player p = Enter();
+		NhaXeScreen garage = Lobby.Open<NhaXeScreen>("GarageBtn");
+		Lobby.Click(garage, "RightArrow");
+		Until(() => CBQuanLy.instance.rideCar == CBQuanLy.LoaiXe.BH);
+		Lobby.Click(garage, "GameStartBtn");
+		Until(() => NguoiChoi.instance.isGameStart);
+		Lobby.Settle();
 
-			Assert.Equal(CBQuanLy.LoaiXe.BH, NguoiChoi.instance.carName);
-			Assert.Equal("BH;Driver1;B", p.CustomInfo);
-		}
-		finally
-		{
-			EngineHost.LevelLoaded -= race;
-		}
+		Assert.Equal(CBQuanLy.LoaiXe.BH, NguoiChoi.instance.carName);
+		Assert.Equal("BH;Driver1;B", p.CustomInfo);
 	}
 
 	// J15: a tuning step buys "<car>_<class>_acc_<n>"; the levels are rebuilt from the inventory. The ninth

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class RaceTests : RaceLevelTest
+public class RaceTests : GameTest
 {
 	static NguoiChoi Player { get { return NguoiChoi.instance; } }
 
@@ -20,7 +20,7 @@ public class RaceTests : RaceLevelTest
 	// A pooled object of the level, put on the road in the player's lane, ahead by dz.
 	static T Ahead<T>(float dz, Func<T, bool> which = null) where T : XeCoSo
 	{
-		T o = RaceLevel.Root.GetComponentsInChildren<T>(true).First(x => !x.gameObject.activeSelf && (which == null || which(x)));
+		T o = Levels.RaceRoot.GetComponentsInChildren<T>(true).First(x => !x.gameObject.activeSelf && (which == null || which(x)));
 		o.gameObject.SetActive(true);
 		XeDich car = o as XeDich;
 		if (car != null)
@@ -72,11 +72,8 @@ public class RaceTests : RaceLevelTest
 		Assert.Equal(p.Gold.ToString(), board.lbMyGold.text);
 		Assert.Equal(Player.totalScore.ToString(), board.lbTotalScore.text);
 
-		Action<string> lobby = level => { if (level == "NhaXe") Lobby.Build(); };
-		EngineHost.LevelLoaded += lobby;
 		UICamera.Click(GameObject.Find("ResultOkBtn"));
 		Until(() => Lobby.Main != null && Lobby.Main.phase == PhienTP.LoaiPhine.Process);
-		EngineHost.LevelLoaded -= lobby;
 		UICamera.Click(GameObject.Find("GarageBtn"));
 		Until(() => Lobby.Get<ThongTinTienBac>().label[0].text == p.Gold.ToString(), 5);
 		Assert.DoesNotContain(EngineHost.Log, l => l.StartsWith("Exception") || l.StartsWith("Error"));

@@ -10,10 +10,10 @@ public class RegisterFormTests : GameTest
 	[InlineData("racer", "secret", "Secret", "Popup_Register_ConfirmPass")]
 	public void RefusesBadFieldsLocally(string account, string pass, string confirm, string key)
 	{
-		RegisterForm form = Make<RegisterForm>("Register");
-		form.m_accountInput = Input("account", account, form.gameObject);
-		form.m_passInput = Input("pass", pass, form.gameObject);
-		form.m_confirmPassInput = Input("confirm", confirm, form.gameObject);
+		RegisterForm form = Levels.BuildLogin().GetComponentInChildren<RegisterForm>();
+		form.m_accountInput.text = account;
+		form.m_passInput.text = pass;
+		form.m_confirmPassInput.text = confirm;
 		int players = Server.Players.Count;
 
 		form.SendMessage("OnRegisterClick");

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class SettingsTests : RaceLevelTest
+public class SettingsTests : GameTest
 {
 	static EGHttpResponseXedien Response { get { return EGHttpResponseXedien.instance; } }
 
@@ -13,7 +13,6 @@ public class SettingsTests : RaceLevelTest
 	{
 		GameServer.Player p = null;
 		Lobby.Enter(Server, x => { p = x; if (setup != null) setup(x); });
-		EventsLevel.Build();
 		return p;
 	}
 
@@ -25,7 +24,7 @@ public class SettingsTests : RaceLevelTest
 		Lobby.Until(() => NguoiChoi.instance != null && NguoiChoi.instance.isGameStart);
 		NguoiChoi me = NguoiChoi.instance;
 		Lobby.Until(() => me.speed > 100f, 10);				// faster than the traffic
-		XeDich car = RaceLevel.Root.GetComponentsInChildren<XeDich>(true).First(x => !x.gameObject.activeSelf && x.enemyType == XeDich.LoaiXeDich.Slow);
+		XeDich car = Levels.RaceRoot.GetComponentsInChildren<XeDich>(true).First(x => !x.gameObject.activeSelf && x.enemyType == XeDich.LoaiXeDich.Slow);
 		car.gameObject.SetActive(true);
 		car.Init(me.currentLine, me.transform.localPosition.z + 4);
 		Lobby.Until(() => me.damageElapsedTime > 0f, 3);

@@ -1,4 +1,4 @@
-// Stand-in for NGUI 2.x buttons and click receivers (UIButtonColor, UIButton, UIImageButton, UIButtonMessage, UIEventListener, UICheckbox).
+// Stand-in for NGUI 2.x buttons and click receivers (UIButtonColor, UIButton, UIImageButton, UIButtonMessage, UIButtonActivate, UIEventListener, UICheckbox).
 using UnityEngine;
 
 public class UIButtonColor : MonoBehaviour
@@ -66,6 +66,18 @@ public class UIButtonMessage : MonoBehaviour
 		if (string.IsNullOrEmpty(functionName)) return;
 		if (target == null) target = gameObject;
 		target.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
+	}
+}
+
+/// <summary>On a click shows (state true) or hides target.</summary>
+public class UIButtonActivate : MonoBehaviour
+{
+	public GameObject target;
+	public bool state = true;
+
+	void OnClick()
+	{
+		if (target != null) NGUITools.SetActive(target, state);
 	}
 }
 
