@@ -173,8 +173,9 @@ public class BangMuaRuong : MonoBehaviour
             }
         }
         
-        // Buys and opens one chest; WaitForOpenBox shows the opening and the new gold and coin.
-        EGHttpRequestXedien.OpenBox(new EGHttpRequest.OnRequest(EGHttpResponseXedien.instance.WaitForOpenBox), guiChest.data.m_Name);
+        // Buys one of this shop id; the server response is handled by WaitForBuyItem.
+        EGHttpRequest.BuyItem(new EGHttpRequest.OnRequest(EGHttpResponseXedien.instance.WaitForBuyItem), guiChest.data.m_iShopId, 1);
+        EGHttpResponseXedien.instance.m_XedienRequestType = EGHttpResponseXedien.XEDIEN_REQUEST_TYPE.BUY_ITEM;
     }
 
     void OnExitButton() {

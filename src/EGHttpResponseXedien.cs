@@ -1539,6 +1539,8 @@ public class EGHttpResponseXedien : EGHttpResponse
                 {
                     m_Inventory.Remove(info.m_Name);
                 }
+				// The sale has ended: the board's item may no longer be held when it is next enabled.
+				SellItemConfirmBoard.itemName = null;
 				
 				
 				OnHttpRequestSuccess( EGHttpConfig.HTTP_MESSAGE_ID.SELL_ITEM );

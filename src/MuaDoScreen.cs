@@ -329,7 +329,7 @@ public class MuaDoScreen : PhienTP
 
 			CBQuanLy.ItemInfo	tInfo = CBQuanLy.instance.itemInfo;
 
-			// Scans the six codes starting at Horn and keeps the last one owned, which is the item
+			// Scans the six codes starting at TB_PremiumOil and keeps the last one owned, which is the item
 			// the toolbox gave earlier.
 			for (int rItemIndex = 0; tInfo != null && rItemIndex < 6; rItemIndex++)
 			{
@@ -586,8 +586,8 @@ public class MuaDoScreen : PhienTP
 		
 		if (itemType == CBQuanLy.LoaiVatPham.ToolBox)
 		{
-			// Random.Range with int bounds leaves out the top one, so only Horn through Horn+3 can
-			// be given, while the scan in Visible checks six codes.
+			// Random.Range with int bounds leaves out the top one, so only TB_PremiumOil through
+			// TB_DoubleGold can be given, while the scan in Visible checks six codes.
 			int	toolboxItemNo = (int)CBQuanLy.MaVatPham.TB_PremiumOil + UnityEngine.Random.Range(0, 4);
 			
 			SetToolBoxItem(toolboxItemNo);

@@ -380,15 +380,6 @@ public partial class GameServer
 			p.Turn += s.Turns * quantity;
 			changed.Clear();
 		}
-		else if (s.Kind == "chest")
-		{
-			List<KeyValuePair<string, int>> given = new List<KeyValuePair<string, int>>();
-			for (int i = 0; i < quantity; i++)
-				given.AddRange(OpenChest(p, s));
-			changed = given.Select(g => g.Key).ToList();
-			r["items"] = Given(given);		// what came out of the chests
-			r["box"] = s.Name;
-		}
 		else
 		{
 			p.Items[s.Name] = p.Item(s.Name) + quantity;

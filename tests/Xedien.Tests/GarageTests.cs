@@ -152,16 +152,16 @@ public class GarageTests : LobbyTest
 		Assert.False(Car(CBQuanLy.LoaiXe.CyanMiniVan).haveCar);
 	}
 
-	// J24: the inventory lists what is held; a row's sell opens the quantity board (clamped to the count held);
-	// its sell and the dialog's OK send SELL_ITEM, and WaitForSellItem sets the count and the gold.
+	// J24: the inventory lays a row per held item; a row's sell opens the quantity board (clamped to the count held);
+	// its sell and the dialog's OK send SELL_ITEM, and WaitForSellItem sets the count and the gold and lays the rows
+	// again. The rest sold, the row goes, and the lobby entered again has no stale sale on its board.
 	[Fact]
 	public void SellFromInventory()
 	{
 		GameServer.Player p = Enter(x => x.Items["PremiumOil"] = 5);
 		NhaXeScreen garage = Lobby.Open<NhaXeScreen>("GarageBtn");
-		Lobby.Click(garage, "InventoryBtn");
-		Assert.Contains("PremiumOil", ItemDV.itemName);
-		garage.inventoryBoard.transform.Find("ItemList").SendMessage("OnSellItem", "PremiumOil");
+		Lobby.Click(garage.inventoryButton.gameObject);
+		Lobby.Click(garage, "InventoryBoard/ItemList/PremiumOil/SellBtn");
 		SellItemConfirmBoard board = Lobby.Get<SellItemConfirmBoard>();
 		board.number.text = "9";
 		board.SendMessage("OnChange");
@@ -175,8 +175,19 @@ public class GarageTests : LobbyTest
 
 		Assert.Equal(2, p.Item("PremiumOil"));
 		Assert.Equal(2300, p.Gold);
-		Assert.Equal(2, Held("PremiumOil"));
+		Transform list = garage.inventoryBoard.transform.Find("ItemList");
+		Assert.Equal("2", list.Find("PremiumOil").GetComponent<ItemDV>().countLabel.text);
 		Assert.Equal("2300", GameObject.Find("gold_label").GetComponent<UILabel>().text);
+
+		Lobby.Click(garage, "InventoryBoard/ItemList/PremiumOil/SellBtn");
+		board.number.text = "2";
+		board.SendMessage("OnChange");
+		Lobby.Click(board, "SellBtn");
+		Lobby.Answer();
+		Lobby.Settle();
+		Assert.Equal(0, p.Item("PremiumOil"));
+		Assert.Null(list.Find("PremiumOil"));
+		Enter();
 	}
 
 	// J26: the garage's share: the first press signs in, the second captures the screen; the preview's share

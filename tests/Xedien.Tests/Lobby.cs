@@ -18,7 +18,6 @@ public static class Lobby
 	/// </summary>
 	public static BangDKChinh Enter(GameServer server, Action<GameServer.Player> setup = null)
 	{
-		SellItemConfirmBoard.itemName = null;	// a static a previous test's session left; a new process starts without it
 		GameServer.Player p = server.AddPlayer(null, null, "Racer" + Guid.NewGuid().ToString("N").Substring(0, 6));
 		lock (server.Lock)
 		{

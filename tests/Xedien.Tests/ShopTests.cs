@@ -118,10 +118,11 @@ public class ShopTests : LobbyTest
 		Assert.Equal("Đã nhận 4 lượt", Text(shop, "ReceiveCount"));
 	}
 
-	// J23: the chest board's buy opens a paid chest (OPEN_BOX): the one-chest board shows what came out; gold,
-	// coin and the inventory follow the reply on both sides.
+	// J23: the chest board's buy pays for a chest (BUY_ITEM), which goes to the inventory; its row's use opens it
+	// (USE_BOX): the one-chest board shows what came out, the inventory follows on both sides, and the board's
+	// close goes back to the inventory.
 	[Fact]
-	public void BuyAndOpenGoldenChest()
+	public void BoughtChestOpensFromInventory()
 	{
 		GameServer.Player p = Enter();
 		MuaDoScreen shop = Lobby.Open<MuaDoScreen>("ShopBtn");
@@ -130,33 +131,43 @@ public class ShopTests : LobbyTest
 		Assert.Equal("10", golden.labelGold.text);
 		Lobby.Click(golden, "ButtonOpen");
 		Lobby.Settle();
+		Assert.Equal(10, p.Coin);
+		Assert.Equal(10, CBQuanLy.instance.myTrophy);
+		Assert.Equal(1, Held("Golden_Chest"));
 
+		NhaXeScreen garage = Lobby.Open<NhaXeScreen>("GarageBtn");
+		Lobby.Click(garage.inventoryButton.gameObject);
+		Lobby.Click(garage, "InventoryBoard/ItemList/Golden_Chest/UseBtn");
+		Lobby.Settle();
 		BangMoRuong board = BangDKChinh.mo1ChestBoard.GetComponent<BangMoRuong>();
 		Assert.True(board.gameObject.activeSelf);
 		Assert.Equal(new[] { "Turbo" }, board.itemName);
 		Assert.Equal(1, board.m_bGoldChest);
-		Assert.Equal(10, p.Coin);
+		Assert.Equal(0, p.Item("Golden_Chest"));
 		Assert.Equal(3, p.Item("Turbo"));
-		Assert.Equal(10, CBQuanLy.instance.myTrophy);
 		Assert.Equal(3, Held("Turbo"));
-		Assert.Equal("10", GameObject.Find("coin_label").GetComponent<UILabel>().text);
+		Lobby.Click(board, "ExitBtn");
+		Assert.False(board.gameObject.activeSelf);
+		Assert.True(garage.inventoryBoard.activeSelf);
+		Lobby.Frames(1);
+		Assert.Null(garage.inventoryBoard.transform.Find("ItemList/Golden_Chest"));
 	}
 
 	// J23: ten chests at once open on the ten-chest board, as gold chests.
 	[Fact]
 	public void ComboOpensTenChests()
 	{
-		GameServer.Player p = Enter(x => x.Coin = 100);
-		MuaDoScreen shop = Lobby.Open<MuaDoScreen>("ShopBtn");
-		Lobby.Click(shop, "ChestBtn");
-		Lobby.Click(Lobby.Get<BangMuaRuong>().chests.First(c => c.data.m_Name == "Combo_Golden_Chest"), "ButtonOpen");
+		GameServer.Player p = Enter(x => x.Items["Combo_Golden_Chest"] = 1);
+		NhaXeScreen garage = Lobby.Open<NhaXeScreen>("GarageBtn");
+		Lobby.Click(garage, "InventoryBtn");
+		garage.inventoryBoard.transform.Find("ItemList").SendMessage("OnUseBox", "Combo_Golden_Chest");
 		Lobby.Settle();
 
 		BangMoRuong board = BangDKChinh.mo10ChestBoard.GetComponent<BangMoRuong>();
 		Assert.True(board.gameObject.activeSelf);
 		Assert.Equal(10, board.itemName.Length);
 		Assert.Equal(1, board.m_bGoldChest);
-		Assert.Equal(10, p.Coin);
+		Assert.Equal(0, p.Item("Combo_Golden_Chest"));
 		Assert.Equal(p.Item("Turbo"), Held("Turbo"));
 	}
 
