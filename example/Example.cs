@@ -5,7 +5,8 @@
 // Typed lines:
 //   <object> <method> [argument]   SendMessage, as a button would ("Dialog(Clone) OnOkClick")
 //   <field> text <value>           types into a UIInput
-//   click <object>                 a touch on a button (UICamera.Click); "Parent/Child" names one of several
+//   click <object> [n]             a touch on a button (UICamera.Click); "Parent/Child" or n (the nth of that
+//                                  name, from 1) picks one of several
 //   show <object>                  the texts of the labels and inputs under it
 //   key <KeyCode>                  presses a key for one frame ("key Escape" is the back key)
 //   tap <x> <y>                    touches the screen at that point for one frame (steering in a race)
@@ -98,6 +99,14 @@ static class Example
 		s_NameFormShown = nameForm;
 	}
 
+	// The nth active object of that name (or path), as GameObject.Find finds the first.
+	static GameObject Find(string name, int nth)
+	{
+		if (nth <= 1)
+			return GameObject.Find(name);
+		return UnityEngine.Object.FindObjectsOfType(typeof(GameObject)).Cast<GameObject>().Where(go => go.name == name).Skip(nth - 1).FirstOrDefault();
+	}
+
 	// One typed line; false for a blank line.
 	static bool Deliver(string line)
 	{
@@ -136,8 +145,9 @@ static class Example
 				return true;
 		}
 		string name = w[0] == "click" || w[0] == "show" ? (w.Length > 1 ? w[1] : "") : w[0];
-		Run(() => GameObject.Find(name) != null, 10f);	// e.g. a form a reply opens
-		GameObject go = GameObject.Find(name);
+		int nth = w[0] == "click" && w.Length > 2 && int.TryParse(w[2], out nth) ? nth : 1;
+		Run(() => Find(name, nth) != null, 10f);	// e.g. a form a reply opens
+		GameObject go = Find(name, nth);
 		if (go == null)
 			Console.WriteLine("No object " + name);
 		else if (w[0] == "click")
