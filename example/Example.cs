@@ -20,6 +20,8 @@ static class Example
 				Environment.SetEnvironmentVariable("XEDIEN_GRAPH_URL", url);	// its Graph stand-in, too
 		}
 		Console.WriteLine("Server: " + EGHttpConfig.m_URL);
+		EG.DeviceContacts.myNumber = "0912345678";	// the device's own number and address book
+		EG.DeviceContacts.contacts = new[,] { { "Nguyễn Văn An", "0912000001" }, { "Trần Thị Bình", "0912000002" }, { "Lê Minh Châu", "0912000003" } };
 		EngineHost.LevelLoaded += name => { if (name == "Login") BuildLogin(); };
 		BuildLogin();
 

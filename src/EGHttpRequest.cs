@@ -326,6 +326,11 @@ public class EGHttpRequest : MonoBehaviour
 		Send(EGHttpConfig.HTTP_MESSAGE_ID.SEND_CONFIRM_PHONE_NUM_CODE, "code", code, request);
 	}
 
+	public static void SearchByDisplayName(OnRequest request, string name)
+	{
+		Send(EGHttpConfig.HTTP_MESSAGE_ID.SEARCH_BY_DISPLAY_NAME, "display_name", name, request);
+	}
+
 	public static void InviteFriend(OnRequest request, string uid)
 	{
 		Send(EGHttpConfig.HTTP_MESSAGE_ID.INVITE_FRIEND, "friend_uid", uid, request);

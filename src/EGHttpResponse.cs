@@ -136,23 +136,13 @@ public class EGHttpResponse : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The phone's own number is a device service. The stand-in device gives a fixed-format mobile
-	/// number: "09" and 8 digits taken from the device id, the same on every call.
+	/// The phone's own number is a device service (EG.DeviceContacts); null when the device tells none.
 	/// </summary>
 	public class ContactsHelper
 	{
 		public string GetDeviceNumber()
 		{
-			string id = SystemInfo.deviceUniqueIdentifier;
-			long n = 0;
-			if (id != null)
-			{
-				foreach (char c in id)
-				{
-					n = (n * 31 + c) % 100000000;
-				}
-			}
-			return "09" + n.ToString("D8");
+			return EG.DeviceContacts.myNumber;
 		}
 	}
 
@@ -313,18 +303,11 @@ public class EGHttpResponse : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The phone's address book is a device service. The stand-in device holds this small fixed
-	/// book, read again at each login.
+	/// The phone's address book is a device service (EG.DeviceContacts), read again at each login.
 	/// </summary>
 	public void CreateContactsList()
 	{
-		string[,] book = {
-			{ "Nguyễn Văn An", "0912000001" },
-			{ "Trần Thị Bình", "0912000002" },
-			{ "Lê Minh Châu", "0912000003" },
-			{ "Phạm Quốc Dũng", "0912000004" },
-			{ "Hoàng Thu Hà", "0912000005" }
-		};
+		string[,] book = EG.DeviceContacts.contacts;
 
 		m_DeviceContactsList.Clear();
 		for (int i = 0; i < book.GetLength(0); ++i)
@@ -827,9 +810,23 @@ public class EGHttpResponse : MonoBehaviour
 	/// </summary>
 	public IEnumerator WaitGetWorldScore(WWW www, EGHttpRequest.RequestInfo request)
 	{
-		return WaitForReply(www, request, EGHttpConfig.HTTP_MESSAGE_ID.GET_WORLD_SCORE, jsonObj =>
+		return WaitForPlayers(www, request, EGHttpConfig.HTTP_MESSAGE_ID.GET_WORLD_SCORE, m_WorldPlayerList);
+	}
+
+	/// <summary>
+	/// SEARCH_BY_DISPLAY_NAME (23): players[] as GET_WORLD_SCORE, those whose display name holds the text sent.
+	/// </summary>
+	public IEnumerator WaitForSearchByDisplayName(WWW www, EGHttpRequest.RequestInfo request)
+	{
+		return WaitForPlayers(www, request, EGHttpConfig.HTTP_MESSAGE_ID.SEARCH_BY_DISPLAY_NAME, m_SearchFriendList);
+	}
+
+	// players[] replacing list.
+	IEnumerator WaitForPlayers(WWW www, EGHttpRequest.RequestInfo request, EGHttpConfig.HTTP_MESSAGE_ID message, List<WorldPlayerInfo> list)
+	{
+		return WaitForReply(www, request, message, jsonObj =>
 		{
-			m_WorldPlayerList.Clear();
+			list.Clear();
 			JSONObject[] players = jsonObj.GetJSONArray("players");
 			if (players != null)
 			{
@@ -843,7 +840,7 @@ public class EGHttpResponse : MonoBehaviour
 					info.m_iWorldRank = ReadInt(p, "rank");
 					info.m_CustomInfo = ReadString(p, "custom_info");
 					info.m_bIsMe = ReadInt(p, "is_me") == 1;
-					m_WorldPlayerList.Add(info);
+					list.Add(info);
 				}
 			}
 		});

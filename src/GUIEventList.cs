@@ -151,8 +151,10 @@ public class GUIEventList : MonoBehaviour
 			selectedIndex = 0;
 			itemContainer.GetComponent<UIDraggablePanel>().verticalScrollBar.scrollValue = 0;
 		}else{
-			// Leaving this index in range after a rebuild relies on the event count staying the
-			// same or larger.
+			// A claim can shorten the rebuilt list; an index past its end selects nothing.
+			if(_selectedIndex >= items.Count){
+				_selectedIndex = -1;
+			}
 			selectedIndex = _selectedIndex;
 		}
 	}

@@ -127,5 +127,6 @@ public class XacThucPhone : MonoBehaviour
 	
 	public void OnSearchFriend()
 	{    
+		EGHttpRequest.SearchByDisplayName(new EGHttpRequest.OnRequest(EGHttpResponseXedien.instance.WaitForSearchByDisplayName), SearchInput.text);
 	}
 }

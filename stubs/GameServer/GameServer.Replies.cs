@@ -29,7 +29,7 @@ public partial class GameServer
 	};
 
 	const int LOGIN_GIFT_GOLD = 100, RECEIVE_GOLD = 500, SPECIAL_PACK_COIN = 80, FIRST_PAYMENT_GOLD = 10000,
-		PHONE_REWARD_GOLD = 1000, FACEBOOK_REWARD_GOLD = 2000;
+		PHONE_REWARD_GOLD = 1000, FACEBOOK_REWARD_COIN = 200;
 	// one of each, as the events list says: "Xe khủng 2: loại C", "Bộ phụ kiện B", 10.000 gold
 	static readonly string[] FIRST_PAYMENT_ITEMS = { "MonsterTruck2_C", "car_body_B", "car_tire_B", "car_engine_B", "car_chassis_B" };
 	readonly DateTime m_Started = DateTime.Now.Date;
@@ -601,7 +601,7 @@ public partial class GameServer
 		if (p.FacebookRewardClaimed)
 			throw new Refused(3, "Bạn đã nhận phần thưởng này.");
 		p.FacebookRewardClaimed = true;
-		p.Gold += FACEBOOK_REWARD_GOLD;
+		p.Coin += FACEBOOK_REWARD_COIN;	// "200 cúp", as the events list says
 		return Ok();
 	}
 

@@ -29,6 +29,7 @@ public class EventsTests : GameTest
 		GameServer.Player p = null;
 		if (facebook)
 			FacebookAndroid.login();
+		EG.DeviceContacts.myNumber = "0912345678";
 		Lobby.Enter(Server, x => { p = x; x.Day = Server.Now.Date; x.FacebookId = facebook ? FacebookAndroid.standInUserId : null; if (setup != null) setup(x); });
 		EventsLevel.Build();
 		return p;
@@ -41,6 +42,7 @@ public class EventsTests : GameTest
 	{
 		GameServer.Player p = Enter(true, x => { x.PaymentRewardState = 1; x.Counters[1][0] = 3; });	// 3 races today
 		long gold = p.Gold;
+		int coin = p.Coin;
 		Click(GameObject.Find("GarageBtn"));						// the money bar is on screen
 		Click(GameObject.Find("EventButton"));
 		GUIEventList list = GUIEventList.instance;
@@ -65,12 +67,30 @@ public class EventsTests : GameTest
 		Assert.Equal(new[] { "QUÀ TẶNG", "TAY ĐUA CỪ KHÔI" }, list.items.Select(i => i.titleLabel.text));
 		Assert.Equal("Chưa đủ", ClaimText(list.items[1], 0));		// no race of 5000 yet
 		Assert.False(Claim(list.items[1], 0).isEnabled);
-		Assert.Equal(gold + 2000 + 10000 + 500, p.Gold);
+		Assert.Equal(gold + 10000 + 500, p.Gold);
 		Assert.Equal(p.Gold, Response.m_GamerInfo.m_iGold);
+		Assert.Equal(coin + 200, p.Coin);							// "200 cúp"
+		Assert.Equal(p.Coin, Response.m_GamerInfo.m_iCoin);
 
 		Click(list.buttonClose.gameObject);
 		Assert.False(list.gameObject.activeSelf);
 		Assert.DoesNotContain(EngineHost.Log, l => l.StartsWith("Exception") || l.StartsWith("Error"));
+	}
+
+	// Claiming the last event: the rebuilt list is shorter, its kept index selects nothing and rows still open.
+	[Fact]
+	public void ClaimingTheLastEventKeepsTheBoardWorking()
+	{
+		Enter(false, x => x.Counters[0][2] = 5000);					// a race of 5000
+		Click(GameObject.Find("EventButton"));
+		GUIEventList list = GUIEventList.instance;
+		Click(list.items[2].titleBackground.gameObject);
+		Click(Claim(list.items[2], 0).gameObject);					// CLAIM_EVENT_REWARD
+		Assert.Equal(2, list.items.Count);
+		Assert.Equal(-1, list.selectedIndex);
+		Click(list.items[1].titleBackground.gameObject);
+		Assert.True(list.items[1].isOpened);
+		Assert.DoesNotContain(EngineHost.Log, l => l.StartsWith("Exception"));
 	}
 
 	// The first-payment board: claimable after the first paid card, its reward comes with FIRST_PAYMENT; the
@@ -199,6 +219,21 @@ public class EventsTests : GameTest
 		Assert.Equal(gold + 1000, p.Gold);
 		Assert.Equal(p.Gold.ToString(), Lobby.Get<ThongTinTienBac>().label[0].text);
 		Assert.True(phone.SearchObj.activeSelf && !phone.ConfirmObj.activeSelf);
+	}
+
+	// The phone board's search sends SEARCH_BY_DISPLAY_NAME with the text typed; the ranking lists the players
+	// whose display name holds it.
+	[Fact]
+	public void PhoneBoardSearchListsMatchingPlayers()
+	{
+		string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
+		string[] names = { "Mai" + tag, tag + "Lan" };
+		Server.AddPlayer(null, null, names[0]);
+		Server.AddPlayer(null, null, names[1]);
+		Enter(false);
+		EventsLevel.Phone().SearchInput.text = tag.Substring(2);
+		Click(GameObject.Find("SearchBtn"));
+		Assert.Equal(names, Lobby.Get<XepHangQuanLy>().GetComponentsInChildren<WorldDV>().Select(r => r.userName));
 	}
 
 	// The board's checks: a number of 9-15 digits (a leading '+' allowed), a code of 4-5 digits.

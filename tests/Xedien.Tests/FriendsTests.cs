@@ -214,6 +214,7 @@ public class FriendsTests : GameTest
 	public void SmsInviteCountsAndRewardsTheFifthInvite()
 	{
 		GameServer.Player me = null;
+		EG.DeviceContacts.contacts = new[,] { { "An", "0912000001" } };
 		BangDKChinh main = Lobby.Enter(Server, p => { me = p; for (int i = 0; i < 4; i++) p.Invited.Add("090000000" + i); });
 		Click(main, "InviteBtn");
 		main.viewPortRank.SendMessage("OnInviteSMSSearch");	// the device tab
