@@ -30,6 +30,8 @@ static class Example
 		if (Environment.GetEnvironmentVariable("XEDIEN_GRAPH_URL") == null)
 			Environment.SetEnvironmentVariable("XEDIEN_GRAPH_URL", Environment.GetEnvironmentVariable("XEDIEN_SERVER_URL"));	// its Graph stand-in
 		Console.WriteLine("Server: " + EGHttpConfig.m_URL);
+		EG.DeviceContacts.myNumber = "0912345678";	// the device's own number and address book
+		EG.DeviceContacts.contacts = new[,] { { "Nguyễn Văn An", "0912000001" }, { "Trần Thị Bình", "0912000002" }, { "Lê Minh Châu", "0912000003" } };
 		EngineHost.LevelLoaded += name => Console.WriteLine("Level: " + name);
 		EngineHost.LevelLoaded += Levels.Build;
 		Application.LoadLevel(args.Length > 0 ? args[0] : "Login");
