@@ -101,6 +101,18 @@ public class RaceTests : GameTest
 		Assert.Equal(XeCoSo.defaultOil, Player.defOil, 0);
 	}
 
+	// The result board's return button goes back to the lobby, on the screen it names (the shop).
+	[Fact]
+	public void ResultBoardReturnsToTheShop()
+	{
+		StartRace();
+		Player.defOil = 0f;
+		Until(() => Shown("Result"), 10);
+		UICamera.Click(GameObject.Find("ReturnShopBtn"));
+		Until(() => Lobby.Main != null && Lobby.Main.phase == PhienTP.LoaiPhine.Process);
+		Assert.True(Shown("MuaDoScreen"));
+	}
+
 	// J26 from the result board: the first share press signs in, the second captures the screen; the preview's
 	// share posts the JPG with the comment through Facebook, then SHARE_FACEBOOK counts it on the server.
 	[Fact]
