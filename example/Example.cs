@@ -154,7 +154,9 @@ static class Example
 			Console.WriteLine("No object " + name);
 		else if (w[0] == "click")
 		{
-			if (!Run(() => UICamera.Click(go), 5f))	// as soon as it takes clicks
+			if (Run(() => UICamera.Click(go), 5f))	// as soon as it takes clicks
+				Frame();
+			else
 				Console.WriteLine(name + " takes no click now");
 		}
 		else if (w[0] == "show")
