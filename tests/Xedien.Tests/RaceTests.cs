@@ -35,9 +35,9 @@ public class RaceTests : RaceLevelTest
 
 	static bool Shown(string name) { return GameObject.Find(name) != null; }
 
-	// The lobby's start button: START_GAME, "Game", countdown, steering, pause, fuel out, FINISH_GAME with the
-	// coins, score and the shop item used; the result board with the reply's gold; back in the lobby, the
-	// garage shows it. Driver2's ability (a magnet) collects the coins near the car.
+	// The lobby's start button: START_GAME, "Game", countdown, steering, pause, the first fuel station (the next
+	// stage), fuel out, FINISH_GAME with the coins, score and the shop item used; the result board with the reply's
+	// gold; back in the lobby, the garage shows it. Driver2's ability (a magnet) collects the coins near the car.
 	[Fact]
 	public void RaceFromStartButtonToResultBoard()
 	{
@@ -61,7 +61,9 @@ public class RaceTests : RaceLevelTest
 		Frames(2);
 		Assert.True(Player.defOil < oil && !Shown("Pause"));
 
-		Until(() => Shown("Result"), 60);
+		Until(() => Player.stagLoaiPhine == 1, 90);		// the first fuel station reached on the first tank
+		Player.defOil = 0f;
+		Until(() => Shown("Result"), 30);
 		Assert.Equal(0f, Player.defOil);
 		Assert.True(Player.coin > 0);
 		Assert.Equal(2000 + Player.coin, p.Gold);
