@@ -54,8 +54,9 @@ public class EGHttpRequest : MonoBehaviour
 	protected static List<RequestInfo> s_PendingRequest = new List<RequestInfo>();
 
 	// Item names used in the race (UseItemDelayToFinish), sent with FinishGame. Cleared when the
-	// next race starts (StartGame), so a retried FinishGame sends them again.
-	static List<string> s_DelayUseItems = new List<string>();
+	// next race starts (StartGame) and once FINISH_GAME has succeeded (the result board's replay
+	// sends no START_GAME), so a retried FinishGame sends them again.
+	public static List<string> s_DelayUseItems = new List<string>();
 
 	// The value of the last SetCustomInfo request; its reply handler stores it in
 	// m_GamerInfo.m_CustomInfo.

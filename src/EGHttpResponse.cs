@@ -732,6 +732,7 @@ public class EGHttpResponse : MonoBehaviour
 	{
 		return WaitForReply(www, request, EGHttpConfig.HTTP_MESSAGE_ID.FINISH_GAME, jsonObj =>
 		{
+			EGHttpRequest.s_DelayUseItems.Clear();
 			ReadItems(jsonObj);
 			ReadMoney(jsonObj);
 			string highscore = jsonObj.GetString("highscore");

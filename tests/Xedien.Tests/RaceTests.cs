@@ -85,7 +85,7 @@ public class RaceTests : RaceLevelTest
 	}
 
 	// Fuel burns by TinhtoanXe (10 per second over the mileage); once empty the car slows to a stop and the race
-	// ends with FINISH_GAME. The result board's replay starts the next race.
+	// ends with FINISH_GAME.
 	[Fact]
 	public void FuelRunningOutEndsTheRace()
 	{
@@ -100,10 +100,25 @@ public class RaceTests : RaceLevelTest
 		Until(() => Shown("Result"), 10);
 		Assert.Equal(0f, Player.speed);
 		Assert.Equal(Player.totalScore, p.Highscore);
+	}
+
+	// The result board's replay starts the next race with a full tank and no START_GAME; each race's FINISH_GAME
+	// charges only the items used in it (a premium oil each race, the turbo pressed in the first).
+	[Fact]
+	public void ReplayChargesOnlyItsOwnItems()
+	{
+		GameServer.Player p = StartRace(x => { x.Items["PremiumOil"] = 5; x.Items["Turbo"] = 3; });
+		Lobby.Click(GameObject.Find("DungTangtocBtn").transform, "Button");
+		Player.defOil = 0f;
+		Until(() => Shown("Result"), 10);
+		Assert.Equal(new[] { 4, 2 }, new[] { p.Item("PremiumOil"), p.Item("Turbo") });
 
 		UICamera.Click(GameObject.Find("ReplayBtn"));
 		Until(() => Player.isGameStart);
 		Assert.Equal(XeCoSo.defaultOil, Player.defOil, 0);
+		Player.defOil = 0f;
+		Until(() => Shown("Result"), 10);
+		Assert.Equal(new[] { 3, 2 }, new[] { p.Item("PremiumOil"), p.Item("Turbo") });
 	}
 
 	// J26 from the result board: the first share press signs in, the second captures the screen; the preview's
