@@ -263,9 +263,9 @@ public partial class GameServer
 		r["special_pack_enable"] = p.SpecialPack ? "1" : "0";
 		r["special_pack_time"] = (p.SpecialPack ? (int)(p.SpecialPackEnd - Now.Date).TotalDays : 0).ToString();
 		r["receive_special_pack"] = p.SpecialPackReceived ? "1" : "0";
-		r["gold_rate"] = 1;
+		r["gold_rate"] = GoldRate;
 		r["login_msg"] = p.LoginMsg;
-		r["event_car"] = "";
+		r["event_car"] = EventCar;
 		r["Shop"] = ShopArray();
 		return Items(r, p, p.Items.Where(i => i.Value > 0).Select(i => i.Key));
 	}
@@ -303,8 +303,8 @@ public partial class GameServer
 		p.Counters[RACE] = new int[13];
 		Count(p, TURN_USED, 1);
 		JsonObject r = Money(Ok(), p);
-		r["event_car"] = "";
-		r["gold_rate"] = 1;
+		r["event_car"] = EventCar;
+		r["gold_rate"] = GoldRate;
 		return r;
 	}
 

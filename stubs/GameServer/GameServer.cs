@@ -3,8 +3,9 @@
 // Wire: HTTP POST to <url>?id=<EGHttpConfig.HTTP_MESSAGE_ID>, form field "value" =
 // AESHelper.Encrypt(JSON request); the reply body is AESHelper.Encrypt(JSON) with "errorCode"
 // (1 OK, 0 wrong or expired token, 2 wrong account or password, 100 logged in elsewhere, 3 refused)
-// and "mgs". Run it as a program (argument: the port, 0 or none = a free port) or in-process with
-// GameServer.Start(); tests read and set its state through the public members.
+// and "mgs". Run it as a program (arguments: the port, 0 or none = a free port; then optionally the event
+// car and the gold rate, e.g. "0 any 2") or in-process with GameServer.Start(); tests read and set its state
+// through the public members.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -80,6 +81,8 @@ public partial class GameServer
 	public readonly Dictionary<string, ShopItem> Shop = new Dictionary<string, ShopItem>();
 	public readonly List<Card> Cards = new List<Card>();
 	public readonly object Lock = new object();		// held while a request is answered
+	public string EventCar = "";	// the traffic type (XeDich.LoaiXeDich number) or "any" carrying the event chest; "" none
+	public double GoldRate = 1;		// the race's coins are multiplied by it
 
 	HttpListener m_Listener;
 	Thread m_Thread;
@@ -92,6 +95,10 @@ public partial class GameServer
 	public static void Main(string[] args)
 	{
 		GameServer server = Start(args.Length > 0 ? int.Parse(args[0]) : 0);
+		if (args.Length > 1)
+			server.EventCar = args[1];
+		if (args.Length > 2)
+			server.GoldRate = double.Parse(args[2], System.Globalization.CultureInfo.InvariantCulture);
 		Console.WriteLine(server.Url);
 		Thread.Sleep(Timeout.Infinite);
 	}

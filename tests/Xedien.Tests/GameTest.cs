@@ -35,6 +35,8 @@ public abstract class GameTest : IDisposable
 		EngineHost.DeviceId = Guid.NewGuid().ToString("N");
 		CBQuanLy.instance = null;
 		ThongTinXeQuanLy.instance = null;
+		Server.EventCar = "";
+		Server.GoldRate = 1;
 	}
 
 	public virtual void Dispose()

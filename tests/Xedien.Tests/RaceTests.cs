@@ -121,6 +121,23 @@ public class RaceTests : RaceLevelTest
 		Assert.Equal(new[] { 3, 2 }, new[] { p.Item("PremiumOil"), p.Item("Turbo") });
 	}
 
+	// The server's event car and gold rate: past 8000 points a traffic car carries the event chest; the result
+	// board shows the gold-rate text and FINISH_GAME credits the coins doubled.
+	[Fact]
+	public void EventCarAndGoldRateFromTheServer()
+	{
+		Server.EventCar = "any";
+		Server.GoldRate = 2;
+		GameServer.Player p = StartRace();
+		Player.totalPoint = 9000;
+		Until(() => RaceLevel.Root.GetComponentsInChildren<XeDich>().Any(x => x.m_bEventCar), 30);
+		Player.coin = 7;
+		Player.defOil = 0f;
+		Until(() => Shown("Result"), 10);
+		Assert.Equal("GoldRateEvent", GameObject.Find("Result").GetComponent<BangKetQua>().lbCoin.text);
+		Assert.Equal(2000 + 2 * Player.coin, p.Gold);
+	}
+
 	// J26 from the result board: the first share press signs in, the second captures the screen; the preview's
 	// share posts the JPG with the comment through Facebook, then SHARE_FACEBOOK counts it on the server.
 	[Fact]
