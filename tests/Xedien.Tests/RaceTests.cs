@@ -35,9 +35,9 @@ public class RaceTests : GameTest
 
 	static bool Shown(string name) { return GameObject.Find(name) != null; }
 
-	// The lobby's start button: START_GAME, "Game", countdown, steering, pause, fuel out, FINISH_GAME with the
-	// coins, score and the shop item used; the result board with the reply's gold; back in the lobby, the
-	// garage shows it. Driver2's ability (a magnet) collects the coins near the car.
+	// The lobby's start button: START_GAME, "Game", countdown, steering, pause, the first fuel station (the next
+	// stage), fuel out, FINISH_GAME with the coins, score and the shop item used; the result board with the reply's
+	// gold; back in the lobby, the garage shows it. Driver2's ability (a magnet) collects the coins near the car.
 	[Fact]
 	public void RaceFromStartButtonToResultBoard()
 	{
@@ -61,7 +61,9 @@ public class RaceTests : GameTest
 		Frames(2);
 		Assert.True(Player.defOil < oil && !Shown("Pause"));
 
-		Until(() => Shown("Result"), 60);
+		Until(() => Player.stagLoaiPhine == 1, 90);		// the first fuel station reached on the first tank
+		Player.defOil = 0f;
+		Until(() => Shown("Result"), 30);
 		Assert.Equal(0f, Player.defOil);
 		Assert.True(Player.coin > 0);
 		Assert.Equal(2000 + Player.coin, p.Gold);
@@ -80,7 +82,7 @@ public class RaceTests : GameTest
 	}
 
 	// Fuel burns by TinhtoanXe (10 per second over the mileage); once empty the car slows to a stop and the race
-	// ends with FINISH_GAME. The result board's replay starts the next race.
+	// ends with FINISH_GAME.
 	[Fact]
 	public void FuelRunningOutEndsTheRace()
 	{
@@ -95,10 +97,42 @@ public class RaceTests : GameTest
 		Until(() => Shown("Result"), 10);
 		Assert.Equal(0f, Player.speed);
 		Assert.Equal(Player.totalScore, p.Highscore);
+	}
+
+	// The result board's replay starts the next race with a full tank and no START_GAME; each race's FINISH_GAME
+	// charges only the items used in it (a premium oil each race, the turbo pressed in the first).
+	[Fact]
+	public void ReplayChargesOnlyItsOwnItems()
+	{
+		GameServer.Player p = StartRace(x => { x.Items["PremiumOil"] = 5; x.Items["Turbo"] = 3; });
+		Lobby.Click(GameObject.Find("DungTangtocBtn").transform, "Button");
+		Player.defOil = 0f;
+		Until(() => Shown("Result"), 10);
+		Assert.Equal(new[] { 4, 2 }, new[] { p.Item("PremiumOil"), p.Item("Turbo") });
 
 		UICamera.Click(GameObject.Find("ReplayBtn"));
 		Until(() => Player.isGameStart);
 		Assert.Equal(XeCoSo.defaultOil, Player.defOil, 0);
+		Player.defOil = 0f;
+		Until(() => Shown("Result"), 10);
+		Assert.Equal(new[] { 3, 2 }, new[] { p.Item("PremiumOil"), p.Item("Turbo") });
+	}
+
+	// The server's event car and gold rate: past 8000 points a traffic car carries the event chest; the result
+	// board shows the gold-rate text and FINISH_GAME credits the coins doubled.
+	[Fact]
+	public void EventCarAndGoldRateFromTheServer()
+	{
+		Server.EventCar = "any";
+		Server.GoldRate = 2;
+		GameServer.Player p = StartRace();
+		Player.totalPoint = 9000;
+		Until(() => RaceLevel.Root.GetComponentsInChildren<XeDich>().Any(x => x.m_bEventCar), 30);
+		Player.coin = 7;
+		Player.defOil = 0f;
+		Until(() => Shown("Result"), 10);
+		Assert.Equal("GoldRateEvent", GameObject.Find("Result").GetComponent<BangKetQua>().lbCoin.text);
+		Assert.Equal(2000 + 2 * Player.coin, p.Gold);
 	}
 
 	// The result board's return button goes back to the lobby, on the screen it names (the shop).
