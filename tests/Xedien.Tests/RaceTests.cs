@@ -127,7 +127,7 @@ public class RaceTests : GameTest
 		Server.GoldRate = 2;
 		GameServer.Player p = StartRace();
 		Player.totalPoint = 9000;
-		Until(() => RaceLevel.Root.GetComponentsInChildren<XeDich>().Any(x => x.m_bEventCar), 30);
+		Until(() => Levels.RaceRoot.GetComponentsInChildren<XeDich>().Any(x => x.m_bEventCar), 30);
 		Player.coin = 7;
 		Player.defOil = 0f;
 		Until(() => Shown("Result"), 10);
