@@ -36,6 +36,8 @@ public abstract class GameTest : IDisposable
 		EngineHost.DeviceId = Guid.NewGuid().ToString("N");
 		CBQuanLy.instance = null;
 		ThongTinXeQuanLy.instance = null;
+		EG.DeviceContacts.myNumber = null;	// a device that tells no number and has no contacts, unless the test gives them
+		EG.DeviceContacts.contacts = new string[0, 2];
 		Server.EventCar = "";
 		Server.GoldRate = 1;
 	}
