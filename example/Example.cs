@@ -1,16 +1,19 @@
 // The start: plays the engine host for the game. Starts the stand-in server on a free loopback port (unless
 // XEDIEN_SERVER_URL is set; the Graph calls go to the game server's address unless XEDIEN_GRAPH_URL is set),
 // loads the first level ("Login", or the one named by the argument, e.g. "Database"), builds each level as it
-// loads (Levels), runs frames and prints each level that loads, each dialog that opens and the name form.
+// loads (Levels), runs frames and prints each level that loads, each dialog that opens, the name form, each link
+// opened and vibration; it ends when the game quits. Settings: XEDIEN_FACEBOOK_USER, the Facebook stand-in user's id;
+// XEDIEN_FACEBOOK_FRIENDS, its friends "id,name[,plays];..." (none by default).
 // Typed lines:
 //   <object> <method> [argument]   SendMessage, as a button would ("Dialog(Clone) OnOkClick")
-//   <field> text <value>           types into a UIInput
+//   <field> text <value>           types into a UIInput, then submits it (Return)
 //   click <object> [n]             a touch on a button (UICamera.Click); "Parent/Child" or n (the nth of that
-//                                  name, from 1) picks one of several
+//                                  name, from 1) picks one of several; the name may hold spaces
 //   show <object>                  the texts of the labels and inputs under it
 //   key <KeyCode>                  presses a key for one frame ("key Escape" is the back key)
 //   tap <x> <y>                    touches the screen at that point for one frame (steering in a race)
-//   wait <seconds>                 runs that much game time at once
+//   wait <seconds>                 runs that much game time at once (the in-process server's clock too)
+//   level <name>                   loads that level, as the editor opens a scene
 // With no input it plays the guest login and prints the player that the server gave.
 using System;
 using System.Collections.Concurrent;
@@ -22,16 +25,32 @@ static class Example
 {
 	static BangQC s_ShownDialog;
 	static bool s_NameFormShown;
+	static int s_URLsShown, s_VibrateShown;
+	static GameServer s_Server;	// the in-process server, if any
 
 	static int Main(string[] args)
 	{
 		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("XEDIEN_SERVER_URL")))
-			Environment.SetEnvironmentVariable("XEDIEN_SERVER_URL", GameServer.Start(0).Url);
+			Environment.SetEnvironmentVariable("XEDIEN_SERVER_URL", (s_Server = GameServer.Start(0)).Url);
 		if (Environment.GetEnvironmentVariable("XEDIEN_GRAPH_URL") == null)
 			Environment.SetEnvironmentVariable("XEDIEN_GRAPH_URL", Environment.GetEnvironmentVariable("XEDIEN_SERVER_URL"));	// its Graph stand-in
 		Console.WriteLine("Server: " + EGHttpConfig.m_URL);
 		EG.DeviceContacts.myNumber = "0912345678";	// the device's own number and address book
-		EG.DeviceContacts.contacts = new[,] { { "Nguyễn Văn An", "0912000001" }, { "Trần Thị Bình", "0912000002" }, { "Lê Minh Châu", "0912000003" } };
+		EG.DeviceContacts.contacts = new string[20, 2];
+		for (int i = 0; i < 20; i++)
+		{
+			EG.DeviceContacts.contacts[i, 0] = "Bạn " + (i + 1);
+			EG.DeviceContacts.contacts[i, 1] = "09120000" + (i + 1).ToString("00");
+		}
+		FacebookAndroid.standInUserId = Environment.GetEnvironmentVariable("XEDIEN_FACEBOOK_USER") ?? FacebookAndroid.standInUserId;
+		foreach (string f in (Environment.GetEnvironmentVariable("XEDIEN_FACEBOOK_FRIENDS") ?? "").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+		{
+			string[] v = f.Split(',');
+			System.Collections.Generic.Dictionary<string, object> friend = new System.Collections.Generic.Dictionary<string, object> { { "id", v[0].Trim() }, { "name", v.Length > 1 ? v[1].Trim() : v[0].Trim() } };
+			if (v.Length > 2 && v[2].Trim() == "plays")
+				friend["installed"] = true;
+			Facebook.instance.friends.Add(friend);
+		}
 		EngineHost.LevelLoaded += name => Console.WriteLine("Level: " + name);
 		EngineHost.LevelLoaded += Levels.Build;
 		Application.LoadLevel(args.Length > 0 ? args[0] : "Login");
@@ -41,15 +60,20 @@ static class Example
 		ConcurrentQueue<string> lines = new ConcurrentQueue<string>();
 		bool closed = false, typed = false;
 		new Thread(() => { string l; while ((l = Console.ReadLine()) != null) lines.Enqueue(l); closed = true; }) { IsBackground = true }.Start();
-		while (!closed || !lines.IsEmpty)
+		while ((!closed || !lines.IsEmpty) && !EngineHost.QuitRequested)
 		{
 			string line;
-			while (lines.TryDequeue(out line))
+			while (!EngineHost.QuitRequested && lines.TryDequeue(out line))
 				typed |= Deliver(line);
 			Frame();
 			Thread.Sleep(30);
 		}
 
+		if (EngineHost.QuitRequested)
+		{
+			Console.WriteLine("Quit");
+			return 0;
+		}
 		if (!typed && Application.loadedLevelName == "Login")
 		{
 			Deliver("click GuestBtn");
@@ -83,9 +107,14 @@ static class Example
 		return EngineHost.RunUntil(() => { Watch(); return done(); }, seconds);
 	}
 
-	// Prints a dialog that has opened (its text, arguments and buttons) and the name form when it shows.
+	// Prints a dialog that has opened (its text, arguments and buttons), the name form when it shows, the links
+	// opened and the vibrations.
 	static void Watch()
 	{
+		for (; s_URLsShown < EngineHost.OpenedURLs.Count; s_URLsShown++)
+			Console.WriteLine("Open: " + EngineHost.OpenedURLs[s_URLsShown]);
+		for (; s_VibrateShown < EngineHost.VibrateCount; s_VibrateShown++)
+			Console.WriteLine("Vibrate");
 		BangQC d = BangQC.GetCurrentBangQC();
 		if (d != null && d != s_ShownDialog && d.phase == PhienTP.LoaiPhine.Process)
 		{
@@ -143,11 +172,29 @@ static class Example
 				if (w.Length < 2 || !float.TryParse(w[1], out n))
 					Console.WriteLine("Usage: wait <seconds>");
 				else
+				{
+					if (s_Server != null)
+						s_Server.AdvanceTime(TimeSpan.FromSeconds(n));
 					Run(() => false, n);
+				}
+				return true;
+			case "level":
+				if (w.Length < 2)
+					Console.WriteLine("Usage: level <name>");
+				else
+				{
+					Application.LoadLevel(w[1]);
+					Frame();
+				}
 				return true;
 		}
-		string name = w[0] == "click" || w[0] == "show" ? (w.Length > 1 ? w[1] : "") : w[0];
-		int nth = w[0] == "click" && w.Length > 2 && int.TryParse(w[2], out nth) ? nth : 1;
+		// click and show take the rest of the line as the name; a click's last number is n
+		string name = w[0] == "click" || w[0] == "show" ? line.Trim().Substring(w[0].Length).Trim() : w[0];
+		int nth, space = name.LastIndexOf(' ');
+		if (w[0] == "click" && space > 0 && int.TryParse(name.Substring(space + 1), out nth))
+			name = name.Substring(0, space);
+		else
+			nth = 1;
 		Run(() => Find(name, nth) != null, 10f);	// e.g. a form a reply opens
 		GameObject go = Find(name, nth);
 		if (go == null)
@@ -165,11 +212,21 @@ static class Example
 				Console.WriteLine("  " + l.name + ": " + l.text);
 			foreach (UIInput i in go.GetComponentsInChildren<UIInput>())
 				Console.WriteLine("  " + i.name + " (input): " + i.text);
+			foreach (BangSoXepsan d in go.GetComponentsInChildren<BangSoXepsan>())	// sprite digits, "TxtFont3" shows 3
+				Console.WriteLine("  " + d.name + ": " + string.Concat(d.GetComponentsInChildren<UISprite>()
+					.Where(s => s != d.fixedLastCh && s.alpha > 0 && !string.IsNullOrEmpty(s.spriteName)).Select(s => s.spriteName.Substring(s.spriteName.Length - 1))));
+			foreach (UISlider s in go.GetComponentsInChildren<UISlider>())
+				Console.WriteLine("  " + s.name + " (gauge): " + s.sliderValue);
 		}
 		else if (w.Length < 2)
 			Console.WriteLine("Usage: <object> <method> [argument]");
 		else if (w[1] == "text" && go.GetComponent<UIInput>() != null)
-			go.GetComponent<UIInput>().text = w.Length > 2 ? w[2] : "";	// typing into a field
+		{
+			go.GetComponent<UIInput>().text = w.Length > 2 ? w[2] : "";	// typing into a field, then Return
+			UICamera.selectedObject = go;
+			EngineHost.PressKey(KeyCode.Return);
+			Frame();
+		}
 		else if (w.Length == 2)
 			go.SendMessage(w[1]);
 		else

@@ -184,6 +184,8 @@ public static class Levels
 		sell.unitPrice = Add<UILabel>("UnitPrice", sell.gameObject);
 		sell.totalPrice = Add<UILabel>("TotalPrice", sell.gameObject);
 		sell.number = Add<UIInput>("Number", sell.gameObject);
+		sell.number.eventReceiver = sell.gameObject;
+		sell.number.functionName = "OnChange";
 		sell.itemNameLabel = Add<UILabel>("ItemName", sell.gameObject);
 		Button("SellBtn", sell.gameObject, sell.gameObject, "Sell");
 		Button("CancelBtn", sell.gameObject, sell.gameObject, "Cancel");

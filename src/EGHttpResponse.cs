@@ -332,6 +332,7 @@ public class EGHttpResponse : MonoBehaviour
 		OnHttpRequestDone(message);
 
 		string decode_str = m_aes.Decrypt(www.text);
+		Debug.Log(message + " " + decode_str);
 		if (www.error == null && !decode_str.Contains("Error was encountered") && decode_str.Contains("errorCode"))
 		{
 			JSONObject jsonObj = new JSONObject(decode_str);

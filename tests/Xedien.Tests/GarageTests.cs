@@ -144,7 +144,7 @@ public class GarageTests : LobbyTest
 		Assert.False(Car(CBQuanLy.LoaiXe.CyanMiniVan).haveCar);
 	}
 
-	// J24: the inventory lays a row per held item; a row's sell opens the quantity board (clamped to the count held);
+	// J24: the inventory lays a row per held item; a row's sell opens the quantity board (the number submitted is clamped to the count held);
 	// its sell and the dialog's OK send SELL_ITEM, and WaitForSellItem sets the count and the gold and lays the rows
 	// again. The rest sold, the row goes, and the lobby entered again has no stale sale on its board.
 	[Fact]
@@ -155,11 +155,9 @@ public class GarageTests : LobbyTest
 		Lobby.Click(garage.inventoryButton.gameObject);
 		Lobby.Click(garage, "InventoryBoard/ItemList/PremiumOil/SellBtn");
 		SellItemConfirmBoard board = Lobby.Get<SellItemConfirmBoard>();
-		board.number.text = "9";
-		board.SendMessage("OnChange");
+		Lobby.Type(board.number, "9");
 		Assert.Equal("5", board.number.text);
-		board.number.text = "3";
-		board.SendMessage("OnChange");
+		Lobby.Type(board.number, "3");
 		Assert.Equal("= 300", board.totalPrice.text);
 		Lobby.Click(board, "SellBtn");
 		Lobby.Answer();
@@ -172,8 +170,7 @@ public class GarageTests : LobbyTest
 		Assert.Equal("2300", GameObject.Find("gold_label").GetComponent<UILabel>().text);
 
 		Lobby.Click(garage, "InventoryBoard/ItemList/PremiumOil/SellBtn");
-		board.number.text = "2";
-		board.SendMessage("OnChange");
+		Lobby.Type(board.number, "2");
 		Lobby.Click(board, "SellBtn");
 		Lobby.Answer();
 		Lobby.Settle();

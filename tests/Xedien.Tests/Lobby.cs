@@ -99,6 +99,15 @@ public static class Lobby
 		return d != null && d.phase == PhienTP.LoaiPhine.Process ? d.localPool.GetLabel("dialog_content").text : null;
 	}
 
+	/// <summary>Types text into the field and submits it (Return), as the player does.</summary>
+	public static void Type(UIInput field, string text)
+	{
+		field.text = text;
+		UICamera.selectedObject = field.gameObject;
+		EngineHost.PressKey(KeyCode.Return);
+		Frames(1);
+	}
+
 	public static void Until(Func<bool> done, float seconds = 30f)
 	{
 		Assert.True(EngineHost.RunUntil(done, seconds), "timed out; log:\n" + string.Join("\n", EngineHost.Log.TakeLast(30)));

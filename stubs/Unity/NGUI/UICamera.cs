@@ -3,6 +3,9 @@ using UnityEngine;
 
 static public class UICamera
 {
+	/// <summary>The object last clicked or typed into (a field submits on Return while selected).</summary>
+	static public GameObject selectedObject;
+
 	/// <summary>
 	/// Sends "OnClick" to go (UIButtonMessage, UIEventListener, UICheckbox and the object's own
 	/// OnClick methods receive it) if a touch could reach it: go active in the hierarchy, its collider
@@ -16,6 +19,7 @@ static public class UICamera
 		UIButton button = go.GetComponent<UIButton>();
 		if (button != null && !button.isEnabled) return false;
 
+		selectedObject = go;
 		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 		return true;
 	}

@@ -1,4 +1,5 @@
-// Stand-in for NGUI 2.x containers and controls (UIPanel, UIDraggablePanel, UIScrollBar, UISlider, UIInput, UIViewport, UIRoot): they keep their values.
+// Stand-in for NGUI 2.x containers and controls (UIPanel, UIDraggablePanel, UIScrollBar, UISlider, UIInput, UIViewport, UIRoot): they keep their values;
+// UIInput submits on Return as NGUI does.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -44,11 +45,20 @@ public class UISlider : IgnoreTimeScale
 	public float sliderValue { get { return mValue; } set { mValue = Mathf.Clamp01(value); } }
 }
 
+/// <summary>A field: its text, and on submit (Return while it is the selected object) functionName with the text to eventReceiver (else itself).</summary>
 public class UIInput : MonoBehaviour
 {
 	string mText = "";
 
 	public string text { get { return mText; } set { mText = value ?? ""; } }
+	public GameObject eventReceiver;
+	public string functionName = "OnSubmit";
+
+	void Update()
+	{
+		if (UICamera.selectedObject == gameObject && Input.GetKeyDown(KeyCode.Return))
+			(eventReceiver != null ? eventReceiver : gameObject).SendMessage(functionName, mText, SendMessageOptions.DontRequireReceiver);
+	}
 }
 
 public class UIViewport : MonoBehaviour

@@ -11,8 +11,8 @@ public enum FacebookSessionDefaultAudience { NONE, ONLY_ME, FRIENDS, EVERYONE }
 /// </summary>
 public static class FacebookAndroid
 {
-	public const string standInUserId = "100000000000001";
-	public const string standInAccessToken = "standin-fb-token-100000000000001";
+	/// <summary>The stand-in user's id (a host may set another: the start's setting); its token is "standin-fb-token-" + id.</summary>
+	public static string standInUserId = "100000000000001";
 
 	static string s_Token = string.Empty;
 	static int s_RequestId = 0;
@@ -29,7 +29,7 @@ public static class FacebookAndroid
 
 	public static void login()
 	{
-		s_Token = standInAccessToken;
+		s_Token = "standin-fb-token-" + standInUserId;
 		Facebook.instance.accessToken = s_Token;
 		FacebookManager.OnSessionOpened();
 	}
