@@ -200,7 +200,7 @@ public class BangMuaRuong : MonoBehaviour
     }
 
     void OnBuyGold() {
-        MuaVangScreen.Create((FindObjectOfType(typeof(MuaDoScreen)) as MuaDoScreen).moneyInfo);
+        MuaVangScreen.Create((FindObjectOfType(typeof(BangDKChinh)) as BangDKChinh).moneyInfo);
         NGUITools.SetActive(this.gameObject, false);
     }
 

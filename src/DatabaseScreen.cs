@@ -167,6 +167,12 @@ public class DatabaseScreen : MonoBehaviour
 
     void OnSendTurnClick()
     {
+        // A turn to the first friend that GetFriendList brought; none, nothing is sent.
+        foreach (EGHttpResponse.FriendInfo friend in EGHttpResponseXedien.instance.m_PlayGameFriend.Values)
+        {
+            EGHttpRequest.SendTurn(new EGHttpRequest.OnRequest(EGHttpResponseXedien.instance.WaitForSendTurn), friend.m_uid, friend.m_jalmedexAccount);
+            break;
+        }
     }
 
     void OnUseMailClick()

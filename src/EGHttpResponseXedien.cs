@@ -1978,6 +1978,7 @@ public class EGHttpResponseXedien : EGHttpResponse
                 SetGold(Convert.ToInt32(jsonObj.GetString("Gold")));
                 SetCoin(Convert.ToInt32(jsonObj.GetString("Coin")));
                 SetTurn(Convert.ToInt32(jsonObj.GetString("Turn")));
+                SyncThongTinTienBac();
                 
                 // Labels are updated only if the scene has them, because this reply can arrive on
                 // any screen.

@@ -63,9 +63,9 @@ public class FirstPaymentRewardBoard : MonoBehaviour
 			MuaXuScreen.Create();
 			NGUITools.SetActive(this.gameObject, false);
 		}else{
-			BangQC.Create(BangQC.LoaiBang.OkCancel, ((ThongTinTienBac)GameObject.FindObjectOfType(typeof(ThongTinTienBac))).gameObject, "FacebookConnect",
+			BangQC.Create(BangQC.LoaiBang.OkCancel, this.gameObject, "FacebookConnect",
 					      String.Empty, "Not_connect_facebook_warning");
-			NGUITools.SetActive(this.gameObject, false);
+			// The board stays active to hear the dialog's OK; FacebookConnect hides it.
 		}
 	}
 	

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Inventory list on the garage's inventoryBoard/ItemList. It lists the held items into
+/// Inventory list on the garage's inventoryBoard/ItemList. It lists the held items, parts and chests into
 /// ItemDV.itemName and lays an ItemDV row for each, each time it is enabled or a sale is done,
 /// and sends the sale that SellItemConfirmBoard confirms.
 /// </summary>
@@ -23,6 +23,11 @@ public class InventoryScreen : MonoBehaviour
 		ItemDV.itemName.Clear();
 		foreach (string name in EGHttpResponseXedien.instance.m_Inventory.Keys)
 		{
+			// Only the items, parts and chests; the cars, their tuning levels and the drivers are not listed.
+			if (!System.Enum.IsDefined(typeof(CBQuanLy.LoaiVatPham), name) && !name.Contains("_Part") && !name.StartsWith("car_") && !name.Contains("_Chest"))
+			{
+				continue;
+			}
 			ItemDV.itemName.Add(name);
 			ItemDV row = ((GameObject)Instantiate(Resources.Load("UI/Prefabs/ItemDV"))).GetComponent<ItemDV>();
 			row.transform.parent = transform;

@@ -23,7 +23,12 @@ public class ItemDV : MonoBehaviour
 	{
 		m_Name = name;
 		gameObject.name = name;
+		// Items that the chest board does not name (Turbo, ToolBox, DauTrau) go by their localization key.
 		nameLabel.text = BangMoRuong.ItemToDisplayName(name);
+		if (nameLabel.text.Length == 0)
+		{
+			nameLabel.text = Localization.instance.Get(name);
+		}
 		countLabel.text = EGHttpResponseXedien.instance.m_Inventory[name].m_iQuanlity.ToString();
 		NGUITools.SetActive(useButton, name.Contains("_Chest"));
 	}

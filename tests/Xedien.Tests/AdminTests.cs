@@ -32,6 +32,8 @@ public class AdminTests : GameTest
 			Until(() => response.m_GamerInfo.m_uid == demo.Uid && DangTai.currentDangTai == null);
 			screen.SendMessage("OnGetFriendListClick");
 			Until(() => response.m_PlayGameFriend.ContainsKey("admin_friend"));
+			screen.SendMessage("OnSendTurnClick");
+			Until(() => { lock (Server.Lock) return friend.Mailbox.Any(m => m.Type == 1); });
 			screen.SendMessage("OnGetMailListClick");
 			Until(() => response.m_Mailbox.ContainsKey("7"));
 			screen.SendMessage("OnUseMailClick");

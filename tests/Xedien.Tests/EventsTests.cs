@@ -60,6 +60,7 @@ public class EventsTests : GameTest
 		Assert.Equal("Nhận thưởng", ClaimText(list.items[0], 1));
 		Click(Claim(list.items[0], 1).gameObject);					// CLAIM_FACEBOOK_REWARD
 		Assert.True(p.FacebookRewardClaimed);
+		Assert.Equal(p.Coin, CBQuanLy.instance.myTrophy);			// the coin a purchase checks, at once
 		Assert.Equal("Đã nhận", ClaimText(list.items[0], 1));
 		Assert.False(Claim(list.items[0], 1).isEnabled);
 		Click(Claim(list.items[0], 0).gameObject);					// FIRST_PAYMENT
