@@ -79,6 +79,7 @@ public static class Levels
 	{
 		GameObject root = LobbyRoot = new GameObject("Panel");
 		root.SetActive(false);
+		root.AddComponent<DichThuatQuanLy>();	// the panel's localizer: its Start fixes the language (Vietnamese)
 		Go("Popup", root).tag = "Popup";
 		Go("Popup2", root).tag = "Popup2";
 

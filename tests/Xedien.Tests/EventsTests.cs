@@ -132,7 +132,7 @@ public class EventsTests : GameTest
 		shop.cardSerialInput.text = serial;
 		shop.cardPincodeInput.text = "123456789";
 		Click(shop.transform.Find("NapThe/NapBtn").gameObject);
-		Assert.Equal("PopupNapTheResultUnknown", Lobby.Answer());
+		Assert.Equal(Lobby.Reads("PopupNapTheResultUnknown"), Lobby.Answer());
 		Assert.Null(MuaXuScreen.getThis);
 		return serial;
 	}
@@ -199,7 +199,7 @@ public class EventsTests : GameTest
 			Click(shop.transform.Find("NapThe/NapBtn").gameObject);
 		}
 		Lobby.Frames(10);
-		Assert.Equal(key, Lobby.DialogText());
+		Assert.Equal(Lobby.Reads(key), Lobby.DialogText());
 		Assert.Equal(cards, Server.Cards.Count);
 	}
 
@@ -213,14 +213,14 @@ public class EventsTests : GameTest
 		Click(GameObject.Find("VerifyBtn"));
 		Assert.Equal(Response.m_ContactsHelper.GetDeviceNumber(), phone.PhoneInput.text);
 		Click(GameObject.Find("SendBtn"));
-		Assert.Equal("PopupSendPhoneNumSuccess", Lobby.Answer());
+		Assert.Equal(Lobby.Reads("PopupSendPhoneNumSuccess"), Lobby.Answer());
 		Assert.Equal(phone.PhoneInput.text, p.Phone);
 		Assert.True(phone.ConfirmObj.activeSelf && !phone.SendObj.activeSelf);
 
 		long gold = p.Gold;
 		phone.CodeInput.text = p.SmsCode;
 		Click(GameObject.Find("ConfirmBtn"));
-		Assert.Equal("PopupSendConfirmPhoneNumCodeSuccess", Lobby.Answer());
+		Assert.Equal(Lobby.Reads("PopupSendConfirmPhoneNumCodeSuccess"), Lobby.Answer());
 		Assert.True(p.PhoneConfirmed);
 		Assert.Equal(gold + 1000, p.Gold);
 		Assert.Equal(p.Gold.ToString(), Lobby.Get<ThongTinTienBac>().label[0].text);
@@ -262,7 +262,7 @@ public class EventsTests : GameTest
 			phone.CodeInput.text = code;
 			Click(GameObject.Find("ConfirmBtn"));
 		}
-		Assert.Equal(key, Lobby.DialogText());
+		Assert.Equal(Lobby.Reads(key), Lobby.DialogText());
 		Assert.Equal(number == null, p.Phone != null);
 		Assert.False(p.PhoneConfirmed);
 	}

@@ -142,10 +142,10 @@ public class FriendsTests : GameTest
 		Assert.Contains(rows, r => r.isMe && r.userName == me.DisplayName);
 
 		Click(rows.First(r => r.userName == star.DisplayName), "InviteBtn");
-		Assert.Equal("Popup_ConfirmInviteFriend", Lobby.Answer());
+		Assert.Equal(Lobby.Reads("Popup_ConfirmInviteFriend", star.DisplayName), Lobby.Answer());
 		Lobby.Settle();
 
-		Assert.Equal("Popup_InviteFriendSuccess", Lobby.Answer());
+		Assert.Equal(Lobby.Reads("Popup_InviteFriendSuccess"), Lobby.Answer());
 		Assert.Contains(star.Uid, me.Friends);
 	}
 
@@ -157,7 +157,7 @@ public class FriendsTests : GameTest
 		GameServer.Player me = null, friend = Player("Friend");
 		Lobby.Enter(Server, p => { me = p; Server.MakeFriends(p, friend); });
 		XepHangDV row = Rows<XepHangDV>().Single(r => !r.isMe);
-		Assert.Equal("XepHangDVTangLuot", row.sendTurnLabel.text);
+		Assert.Equal(Lobby.Reads("XepHangDVTangLuot"), row.sendTurnLabel.text);
 		Assert.False(Rows<XepHangDV>().Single(r => r.isMe).giftButton.isEnabled);
 
 		Click(row, "GiftBtn");
@@ -187,7 +187,8 @@ public class FriendsTests : GameTest
 		Click(main, "MailBtn");
 		Lobby.Settle();
 		QuaTangDV[] rows = Rows<QuaTangDV>();
-		Assert.Equal(new[] { "Mail_sendturn", "Mail_gift", "Mail_gift", "Mail_msg" }, rows.Select(r => r.m_Content.text));
+		Assert.Equal(new[] { Lobby.Reads("Mail_sendturn", "Bạn"), Lobby.Reads("Mail_gift", "Quà", Lobby.Reads("PremiumOil")),
+			Lobby.Reads("Mail_gift", "Quà", Lobby.Reads("Mail_gift_gold")), Lobby.Reads("Mail_msg", "Admin", "Chào") }, rows.Select(r => r.m_Content.text));
 
 		Click(rows[0], "GetBtn");
 		Lobby.Settle();
@@ -197,7 +198,7 @@ public class FriendsTests : GameTest
 
 		Click(main.viewPortRank.getAllTurnBtn);
 		Lobby.Settle();
-		Assert.Equal(new[] { "Mail_msg" }, Rows<QuaTangDV>().Select(r => r.m_Content.text));
+		Assert.Equal(new[] { Lobby.Reads("Mail_msg", "Admin", "Chào") }, Rows<QuaTangDV>().Select(r => r.m_Content.text));
 		Assert.Equal(2500, me.Gold);
 		Assert.Equal(me.Gold, CBQuanLy.instance.myMoney);
 		Assert.Equal(2, EGHttpResponse.instance.m_Inventory["PremiumOil"].m_iQuanlity);
@@ -218,11 +219,11 @@ public class FriendsTests : GameTest
 		Lobby.Frames(2);
 
 		Click(Rows<MoiBanDV>()[0], "InviteBtn");
-		Assert.Equal("PopupSendInviteSMS", Lobby.Answer());
+		Assert.Equal(Lobby.Reads("PopupSendInviteSMS", "0912000001", "An"), Lobby.Answer());
 		Lobby.Settle();
 
 		Assert.Equal("0912000001", EG.SMSHelper.sent.Single().phone);
-		Assert.Equal("InviteReward5", Lobby.Answer());
+		Assert.Equal(Lobby.Reads("InviteReward5"), Lobby.Answer());
 		Assert.Contains("0912000001", me.Invited);
 		Assert.Equal(5, EGHttpResponse.instance.m_GamerInfo.m_iTotalInviteCount);
 		Assert.True(main.viewPortRank.inviteReward.reward5_checked.activeSelf);
@@ -251,8 +252,8 @@ public class FriendsTests : GameTest
 		Assert.False(rows[1].inviteButton.isEnabled);
 
 		Click(rows[0], "InviteBtn");
-		Assert.Equal("Facebook_Invite_Confirm", Lobby.Answer());
-		Assert.Equal("Facebook_Invite_Success", Lobby.Answer());
+		Assert.Equal(Lobby.Reads("Facebook_Invite_Confirm", "Bạn Facebook"), Lobby.Answer());
+		Assert.Equal(Lobby.Reads("Facebook_Invite_Success"), Lobby.Answer());
 		Lobby.Settle();
 
 		Assert.Equal("apprequests", FacebookAndroid.dialogs.Single().Key);

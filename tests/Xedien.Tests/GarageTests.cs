@@ -69,7 +69,7 @@ public class GarageTests : LobbyTest
 		Lobby.Click(garage, "UpgradeBtn");
 		Lobby.Click(garage, "UpgradeBoard/TuneSpeedBtn");
 
-		Assert.Equal("GoldEmpty", Lobby.Answer());
+		Assert.Equal(Lobby.Reads("GoldEmpty"), Lobby.Answer());
 		Assert.NotNull(MuaVangScreen.getThis);
 		Assert.Equal(50, p.Gold);
 		Assert.Equal(0, p.Item("PinkMiniVan_C_spd_1"));
@@ -84,7 +84,7 @@ public class GarageTests : LobbyTest
 		GameServer.Player p = Enter(x => { Tuned(x, "PinkMiniVan_C", 9, 9, 9); foreach (string k in parts) x.Items[k] = 1; });
 		NhaXeScreen garage = Lobby.Open<NhaXeScreen>("GarageBtn");
 		Lobby.Click(garage, "UpgradeBtn");
-		Assert.Equal("UpClass_Dialog", Lobby.Answer());
+		Assert.Equal(Lobby.Reads("UpClass_Dialog"), Lobby.Answer());
 		Lobby.Settle();
 
 		Assert.Equal(CBQuanLy.CapDoXe.B, Car(CBQuanLy.LoaiXe.PinkMiniVan).classType);
@@ -105,7 +105,7 @@ public class GarageTests : LobbyTest
 		GameServer.Player p = Enter(x => { Tuned(x, "PinkMiniVan_C", 9, 9, 9); x.Items["car_body_B"] = 1; });
 		NhaXeScreen garage = Lobby.Open<NhaXeScreen>("GarageBtn");
 		Lobby.Click(garage, "UpgradeBtn");
-		Assert.Equal("ComponentEmpty", Lobby.Answer());
+		Assert.Equal(Lobby.Reads("ComponentEmpty"), Lobby.Answer());
 
 		Assert.Equal(CBQuanLy.Cuaso.MuaDoScreen, Lobby.Main.currentMenu);
 		Assert.Equal(0, p.Item("PinkMiniVan_B"));
@@ -120,7 +120,7 @@ public class GarageTests : LobbyTest
 		Lobby.Click(garage, "Tabs/TabNotHave");
 		Assert.Equal(CBQuanLy.LoaiXe.CyanMiniVan, CBQuanLy.instance.carName);
 		Lobby.Click(garage, "BuyBtn");
-		Assert.Equal("BuyCar_Dialog", Lobby.Answer());
+		Assert.Equal(Lobby.Reads("BuyCar_Dialog", Lobby.Reads("CarName_CyanMiniVan")), Lobby.Answer());
 		Lobby.Settle();
 
 		Assert.Equal(1, p.Item("CyanMiniVan_B"));
@@ -137,7 +137,7 @@ public class GarageTests : LobbyTest
 		NhaXeScreen garage = Lobby.Open<NhaXeScreen>("GarageBtn");
 		Lobby.Click(garage, "Tabs/TabNotHave");
 		Lobby.Click(garage, "BuyBtn");
-		Assert.Equal("PartEmpty", Lobby.Answer(false));
+		Assert.Equal(Lobby.Reads("PartEmpty"), Lobby.Answer(false));
 		Lobby.Settle();
 
 		Assert.Equal(19, p.Item("CyanMiniVan_B_Part"));
@@ -195,7 +195,7 @@ public class GarageTests : LobbyTest
 		Until(() => garage.screenShotBoard.activeSelf);
 		Assert.Contains("publish_actions", FacebookAndroid.publishPermissions);
 		Lobby.Click(garage, "ScreenShotBoard/ShareFinishBtn");
-		Assert.Equal("Facebook_Share_Success", Lobby.Answer());
+		Assert.Equal(Lobby.Reads("Facebook_Share_Success"), Lobby.Answer());
 		Lobby.Settle();
 
 		Assert.Equal(new[] { "" }, Facebook.instance.posts);	// the comment left as its placeholder: no caption

@@ -92,6 +92,12 @@ public static class Lobby
 		return text;
 	}
 
+	/// <summary>What the player reads for a text key: the language file's text with the values put in.</summary>
+	public static string Reads(string key, params object[] values)
+	{
+		return string.Format(Localization.instance.Get(key), values);
+	}
+
 	/// <summary>The text of the dialog on screen, or null.</summary>
 	public static string DialogText()
 	{

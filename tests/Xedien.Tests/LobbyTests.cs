@@ -30,7 +30,7 @@ public class LobbyTests : LobbyTest
 		});
 
 		Assert.Equal("Giải đua cuối tuần", Lobby.Answer());
-		Assert.Equal("LoginReward2", Lobby.Answer());	// gold only
+		Assert.Equal(Lobby.Reads("LoginReward2", 100), Lobby.Answer());	// gold only
 		Assert.Equal("Thư 1", Lobby.Answer());
 		Assert.Equal("Thư 2", Lobby.Answer());
 		Lobby.Frames(3);

@@ -131,7 +131,7 @@ public class RaceTests : GameTest
 		Player.coin = 7;
 		Player.defOil = 0f;
 		Until(() => Shown("Result"), 10);
-		Assert.Equal("GoldRateEvent", GameObject.Find("Result").GetComponent<BangKetQua>().lbCoin.text);
+		Assert.Equal(Lobby.Reads("GoldRateEvent", Player.coin, 2, 2 * Player.coin), GameObject.Find("Result").GetComponent<BangKetQua>().lbCoin.text);
 		Assert.Equal(2000 + 2 * Player.coin, p.Gold);
 	}
 
@@ -163,7 +163,7 @@ public class RaceTests : GameTest
 		Assert.Same(BangKetQua.texture, board.screenShotBoard.transform.Find("Texture").GetComponent<UITexture>().mainTexture);
 		board.comment.text = "My best run";
 		Lobby.Click(board, "ScreenShotBoard/ShareFinishBtn");
-		Assert.Equal("Facebook_Share_Success", Lobby.Answer());
+		Assert.Equal(Lobby.Reads("Facebook_Share_Success"), Lobby.Answer());
 		Lobby.Settle();
 
 		Assert.Equal(new[] { "My best run" }, Facebook.instance.posts);
@@ -208,7 +208,7 @@ public class RaceTests : GameTest
 		Lobby.Enter(Server, x => { p = x; x.Turn = 0; });
 		UICamera.Click(GameObject.Find("GameStartButton"));
 		Frames(30);
-		Assert.Equal("TireEmtpy", Lobby.DialogText());
+		Assert.Equal(Lobby.Reads("TireEmtpy"), Lobby.DialogText());
 		Assert.Equal("Nhaxe", Application.loadedLevelName);
 		Assert.Equal(0, p.Turn);
 	}

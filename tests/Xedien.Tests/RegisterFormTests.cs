@@ -19,7 +19,7 @@ public class RegisterFormTests : GameTest
 		form.SendMessage("OnRegisterClick");
 		Frames(10);
 
-		Assert.Equal(key, Dialog().localPool.GetLabel("dialog_content").text);
+		Assert.Equal(Lobby.Reads(key), Dialog().localPool.GetLabel("dialog_content").text);
 		Assert.Equal(players, Server.Players.Count);
 	}
 }

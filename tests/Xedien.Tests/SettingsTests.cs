@@ -118,7 +118,7 @@ public class SettingsTests : GameTest
 	}
 
 	// J31: the driver list's texts: each label and its localizer found by its child's name (DichThuatQuanLy), the
-	// keys localized (no language file: the key itself), the language fixed to Vietnamese.
+	// keys localized from the language file, the language fixed to Vietnamese.
 	[Fact]
 	public void LocalizationFindsLabelsByNameInVietnamese()
 	{
@@ -127,9 +127,9 @@ public class SettingsTests : GameTest
 		DichThuatQuanLy local = GameObject.Find("DriverList").GetComponent<DichThuatQuanLy>();
 		Assert.Equal("Vietnamese", Localization.instance.currentLanguage);
 		Assert.Same(GameObject.Find("Driver2_desc").GetComponent<UILabel>(), local.GetLabel("Driver2_desc"));
-		Assert.Equal("Driver2_desc", local.GetLabel("Driver2_desc").text);
+		Assert.Equal(Lobby.Reads("Driver2_desc"), local.GetLabel("Driver2_desc").text);
 		Assert.Equal("DriverUsed", local.GetLocalize("Driver1_cost").key);		// the driver in use
-		Assert.Equal("DriverUsed", local.GetLabel("Driver1_cost").text);
+		Assert.Equal(Lobby.Reads("DriverUsed"), local.GetLabel("Driver1_cost").text);
 	}
 
 	// J32: below the maximum one turn comes back each 600 s. The login reply says how far the running 600 s are;

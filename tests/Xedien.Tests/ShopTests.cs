@@ -58,7 +58,7 @@ public class ShopTests : LobbyTest
 		Lobby.Open<LaiXeScreen>("DriverBtn");
 		LaiXeDV list = GameObject.Find("DriverList").GetComponent<LaiXeDV>();
 		Lobby.Click(list, "Driver2");
-		Assert.Equal("BuyDriver_Dialog", Lobby.Answer());
+		Assert.Equal(Lobby.Reads("BuyDriver_Dialog", Lobby.Reads("Driver2_name")), Lobby.Answer());
 		Lobby.Settle();
 
 		Assert.Equal(1, p.Item("Driver2"));
@@ -81,12 +81,12 @@ public class ShopTests : LobbyTest
 		GameServer.Player p = Enter(x => x.Turn = 0);
 		NhaXeScreen garage = Lobby.Open<NhaXeScreen>("GarageBtn");
 		Lobby.Click(garage, "GameStartBtn");
-		Assert.Equal("TireEmtpy", Lobby.Answer());
+		Assert.Equal(Lobby.Reads("TireEmtpy"), Lobby.Answer());
 		GameObject shop = GameObject.Find("ShopTurn");
 		Assert.Equal("5", Text(shop, "Turn1/Gold1Cost"));
 		Lobby.Click(shop.transform, "Turn1");
-		Assert.Equal("Popup_BuyTurn", Lobby.Answer());
-		Assert.Equal("Popup_BuyTurnComplete", Lobby.Answer());
+		Assert.Equal(Lobby.Reads("Popup_BuyTurn", 5, 5), Lobby.Answer());
+		Assert.Equal(Lobby.Reads("Popup_BuyTurnComplete", 5), Lobby.Answer());
 
 		Assert.Equal(5, p.Turn);
 		Assert.Equal(15, p.Coin);
@@ -106,8 +106,8 @@ public class ShopTests : LobbyTest
 		GameObject shop = GameObject.Find("ShopGold");
 		Assert.Equal("4", Text(shop, "Gold1Btn/BuyGoldCost"));
 		Lobby.Click(shop.transform, "Gold1Btn");
-		Assert.Equal("Popup_BuyGold", Lobby.Answer());
-		Assert.Equal("Popup_BuyGoldComplete", Lobby.Answer());
+		Assert.Equal(Lobby.Reads("Popup_BuyGold", 4, 500), Lobby.Answer());
+		Assert.Equal(Lobby.Reads("Popup_BuyGoldComplete", 500), Lobby.Answer());
 
 		Assert.Equal(2500, p.Gold);
 		Assert.Equal(16, p.Coin);

@@ -1,4 +1,6 @@
-// Stand-in for NGUI 2.x Localization and UILocalize: no language file is written, so Get returns the key it lacks, as NGUI does.
+// Stand-in for NGUI 2.x Localization and UILocalize: setting currentLanguage loads the language file of that name, as NGUI
+// does (a TextAsset from Resources, lines "key = value": src/Resources/Vietnamese.txt); Get returns its value, or the key it lacks.
+using System.Collections.Generic;
 using UnityEngine;
 
 public class Localization : MonoBehaviour
@@ -27,17 +29,31 @@ public class Localization : MonoBehaviour
 	public string startingLanguage = "English";
 
 	string mLanguage;
+	Dictionary<string, string> mDictionary = new Dictionary<string, string>();
 
-	/// <summary>The language name; setting it loads nothing (there is no language file) and keeps the name.</summary>
+	/// <summary>The language name; setting it loads the language file of that name (none found: no values).</summary>
 	public string currentLanguage
 	{
 		get { return string.IsNullOrEmpty(mLanguage) ? startingLanguage : mLanguage; }
-		set { mLanguage = value; }
+		set
+		{
+			if (mLanguage == value) return;
+			mLanguage = value;
+			mDictionary.Clear();
+			TextAsset txt = string.IsNullOrEmpty(value) ? null : Resources.Load(value, typeof(TextAsset)) as TextAsset;
+			if (txt == null) return;
+			foreach (string line in txt.text.Split('\n'))
+			{
+				int i = line.IndexOf('=');
+				if (i > 0) mDictionary[line.Substring(0, i).Trim()] = line.Substring(i + 1).Trim();
+			}
+		}
 	}
 
 	public string Get(string key)
 	{
-		return key;
+		string val;
+		return mDictionary.TryGetValue(key, out val) ? val : key;
 	}
 
 	void OnDestroy()

@@ -1,4 +1,5 @@
-// Stand-in for the Unity assets the game loads: Texture/Texture2D, Material, AudioClip, AnimationClip (blank placeholders).
+// Stand-in for the Unity assets the game loads: Texture/Texture2D, Material, AudioClip, AnimationClip (blank placeholders),
+// TextAsset (a text file's text, as the language file).
 namespace UnityEngine
 {
 	public class Texture : Object
@@ -34,6 +35,12 @@ namespace UnityEngine
 	public sealed class AudioClip : Object
 	{
 		public float length { get; set; }
+	}
+
+	public sealed class TextAsset : Object
+	{
+		internal TextAsset(string text) { this.text = text; }
+		public string text { get; private set; }
 	}
 
 	public sealed class AnimationClip : Object
