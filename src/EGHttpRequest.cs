@@ -238,6 +238,8 @@ public class EGHttpRequest : MonoBehaviour
 		writer.Write(coin);
 		writer.WritePropertyName("score");
 		writer.Write(score);
+		writer.WritePropertyName("chest");	// the event car's chest taken in the race
+		writer.Write(XeDichQuanLy.eventCarHit);
 		WriteStrings(writer, "items", s_DelayUseItems);
 		Send(EGHttpConfig.HTTP_MESSAGE_ID.FINISH_GAME, writer, request);
 	}

@@ -112,8 +112,13 @@ public partial class GameServer
 
 	Player NewPlayer()
 	{
-		Player p = new Player { Uid = (10000 + m_NextUid++).ToString(), TurnTime = Now };
+		Player p = new Player { Uid = (10000 + m_NextUid++).ToString(), TurnTime = Now, LoginMsg = News };
 		Players.Add(p);
+		if (!string.IsNullOrEmpty(Gift))	// the operator's gift: Gold, Coin, Turn or an item, as QuaTangDV names it
+		{
+			string[] g = Gift.Split('*');
+			p.Mailbox.Add(new Mail { Mid = (m_NextMid++).ToString(), Type = 2, Title = "Ban quản trị", Content = g[0], Item = g[0], Quantity = g.Length > 1 ? int.Parse(g[1]) : 1 });
+		}
 		return p;
 	}
 
@@ -308,7 +313,7 @@ public partial class GameServer
 		return r;
 	}
 
-	// FINISH_GAME (6): the race's gold is added, the best score kept, the items used taken.
+	// FINISH_GAME (6): the race's gold is added, the best score kept, the items used taken, the event chest given.
 	JsonObject FinishGame(Player p, JsonObject q)
 	{
 		int gold = Int(q, "coin"), score = Int(q, "score");
@@ -324,6 +329,11 @@ public partial class GameServer
 				p.Items[name]--;
 				Count(p, ITEM_USED, 1);
 			}
+		if (Str(q, "chest") == "true" && EventCar != "")	// the event car's chest, taken in the race
+		{
+			p.Items[EventChest] = p.Item(EventChest) + 1;
+			used.Add(EventChest);
+		}
 		if (score > p.Highscore)
 		{
 			p.Highscore = score;
@@ -614,6 +624,7 @@ public partial class GameServer
 			throw new Refused(3, "Số điện thoại đã được dùng.");
 		p.Phone = phone;
 		p.SmsCode = m_Random.Next(1000, 10000).ToString();
+		Console.WriteLine("SMS to " + phone + ": " + p.SmsCode);	// the text message, as the phone receives it
 		return Ok();
 	}
 

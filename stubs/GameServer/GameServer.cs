@@ -5,7 +5,9 @@
 // (1 OK, 0 wrong or expired token, 2 wrong account or password, 100 logged in elsewhere, 3 refused)
 // and "mgs". Run it as a program (arguments: the port, 0 or none = a free port; then optionally the event
 // car and the gold rate, e.g. "0 any 2") or in-process with GameServer.Start(); tests read and set its state
-// through the public members.
+// through the public members. Settings (environment variables, for both): XEDIEN_EVENT_CAR, XEDIEN_GOLD_RATE,
+// XEDIEN_EVENT_CHEST (the chest for hitting the event car), XEDIEN_NEWS (the login news), XEDIEN_GIFT (each new
+// player's gift mail, "Gold*5000" or "PremiumOil*3").
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -32,7 +34,7 @@ public partial class GameServer
 		public long Gold = 2000, Highscore;
 		public int Coin = 20, Turn = MAX_TURN;
 		public DateTime TurnTime;			// when the running turn regeneration started
-		public Dictionary<string, int> Items = new Dictionary<string, int> { { "PinkMiniVan_C", 1 } };
+		public Dictionary<string, int> Items = new Dictionary<string, int> { { "PinkMiniVan_C", 1 }, { "BH_B", 1 } };	// the cars owned from the start (ThongTinXeCSDL)
 		public HashSet<string> Friends = new HashSet<string>();			// uids
 		public Dictionary<string, DateTime> TurnSent = new Dictionary<string, DateTime>();	// friend uid -> last turn sent
 		public List<Mail> Mailbox = new List<Mail>();
@@ -81,8 +83,11 @@ public partial class GameServer
 	public readonly Dictionary<string, ShopItem> Shop = new Dictionary<string, ShopItem>();
 	public readonly List<Card> Cards = new List<Card>();
 	public readonly object Lock = new object();		// held while a request is answered
-	public string EventCar = "";	// the traffic type (XeDich.LoaiXeDich number) or "any" carrying the event chest; "" none
-	public double GoldRate = 1;		// the race's coins are multiplied by it
+	public string EventCar = Environment.GetEnvironmentVariable("XEDIEN_EVENT_CAR") ?? "";	// the traffic type (XeDich.LoaiXeDich number) or "any" carrying the event chest; "" none
+	public double GoldRate = double.Parse(Environment.GetEnvironmentVariable("XEDIEN_GOLD_RATE") ?? "1", System.Globalization.CultureInfo.InvariantCulture);	// the race's coins are multiplied by it
+	public string EventChest = Environment.GetEnvironmentVariable("XEDIEN_EVENT_CHEST") ?? "Event_Car_Chest";	// put into the inventory for hitting the event car
+	public string News = Environment.GetEnvironmentVariable("XEDIEN_NEWS") ?? "";		// each new player's LoginMsg
+	public string Gift = Environment.GetEnvironmentVariable("XEDIEN_GIFT");			// "name*count" mailed to each new player; null none
 
 	HttpListener m_Listener;
 	Thread m_Thread;

@@ -205,6 +205,26 @@ public class FriendsTests : GameTest
 		Assert.Equal(new[] { "m1" }, me.Mailbox.Select(m => m.Mid));
 	}
 
+	// The server's gift setting: a new player's mailbox holds the gift; its row's GetBtn claims it (USE_MAIL) and the
+	// gold follows the reply.
+	[Fact]
+	public void GiftSettingMailsANewPlayerGoldToClaim()
+	{
+		Server.Gift = "Gold*500";
+		GameServer.Player me = null;
+		BangDKChinh main = Lobby.Enter(Server, p => me = p);
+		Click(main, "MailBtn");
+		Lobby.Settle();
+		QuaTangDV row = Rows<QuaTangDV>().Single();
+		Assert.Equal("Gold", row.data.m_content);
+
+		Click(row, "GetBtn");
+		Lobby.Settle();
+		Assert.Empty(me.Mailbox);
+		Assert.Equal(2500, me.Gold);
+		Assert.Equal(me.Gold, CBQuanLy.instance.myMoney);
+	}
+
 	// J12 (SMS): a device contact's invite sends the SMS; once the device reports it sent, SEND_PLAY_GAME_INVITE
 	// counts it; the fifth invite checks the 5 reward and shows its popup.
 	[Fact]

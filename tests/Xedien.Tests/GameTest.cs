@@ -40,6 +40,9 @@ public abstract class GameTest : IDisposable
 		EG.DeviceContacts.contacts = new string[0, 2];
 		Server.EventCar = "";
 		Server.GoldRate = 1;
+		Server.EventChest = "Event_Car_Chest";
+		Server.News = "";
+		Server.Gift = null;
 	}
 
 	public virtual void Dispose()

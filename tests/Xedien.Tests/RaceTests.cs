@@ -135,6 +135,24 @@ public class RaceTests : GameTest
 		Assert.Equal(2000 + 2 * Player.coin, p.Gold);
 	}
 
+	// Hitting the event car takes its chest: FINISH_GAME carries it and the server puts the setting's chest into the
+	// inventory, on both sides.
+	[Fact]
+	public void EventCarHitPutsItsChestInTheInventory()
+	{
+		Server.EventCar = "any";
+		Server.EventChest = "Silver_Chest";
+		GameServer.Player p = StartRace();
+		Player.totalPoint = 9000;
+		Until(() => Levels.RaceRoot.GetComponentsInChildren<XeDich>().Any(x => x.m_bEventCar), 30);
+		Levels.RaceRoot.GetComponentsInChildren<XeDich>().First(x => x.m_bEventCar).Init(Player.currentLine, Player.transform.localPosition.z + 4);
+		Until(() => XeDichQuanLy.eventCarHit, 3);
+		Player.defOil = 0f;
+		Until(() => Shown("Result"), 10);
+		Assert.Equal(1, p.Item("Silver_Chest"));
+		Assert.Equal(1, EGHttpResponse.instance.m_Inventory["Silver_Chest"].m_iQuanlity);
+	}
+
 	// The result board's return button goes back to the lobby, on the screen it names (the shop).
 	[Fact]
 	public void ResultBoardReturnsToTheShop()
