@@ -17,6 +17,7 @@
 // With no input it plays the guest login and prints the player that the server gave.
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using UnityEngine;
@@ -46,7 +47,7 @@ static class Example
 		foreach (string f in (Environment.GetEnvironmentVariable("XEDIEN_FACEBOOK_FRIENDS") ?? "").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
 		{
 			string[] v = f.Split(',');
-			System.Collections.Generic.Dictionary<string, object> friend = new System.Collections.Generic.Dictionary<string, object> { { "id", v[0].Trim() }, { "name", v.Length > 1 ? v[1].Trim() : v[0].Trim() } };
+			Dictionary<string, object> friend = new Dictionary<string, object> { { "id", v[0].Trim() }, { "name", v.Length > 1 ? v[1].Trim() : v[0].Trim() } };
 			if (v.Length > 2 && v[2].Trim() == "plays")
 				friend["installed"] = true;
 			Facebook.instance.friends.Add(friend);
