@@ -174,6 +174,7 @@ static class Example
 					Console.WriteLine("Usage: wait <seconds>");
 				else
 				{
+					EngineHost.RunUntil(() => EngineHost.PendingRequests == 0);	// replies to requests already sent come first
 					if (s_Server != null)
 						s_Server.AdvanceTime(TimeSpan.FromSeconds(n));
 					Run(() => false, n);

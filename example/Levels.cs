@@ -34,6 +34,7 @@ public static class Levels
 	{
 		GameObject root = new GameObject("LoginScreen");
 		root.SetActive(false);
+		root.AddComponent<DichThuatQuanLy>();	// the level's localizer, as the lobby's
 		LoginScreen screen = root.AddComponent<LoginScreen>();
 		LoginForm form = Add<LoginForm>("LoginForm", root);
 		GameObject f = form.gameObject;
@@ -211,6 +212,7 @@ public static class Levels
 		FirstPaymentRewardBoard first = Add<FirstPaymentRewardBoard>("FirstPaymentReward", root);
 		first.rewardBtn = Button("RewardBtn", first.gameObject, first.gameObject, "ReceiveReward");
 		first.payBtn = Button("PayBtn", first.gameObject, first.gameObject, "Pay");
+		Button("CancelBtn", first.gameObject, first.gameObject, "Cancel");
 
 		// the event board (GUIEventList: "ItemContainer", "ButtonClose"; Awake hides it) and its button
 		GameObject events = Go("EventList", root);

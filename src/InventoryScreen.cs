@@ -23,8 +23,9 @@ public class InventoryScreen : MonoBehaviour
 		ItemDV.itemName.Clear();
 		foreach (string name in EGHttpResponseXedien.instance.m_Inventory.Keys)
 		{
-			// Only the items, parts and chests; the cars, their tuning levels and the drivers are not listed.
-			if (!System.Enum.IsDefined(typeof(CBQuanLy.LoaiVatPham), name) && !name.Contains("_Part") && !name.StartsWith("car_") && !name.Contains("_Chest"))
+			// Only the items, parts and chests held; the cars, their tuning levels, the drivers and what is used up are not listed.
+			if (!System.Enum.IsDefined(typeof(CBQuanLy.LoaiVatPham), name) && !name.Contains("_Part") && !name.StartsWith("car_") && !name.Contains("_Chest")
+				|| EGHttpResponseXedien.instance.m_Inventory[name].m_iQuanlity <= 0)
 			{
 				continue;
 			}

@@ -103,9 +103,8 @@ public class QuaTangDV : MonoBehaviour
             {
                 string name = ((CBQuanLy.LoaiXe)i).ToString();
 
-                // A car matches if its name appears anywhere in the code, and the last match in
-                // enum order wins.
-                if (code_name.Contains(name))
+                // A car matches if its name is the code's text before its first '_'.
+                if (code_name.Split('_')[0] == name)
                 {
                     string carKey = "CarName_" + name;
                     itemKey = Localization.instance.Get(carKey);

@@ -723,7 +723,7 @@ public partial class GameServer
 
 	JsonArray WorldList(Player me, IEnumerable<Player> list, bool withMe)
 	{
-		List<Player> ranked = Players.OrderByDescending(x => x.Highscore).ToList();
+		List<Player> ranked = Players.Where(x => x.DisplayName != "" || x == me).OrderByDescending(x => x.Highscore).ToList();	// the nameless are not listed
 		List<Player> shown = list.ToList();
 		if (withMe && !shown.Contains(me))
 			shown.Add(me);

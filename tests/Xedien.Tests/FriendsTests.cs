@@ -206,6 +206,16 @@ public class FriendsTests : GameTest
 		Assert.Equal(new[] { "m1" }, me.Mailbox.Select(m => m.Mid));
 	}
 
+	// A car gift's row names the car its code begins with: CyanMiniVan_A is not MiniVan.
+	[Fact]
+	public void CarGiftRowNamesItsCar()
+	{
+		BangDKChinh main = Lobby.Enter(Server, p => p.Mailbox.Add(new GameServer.Mail { Mid = "c1", Type = 2, Title = "Quà", Content = "CyanMiniVan_A", Item = "CyanMiniVan_A", Quantity = 1 }));
+		Click(main, "MailBtn");
+		Lobby.Settle();
+		Assert.Equal(Lobby.Reads("Mail_gift", "Quà", Lobby.Reads("CarName_CyanMiniVan")), Rows<QuaTangDV>().Single().m_Content.text);
+	}
+
 	// The server's gift setting: a new player's mailbox holds the gift; its row's GetBtn claims it (USE_MAIL) and the
 	// gold follows the reply.
 	[Fact]

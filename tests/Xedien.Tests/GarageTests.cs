@@ -96,6 +96,8 @@ public class GarageTests : LobbyTest
 			Assert.Equal(0, p.Item(k));
 			Assert.Equal(0, Held(k));
 		}
+		Lobby.Click(garage.inventoryButton.gameObject);	// the parts used up have no row
+		Assert.Null(garage.inventoryBoard.transform.Find("ItemList").Find("car_body_B"));
 	}
 
 	// J16: a missing part opens "ComponentEmpty", whose yes leads to the shop.

@@ -18,6 +18,7 @@
 //   EngineHost.OpenedURLs, QuitRequested what Application.OpenURL / Quit asked for.
 //   EngineHost.PersistentDataPath        sets Application.persistentDataPath (else $XEDIEN_DATA_PATH, else temp/xedien-data).
 //   EngineHost.DeviceId                  SystemInfo.deviceUniqueIdentifier.  EngineHost.VibrateCount: Handheld.Vibrate calls.
+//   EngineHost.PendingRequests           the WWW requests on their way.
 //   Input: SetMouse(position, button0Down), PressKey(key) (GetKeyDown true during the next frame), SetTouches(touches).
 //   Screen: Screen.SetResolution(width, height, true).
 using System;
@@ -46,6 +47,7 @@ namespace UnityEngine
 
 		public static string DeviceId { get { return SystemInfo.s_DeviceId; } set { SystemInfo.s_DeviceId = value; } }
 		public static int VibrateCount { get { return Handheld.s_VibrateCount; } }
+		public static int PendingRequests { get { return WWW.Pending; } }
 
 		public static void Frame(float deltaTime = 1f / 30f)
 		{
