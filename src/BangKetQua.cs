@@ -158,7 +158,7 @@ public class BangKetQua : MonoBehaviour
         }
 
         // Full-screen RGB copy held in the static field until the finish button encodes and
-        // destroys it.
+        // destroys it, or the cancel button destroys it.
         texture = new Texture2D (Screen.width, Screen.height, TextureFormat.RGB24, false);
 		texture.ReadPixels (new Rect (0, 0, Screen.width, Screen.height), 0, 0);
 		texture.Apply ();
@@ -203,6 +203,7 @@ public class BangKetQua : MonoBehaviour
 
     void OnShareFacebookCancelButton()
     {
+        DestroyObject (texture);
         NGUITools.SetActive (this.screenShotBoard, false);
         this.isViewScreenShot = false;
     }

@@ -177,7 +177,7 @@ public class BangSoXepsan : UnityEngine.MonoBehaviour
 
 		if( fixedLastCh != null )
 		{
-			pos.x += divisionPadding;
+			pos.x -= divisionPadding;
 
 			fixedLastCh.cachedTransform.localPosition	= Vector3.zero;
 		}

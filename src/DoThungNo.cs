@@ -31,7 +31,7 @@ public class DoThungNo : DoCoSo {
 			mTrans.localPosition = localPosition;
 		}
 		
-		if (isDestroy) return;
+		if (isDestroy && !isExplosion) return;	// an exploding barrel goes on to the scroll and the off-screen check
 		
 		//Destroy
 		if(mTrans.localPosition.z < -10) {

@@ -75,7 +75,7 @@ public class DuLieuKetNoiXe : MonoBehaviour {
 				gameObject.AddComponent<Animation>();
 			
 			if (gameObject.GetComponent<TiepDat> () != null)
-				GameObject.Destroy (gameObject.GetComponent<TiepDat> ());
+				GameObject.DestroyImmediate (gameObject.GetComponent<TiepDat> ());
 		
 			for (int i = 0; i < (int)LoaiHoatDong.MAX_COUNT; ++i)
 			{
@@ -112,7 +112,7 @@ public class DuLieuKetNoiXe : MonoBehaviour {
                         {
                             animation.AddClip(jumpingAnim, procType.ToString());
                             if (gameObject.GetComponent<TiepDat>() != null)
-                                GameObject.Destroy(gameObject.GetComponent<TiepDat>());
+                                GameObject.DestroyImmediate(gameObject.GetComponent<TiepDat>());
 
                             TiepDat trigger = gameObject.AddComponent<TiepDat>();
                             trigger.landingClip = Resources.LoadAssetAtPath("Assets/02_Game/Sounds/jump landing.wav", typeof(AudioClip)) as AudioClip;

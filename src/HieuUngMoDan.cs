@@ -79,8 +79,9 @@ public class HieuUngMoDan : MonoBehaviour {
 			return;
 		}
 		
-		// Elapsed time is advanced after sampling, so the final frame draws mTo exactly before
-		// finishing.
+		// Elapsed time is advanced before sampling, so the frame that reaches _time draws mTo and
+		// finishes (and calls back) before an auto-destroy at _time removes the object.
+		mElapsedTime += Time.deltaTime;
 		float f = Mathf.Clamp01(mElapsedTime / mTime);
 		alpha = Mathf.Lerp(mFrom, mTo, f);
 		if (Mathf.Approximately(f, 1f))
@@ -88,9 +89,6 @@ public class HieuUngMoDan : MonoBehaviour {
 			mEnded = true;
 			OnFinishEffect();
 			Debug.Log("Fade End");
-		}
-		else {
-			mElapsedTime += Time.deltaTime;
 		}
 	}
 

@@ -1029,8 +1029,8 @@ public class NguoiChoi : XeCoSo
 		
 		float newAddedAcceleration = 0f;					// 가속 촉진 상태
 
-		// The run ends when both speed and fuel are exactly 0. Clear then runs every frame until
-		// the item button's timer has expired, and SendGameEnd is called each of those frames.
+		// The run ends when both speed and fuel are exactly 0. Clear hides the item button, which
+		// zeroes its timer, so SendGameEnd is called once, in this same frame.
 		if ( speed == 0f && defOil == 0f ) {
 			Clear ();
 			
@@ -2220,7 +2220,7 @@ public class NguoiChoi : XeCoSo
 					bonusAccelerationTime = 1.5f;
 					( (XeDich)dest ).isCheckScore = true;	// 2론 보정에 따른 중복상황을 방지(2론 이상에서 올라와다는 경우가 있어서)
 					
-					chaEffect.Set ( dest.mTrans.position.x < mTrans.position.x );
+					if ( chaEffect != null ) chaEffect.Set ( dest.mTrans.position.x < mTrans.position.x );
 					
 					
 					passingSound.Play ();

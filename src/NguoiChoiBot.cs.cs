@@ -511,6 +511,7 @@ public class NguoiChoiBot : XeCoSo
 		speed				   = NguoiChoi.instance.speed * 1.8f;
         cutin.PlayVoice(BangHienXe.LoaiTieng.BEGIN);
         bumperCount             = 1;
+        NGUITools.SetActive(bumperObject, true);
     }
     //************************************ 게임을 위해 Init ***********************************//
 
@@ -581,6 +582,10 @@ public class NguoiChoiBot : XeCoSo
                 isJumping = false;
             }
 
+        }
+        else
+        {
+            m_fJumpTimer = 0;           // the next jump plays its landing sound again
         }
         //----------------------------------------------------------
         if (bonusAccelerationTime > 0)
@@ -760,12 +765,7 @@ public class NguoiChoiBot : XeCoSo
             //-----------------------------------------------------------------
             // 충돌 발생 : 공격할 수 있었던 대상을 목록에서 제거
             //-----------------------------------------------------------------
-            if (slashList.Contains(carObj.gameObject) && damageElapsedTime == 0) {       // 타격 불가능하나 추월할 목록에 있다
-                ClashProc(carObj, carObj.speed, XeCoSo.TrangThaiVa.Edge);                                   // 자연스럽게 추월해버림
-                slashList.Remove(carObj.gameObject);
-            } else {
-                slashList.Remove(carObj.gameObject);
-            }
+            slashList.Remove(carObj.gameObject);
             switch (carObj.type) {
             case LoaiXe.XeDich:                         // 적과 내가 충돌
                 if (NguoiChoi.instance.isUsedNitro == true) {        // 적이 니트로를 사용할 때 처리
@@ -1207,7 +1207,7 @@ public class NguoiChoiBot : XeCoSo
                 moveFrontPosition   = this.mTrans.localPosition.z + 2f;
                 bonusAccelerationTime = 1.5f;
                 ((XeDich)dest).isCheckScore = true;
-                chaEffect.Set(dest.mTrans.position.x < this.mTrans.position.x);
+                if (chaEffect != null) chaEffect.Set(dest.mTrans.position.x < this.mTrans.position.x);
                 passingSound.Play();
                 if (!tutorialMgr.IsSucceedTutorial(HuongDanQuanLy.eMessageType.PTTutorial2)) {
                     tutorialMgr.Show(HuongDanQuanLy.eMessageType.PTTutorial2);

@@ -35,6 +35,7 @@ public class XeDich : XeCoSo
 	[HideInInspector]public bool isCheckScore;
 
 	public GameObject		eventEffect;
+	private GameObject		eventEffectPrefab;		// eventEffect as set up; eventEffect then holds the shown instance
 	public LoaiXeDich		enemyType;
 	public AudioSource 		passingSound;
 	
@@ -54,6 +55,7 @@ public class XeDich : XeCoSo
 		mTrans.localPosition = new Vector3(0, 0, 100);
 		baseData = GetComponentInChildren<DuLieuCoBan>();
 		mCollider = GetComponentInChildren<Collider>();
+		eventEffectPrefab = eventEffect;
 		
 		explosionEffect = Resources.Load("Effect/XeNo") as GameObject;
 		squashEffect = Resources.Load("Effect/XeVa") as GameObject;
@@ -86,13 +88,13 @@ public class XeDich : XeCoSo
 	/// </summary>
 	public void Init(int _line, bool eventCar)
 	{
-		if(eventEffect != null && gameObject.active && eventCar && NguoiChoi.instance.isGameStart)
+		if(eventEffectPrefab != null && gameObject.active && eventCar && NguoiChoi.instance.isGameStart)
 		{
 			((XeDichQuanLy)FindObjectOfType(typeof(XeDichQuanLy))).isEventCarCreated = true;
 			m_bEventCar= eventCar;
-			// Replaces the prefab reference with the instance, so a later call on the same pooled
-			// car would clone the instance.
-			eventEffect = Instantiate(eventEffect, Vector3.zero, Quaternion.identity) as GameObject;
+			// eventEffect holds this car's instance (destroyed when the reward ends); the prefab is
+			// kept apart, so the same pooled car can show it again.
+			eventEffect = Instantiate(eventEffectPrefab, Vector3.zero, Quaternion.identity) as GameObject;
 			eventEffect.transform.parent  = transform.GetChild(0);
 			eventEffect.transform.localPosition = Vector3.zero;
 			eventEffect.transform.localRotation = Quaternion.Euler(Vector3.zero);
@@ -590,6 +592,14 @@ public class XeDich : XeCoSo
 				
 			default :
 				break;
+		}
+		
+		// A boom or a flattening ends the car's run, as leaving the window does: no reward marker
+		// stays for its reuse.
+		if(isDestroy && m_bEventCar)
+		{
+			m_bEventCar = false;
+			UnityEngine.Object.Destroy(eventEffect);
 		}
 		
 		speed	= actualSpeed;
