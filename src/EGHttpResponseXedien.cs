@@ -1349,7 +1349,7 @@ public class EGHttpResponseXedien : EGHttpResponse
 				{
 					// Names with a class marker (_A/_B/_C/_S) that are not parts ("_X_" or "car_")
 					// are cars. Owning that class or a higher one turns the duplicate into "_Part"
-					// credit worth the owned car's m_iBuyGold instead of a second car. The order
+					// credit worth the received car's shop m_iBuyGold instead of a second car. The order
 					// from high to low is S, A, B, C.
 					if (info.GetString("item_name").Contains("_A") || info.GetString("item_name").Contains("_B")|| info.GetString("item_name").Contains("_C")|| info.GetString("item_name").Contains("_S"))
 					{

@@ -148,6 +148,12 @@ public class LaiXeDV : MonoBehaviour {
         else
         {
             //데이터 베이스에 가격을 알수 없으니 서버에 가격을 물어본다
+            // A driver missing from the server shop data has no price (SetDriverState shows none) and
+            // cannot be bought.
+            if (!EGHttpResponseXedien.instance.m_ShopInfo.ContainsKey(choiceDriver.ToString()))
+            {
+                return;
+            }
             payDriver = EGHttpResponseXedien.instance.m_ShopInfo[choiceDriver.ToString()].m_iBuyCoin;
 
             // The shop price m_iBuyCoin is compared with trophies, not coins; an equal amount is

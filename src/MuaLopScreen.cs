@@ -44,6 +44,9 @@ public class MuaLopScreen : MonoBehaviour
 		}
 		
 		MuaLopScreen script = temp.GetComponent<MuaLopScreen>();
+		// Tracked before the labels are filled, so that a pack key missing from m_ShopInfo (the
+		// lookup throws) leaves a popup that its cancel button can still close.
+		currentMuaLopScreen = script;
 		
 		((script.transform.FindChild("Turn1") as Transform).FindChild("Gold1Cost") as Transform).GetComponent<UILabel>().text = EGHttpResponseXedien.instance.m_ShopInfo["TurnPack5"].m_iBuyCoin.ToString();
 		((script.transform.FindChild("Turn2") as Transform).FindChild("Gold2Cost") as Transform).GetComponent<UILabel>().text = EGHttpResponseXedien.instance.m_ShopInfo["TurnPack12"].m_iBuyCoin.ToString();
@@ -53,9 +56,6 @@ public class MuaLopScreen : MonoBehaviour
 		((script.transform.FindChild("Turn6") as Transform).FindChild("Gold6Cost") as Transform).GetComponent<UILabel>().text = EGHttpResponseXedien.instance.m_ShopInfo["TurnPack200"].m_iBuyCoin.ToString();
 		
 		
-		// Set only after the labels are filled; if a pack key is missing from m_ShopInfo the
-		// lookup throws before this and the new object is left untracked.
-		currentMuaLopScreen = script;
 		script.sender = sender;
 		
 		return script;

@@ -90,6 +90,9 @@ public class MuaVangScreen : MonoBehaviour
 		if (currentGoldShop == null)
 			return;
 		
+		// Hidden at once: Destroy waits for the frame's end, and Create's lookups by name must not
+		// find this popup meanwhile.
+		NGUITools.SetActive(currentGoldShop.gameObject, false);
 		Destroy(currentGoldShop.gameObject);
 		currentGoldShop = null;
 	}

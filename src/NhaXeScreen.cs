@@ -946,6 +946,7 @@ public class NhaXeScreen : PhienTP
 	{
 		this.CheckTune(CBQuanLy.instance.carName);
 		List<ThongTinXe> currentLoaiTabCarList = this.m_CarTabProcessor.GetCurrentLoaiTabCarList();
+		NGUITools.SetActive(this.pageBoard, true);
 		this.UpdatePageMark(currentLoaiTabCarList);
 		NGUITools.SetActive(this.nameBoard, true);
 		NGUITools.SetActive(this.upgradeBoard, false);

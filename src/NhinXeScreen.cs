@@ -548,7 +548,7 @@ public class NhinXeScreen : MonoBehaviour {
 		
 		// Robot cars play an equip voice and wait 1.8 seconds after the request completes; others
 		// rely on this object's AudioSource stopping.
-		if(info.robot){
+		if(info != null && info.robot){
 			mainMenu.myCarRoom.PlayEquipVoice(info);
 			soundTime = 1.8f;
 		}

@@ -48,7 +48,11 @@ public class SellItemConfirmBoard : MonoBehaviour
 
     void OnChange()
     {
-        // Clamps the quantity to what is held. int.Parse throws on empty or non-numeric text.
+        // Clamps the quantity to what is held. Text that is no number (empty, a sign alone) reads 0.
+        if (!int.TryParse(number.text, out staticNumber))
+        {
+            number.text = "0";
+        }
         if (int.Parse(number.text) > EGHttpResponseXedien.instance.m_Inventory[itemName].m_iQuanlity)
         {
             number.text = EGHttpResponseXedien.instance.m_Inventory[itemName].m_iQuanlity.ToString();
