@@ -301,7 +301,7 @@ public class EGHttpResponseXedien : EGHttpResponse
 		{
 			case EGHttpConfig.HTTP_MESSAGE_ID.LOGIN_FACEBOOK:
 				OnLoginFailed();
-				return;
+				break;
 			case EGHttpConfig.HTTP_MESSAGE_ID.LOGIN:
 				OnLoginFailed();
 				break;

@@ -171,7 +171,7 @@ public class XepHangDV : MonoBehaviour
 		}
 		else
 		{
-			giftButton.isEnabled = true;
+			RefreshSendTurnUI();
 		}
 	}
 	#region BOAST
@@ -216,8 +216,8 @@ public class XepHangDV : MonoBehaviour
 		if (rankData != null )
 		{
 			if (EGHttpResponseXedien.instance.m_PlayGameFriend.ContainsKey(rankData.friendListKey)) {
-				// The server reports seconds left on a 24-hour gift cooldown, so this is the
-				// remaining wait; 3600 left gives 82800, shown as 23h:0'.
+				// The server reports seconds since the last gift, so this is the wait left on the
+				// 24-hour cooldown; 3600 since gives 82800, shown as 23h:0'.
 				int sec = 3600 * 24 - EGHttpResponseXedien.instance.m_PlayGameFriend[rankData.friendListKey].GetSendTurnSecLeft();
 				if (sec > 0)
 				{
@@ -243,6 +243,11 @@ public class XepHangDV : MonoBehaviour
 	{
 		WWW www = new WWW (url);
 		yield return www;
+		// A failed download is shown blank but not cached, so a later refresh tries again.
+		if (www.error != null) {
+			friendPicture.mainTexture = www.texture;
+			yield break;
+		}
 		// The texture is cached on the friend or gamer info so later refreshes reuse it instead of
 		// downloading again.
 		if (isMe == false) {
@@ -267,7 +272,10 @@ public class XepHangDV : MonoBehaviour
 				friendPicture.mainTexture = EGHttpResponseXedien.instance.m_GamerInfo.m_avatarTexture;
 			}
 		} else {
-			if (friendInfo.m_avatarTexture == null) {
+			// A player missing from m_PlayGameFriend has no picture to show.
+			if (friendInfo == null) {
+				friendPicture.mainTexture = null;
+			} else if (friendInfo.m_avatarTexture == null) {
 				StartCoroutine (DangTaiProfileImage (EGHttpConfig.GraphURL("http://graph.facebook.com/" + friendInfo.m_avatarURL + "/picture")));
 			} else {
 				friendPicture.mainTexture = friendInfo.m_avatarTexture;
@@ -302,8 +310,8 @@ public class XepHangDV : MonoBehaviour
 			bkgSprite.color = new Color(0.37f, 0.75f, 1f);
 		}
 		
-		// The cooldown UI is refreshed before the type-specific setup, which may enable the gift
-		// button again.
+		// The cooldown UI is refreshed before the type-specific setup; a Present row refreshes it
+		// again.
 		RefreshSendTurnUI();
 		switch (unitType)
 		{
@@ -324,9 +332,8 @@ public class XepHangDV : MonoBehaviour
 			
 		}
 			
-		if (EGHttpResponseXedien.instance.m_PlayGameFriend.ContainsKey(rankData.friendListKey))
+		if (EGHttpResponseXedien.instance.m_PlayGameFriend.TryGetValue(rankData.friendListKey, out friendInfo))
 		{
-			friendInfo = EGHttpResponseXedien.instance.m_PlayGameFriend[rankData.friendListKey];
 			string customOptions = friendInfo.m_CustomInfo;
 			char[] delimiterChars = { ';' };
 			

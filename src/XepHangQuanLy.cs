@@ -184,7 +184,7 @@ public class XepHangQuanLy : PhienTP
 		float height = (count - 5) * imageSize;
 		if (height <= 0)
 		{
-			scrollBar.scrollValue = position.y;
+			scrollBar.scrollValue = 0f;
 		} else
 		{
 			scrollBar.scrollValue = position.y / height;
@@ -209,21 +209,21 @@ public class XepHangQuanLy : PhienTP
         if (CBQuanLy.instance.rankDataList.Count > maxXepHangDVCount)
         {
 			// 하단 처리
-			if (targetIndex <= CBQuanLy.instance.rankDataList.Count - 15)
+			if (startIndex <= CBQuanLy.instance.rankDataList.Count - 20)
 			{
 				// Each pass moves the topmost pooled row 20 rows (20 * 95 = 1900) lower and gives
-				// it the entry 20 further on, until only 5 rows sit above targetIndex. For
-				// example, with startIndex 0 and targetIndex 7, rows 0 and 1 take entries 20 and
-				// 21, and startIndex ends at 2.
-				for (int i = targetIndex - startIndex; i > 5; startIndex++, i--)
+				// it the entry 20 further on, until only 5 rows sit above targetIndex or the last
+				// row holds the last entry. For example, with startIndex 0 and targetIndex 7, rows
+				// 0 and 1 take entries 20 and 21, and startIndex ends at 2.
+				for (int i = targetIndex - startIndex; i > 5 && startIndex < CBQuanLy.instance.rankDataList.Count - 20; startIndex++, i--)
 				{
 					int index = (targetIndex - i) % maxXepHangDVCount;
 					rankUnitList[index].transform.localPosition -= new Vector3(0, maxXepHangDVCount * imageSize, 0);
 					int dataIndex = rankUnitList[index].index + maxXepHangDVCount;
 					CBQuanLy.RankData data = CBQuanLy.instance.rankDataList[dataIndex];
-                    // In please mode the row is moved but keeps its old content; the loop header
-                    // still advances startIndex.
-                    if (isPleaseMode) continue;
+                    // In please mode the row is moved and takes the entry's index but keeps its old
+                    // content; the loop header still advances startIndex.
+                    if (isPleaseMode) { rankUnitList[index].index = dataIndex; continue; }
                     if (!isTogglePresent)
 					{
 						rankUnitList[index].Set(data, dataIndex, dataIndex + 1, XepHangDV.LoaiDV.Rank);
@@ -234,19 +234,19 @@ public class XepHangQuanLy : PhienTP
 					}
 				}
 				// 상단
-				if (targetIndex >= 5)
+				if (startIndex > 0)
 				{
 					// This reverses the step above: the pooled row just before startIndex
 					// (wrapping through +19) moves 1900 higher and takes the entry 20 earlier. For
-					// example, startIndex 3 with targetIndex 5 moves rows 2, 1 and 0 back up and
-					// leaves startIndex at 0.
-					for (int i = targetIndex - startIndex; i < 5; startIndex--, i++)
+					// example, startIndex 3 with targetIndex 5 (or less) moves rows 2, 1 and 0 back up
+					// and leaves startIndex at 0.
+					for (int i = targetIndex - startIndex; i < 5 && startIndex > 0; startIndex--, i++)
 					{
 						int index = (startIndex + maxXepHangDVCount - 1) % maxXepHangDVCount;
 						rankUnitList[index].transform.localPosition += new Vector3(0, maxXepHangDVCount * imageSize, 0);
 						int dataIndex = rankUnitList[index].index - maxXepHangDVCount;
 						CBQuanLy.RankData data = CBQuanLy.instance.rankDataList[dataIndex];
-	                    if (isPleaseMode) continue;
+	                    if (isPleaseMode) { rankUnitList[index].index = dataIndex; continue; }
 	                    if (!isTogglePresent)
 						{
 							rankUnitList[index].Set(data, dataIndex, dataIndex + 1, XepHangDV.LoaiDV.Rank);
@@ -511,7 +511,7 @@ public class XepHangQuanLy : PhienTP
 
 	public void RemoveMoiBanDVList(string userId)
 	{
-		int destroyIndex = 0;
+		int destroyIndex = inviteList.Count;
 		int count = inviteList.Count;
 		// The loop must break right after Remove; going on with the foreach over a changed List
 		// throws InvalidOperationException.
@@ -551,7 +551,7 @@ public class XepHangQuanLy : PhienTP
 
 	public void RemoveMoiBanFacebookDVList(string userId)
 	{
-		int destroyIndex = 0;
+		int destroyIndex = inviteFacebookList.Count;
 		int count = inviteFacebookList.Count;
 		// Same removal and closing of the gap as RemoveMoiBanDVList(string), for the
 		// social-network list.
@@ -647,7 +647,7 @@ public class XepHangQuanLy : PhienTP
 
 	public void RemoveVersusData( long matchNo)
 	{
-		int destroyIndex = 0;
+		int destroyIndex = rankUnitList.Count;
 		int count = rankUnitList.Count;
 		// Same removal and closing of the gap as the invite lists, keyed on the match number.
 		foreach (var unit in rankUnitList)

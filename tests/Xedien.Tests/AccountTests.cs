@@ -95,6 +95,29 @@ public class AccountTests : GameTest
 		Assert.Equal(CBQuanLy.LoaiLaiXe.Driver3, NguoiChoi.instance.driverType);
 	}
 
+	// The guest login's LOGIN_FACEBOOK gets no answer: the network dialog shows and the loading overlay goes.
+	[Fact]
+	public void GuestLoginWithNoAnswerReleasesTheOverlay()
+	{
+		m_form.SendMessage("OnGuestClick");
+		System.Threading.Monitor.Enter(Server.Lock);		// the server answers nothing meanwhile
+		try
+		{
+			Press();
+			for (int i = 0; i < 32; i++)
+				EngineHost.Frame(1f);
+		}
+		finally
+		{
+			System.Threading.Monitor.Exit(Server.Lock);
+		}
+		EngineHost.RunUntil(() => false, 2f);
+
+		Assert.Equal("Popup_NetworkFailed", Dialog().key);
+		Assert.Null(DangTai.currentDangTai);
+		Assert.Empty(m_levels);
+	}
+
 	[Fact]
 	public void AccountLoginSendsTheFormFieldsAndLoadsNhaxe()
 	{

@@ -128,6 +128,29 @@ public class FriendsTests : GameTest
 		Assert.Equal(new[] { late.DisplayName, top.DisplayName, me.DisplayName, low.DisplayName }, Rows<XepHangDV>().Select(r => r.nameLabel.text));
 	}
 
+	// J9: a ranking longer than its 20 rows reuses them as it scrolls; a fling past the end or back near the top
+	// in one frame still fills the rows, and please mode scrolls down and back up.
+	[Fact]
+	public void LongRankingRefillsItsRowsWhenFlung()
+	{
+		Lobby.Enter(Server, p => { for (int i = 0; i < 30; i++) Server.MakeFriends(p, Player("F", 100 + i)); });
+		XepHangQuanLy list = Lobby.Get<XepHangQuanLy>();
+		Func<int, int[]> flingTo = row =>
+		{
+			list.transform.localPosition = new Vector3(0, 235f + row * 95, 0);
+			EngineHost.Frame();
+			return Rows<XepHangDV>().Select(r => int.Parse(r.rankLabel.text)).OrderBy(n => n).ToArray();
+		};
+		flingTo(10);
+		Assert.Equal(Enumerable.Range(12, 20), flingTo(25));
+		Assert.Equal(Enumerable.Range(1, 20), flingTo(2));
+
+		list.isPleaseMode = true;
+		flingTo(10);
+		flingTo(5);
+		Assert.DoesNotContain(EngineHost.Log, l => l.StartsWith("Exception"));
+	}
+
 	// J9: the world tab lists GET_WORLD_SCORE; a world player's invite button makes him a friend.
 	[Fact]
 	public void WorldTabListsPlayersAndInvitesOneAsFriend()
