@@ -174,9 +174,10 @@ public class GUIEventList : MonoBehaviour
 		get{
 			return _selectedIndex;
 		}
-		// Closes the old row, opens the new one, then restacks every row by its new height.
+		// Closes the old row (if a rebuilt list still has it), opens the new one, then restacks every
+		// row by its new height.
 		set{
-			if(_selectedIndex >= 0 && items != null && items[_selectedIndex] != null){
+			if(_selectedIndex >= 0 && items != null && _selectedIndex < items.Count && items[_selectedIndex] != null){
 				items[_selectedIndex].close();
 			}
 			
