@@ -715,6 +715,9 @@ public partial class EGHttpRequestXedien : EGHttpRequest
         writer.WritePropertyName("uid");
         writer.Write(EGHttpResponseXedien.instance.m_uid);
         
+        writer.WritePropertyName("skill_id");
+        writer.Write(skillID);
+        
         writer.WriteObjectEnd();
         
         post_string = writer.ToString();

@@ -765,7 +765,12 @@ public class NguoiChoiBot : XeCoSo
             //-----------------------------------------------------------------
             // 충돌 발생 : 공격할 수 있었던 대상을 목록에서 제거
             //-----------------------------------------------------------------
-            slashList.Remove(carObj.gameObject);
+            if (slashList.Contains(carObj.gameObject) && damageElapsedTime == 0) {       // 타격 불가능하나 추월할 목록에 있다
+                ClashProc(carObj, carObj.speed, XeCoSo.TrangThaiVa.Edge);                                   // 자연스럽게 추월해버림
+                slashList.Remove(carObj.gameObject);
+            } else {
+                slashList.Remove(carObj.gameObject);
+            }
             switch (carObj.type) {
             case LoaiXe.XeDich:                         // 적과 내가 충돌
                 if (NguoiChoi.instance.isUsedNitro == true) {        // 적이 니트로를 사용할 때 처리
