@@ -234,14 +234,11 @@ public class BangMoRuong : MonoBehaviour
                         itemIcon[i].spriteName = ItemToSpriteName(itemName[i]);
                     }
             }           
-            // Slots beyond the items are hidden, so none shows what an earlier opening left there.
+            // Slots beyond the items are emptied, so none shows what an earlier opening left there.
             for(int i = itemQuantity.Length ; i < chestSprite.Length ; ++i)
             {
-                chestSprite[i].gameObject.SetActiveRecursively(false);
-                chestCapSprite[i].gameObject.SetActiveRecursively(false);
-                lapLanhSprite[i].gameObject.SetActiveRecursively(false);
-                itemLabel[i].gameObject.SetActiveRecursively(false);
-                itemIcon[i].gameObject.SetActiveRecursively(false);
+                itemLabel[i].text = string.Empty;
+                itemIcon[i].spriteName = string.Empty;
                 itemBackground[i].gameObject.SetActiveRecursively(false);
             }
         }
