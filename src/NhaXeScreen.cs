@@ -297,7 +297,7 @@ public class NhaXeScreen : PhienTP
 	/// </summary>
 	private void UpdatePageMark(List<ThongTinXe> carList)
 	{
-		int num = 0;
+		int shown = 0;
 		int count = carList.Count;
 		for (int i = 0; i < this.pageMark.Count; i++)
 		{
@@ -307,12 +307,12 @@ public class NhaXeScreen : PhienTP
 				if (i == (int)carList[j].carName)
 				{
 					NGUITools.SetActive(this.pageMark[i].gameObject, true);
-					float x = ((float)num - (float)count * 0.5f) * 20f;
+					float x = ((float)shown - (float)count * 0.5f) * 20f;
 					Vector3 localPosition = this.pageMark[i].gameObject.transform.localPosition;
 					localPosition.x = x;
 					localPosition.y = 0f;
 					this.pageMark[i].gameObject.transform.localPosition = localPosition;
-					num++;
+					shown++;
 					break;
 				}
 			}
@@ -357,13 +357,13 @@ public class NhaXeScreen : PhienTP
 			// deltaPosition is in pixels per frame. With m_TouchStdValue 1, a drag of more than 20
 			// px in one frame flips the car. A leftward drag shows the next car, the same as the
 			// right arrow.
-			float num = Input.GetTouch(0).deltaPosition.x;
-			num /= 20f;
-			if (num < -this.m_TouchStdValue)
+			float swipe = Input.GetTouch(0).deltaPosition.x;
+			swipe /= 20f;
+			if (swipe < -this.m_TouchStdValue)
 			{
 				this.OnRightArrow();
 			}
-			else if (this.m_TouchStdValue < num)
+			else if (this.m_TouchStdValue < swipe)
 			{
 				this.OnLeftArrow();
 			}
@@ -384,8 +384,8 @@ public class NhaXeScreen : PhienTP
 		// counts as favorite; a missing key reads as 0.
 		for (int i = 0; i < this.m_ThongTinXeCSDL.GetThongTinXeSize(); i++)
 		{
-			int @int = PlayerPrefs.GetInt(this.m_ThongTinXeCSDL[i].carName.ToString(), 0);
-			this.m_ThongTinXeCSDL[i].favorite = (@int == 1);
+			int stored = PlayerPrefs.GetInt(this.m_ThongTinXeCSDL[i].carName.ToString(), 0);
+			this.m_ThongTinXeCSDL[i].favorite = (stored == 1);
 		}
 		this.m_CarTabProcessor.ReInit(this.m_ThongTinXeCSDL);
 		this.FavoriteCheckBox();
@@ -419,16 +419,16 @@ public class NhaXeScreen : PhienTP
 			if (this.showParticle > 0.5f)
 			{
 				this.showParticle = 0f;
-				GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("UI/Mini/FireworkUpClass")) as GameObject;
-				CommonHelper.SetParent(gameObject, base.gameObject);
-				gameObject.transform.localPosition = new Vector3(0f, 0f, -655f);
-				GameObject gameObject2 = GameObject.FindGameObjectWithTag("Popup2");
-				if (gameObject2 != null)
+				GameObject firework = UnityEngine.Object.Instantiate(Resources.Load("UI/Mini/FireworkUpClass")) as GameObject;
+				CommonHelper.SetParent(firework, base.gameObject);
+				firework.transform.localPosition = new Vector3(0f, 0f, -655f);
+				GameObject popup2 = GameObject.FindGameObjectWithTag("Popup2");
+				if (popup2 != null)
 				{
-					gameObject.transform.parent = gameObject2.transform;
-					gameObject.transform.localPosition = new Vector3(0f, 0f, 0f);
-					gameObject.transform.localRotation = Quaternion.identity;
-					gameObject.transform.localScale = Vector3.one;
+					firework.transform.parent = popup2.transform;
+					firework.transform.localPosition = new Vector3(0f, 0f, 0f);
+					firework.transform.localRotation = Quaternion.identity;
+					firework.transform.localScale = Vector3.one;
 				}
 				this.showParticleCount++;
 			}
@@ -926,15 +926,15 @@ public class NhaXeScreen : PhienTP
 			}
 		}
 		// All three tweens last 0.5 s. Only the viewport tween reports back, through OnFinishMove.
-		TweenPosition tweenPosition = TweenPosition.Begin(this.upgradeBoard, 0.5f, this.baseUpgradeBoardPos);
-		tweenPosition.method = UITweener.Method.EaseInOut;
-		TweenPosition tweenPosition2 = TweenPosition.Begin(this.carBoard, 0.5f, this.baseCarBoardPos);
-		tweenPosition2.method = UITweener.Method.EaseInOut;
-		GameObject gameObject = this.viewPortCar.viewPortPos[2].gameObject;
-		TweenPosition tweenPosition3 = TweenPosition.Begin(gameObject, 0.5f, this.baseViewPortTopPos);
-		tweenPosition3.method = UITweener.Method.EaseInOut;
-		tweenPosition3.eventReceiver = base.gameObject;
-		tweenPosition3.callWhenFinished = "OnFinishMove";
+		TweenPosition boardTween = TweenPosition.Begin(this.upgradeBoard, 0.5f, this.baseUpgradeBoardPos);
+		boardTween.method = UITweener.Method.EaseInOut;
+		TweenPosition carBoardTween = TweenPosition.Begin(this.carBoard, 0.5f, this.baseCarBoardPos);
+		carBoardTween.method = UITweener.Method.EaseInOut;
+		GameObject viewPortTop = this.viewPortCar.viewPortPos[2].gameObject;
+		TweenPosition viewPortTween = TweenPosition.Begin(viewPortTop, 0.5f, this.baseViewPortTopPos);
+		viewPortTween.method = UITweener.Method.EaseInOut;
+		viewPortTween.eventReceiver = base.gameObject;
+		viewPortTween.callWhenFinished = "OnFinishMove";
 		this.InitGaugeBar(ThongTinXeQuanLy.instance.GetThongTinXe(CBQuanLy.instance.carName));
 		// Cleared right away rather than at tween end, so the per-frame checks in Update restore
 		// the menu during the slide.
@@ -1019,16 +1019,16 @@ public class NhaXeScreen : PhienTP
 			this.upgradeBoard.transform.localPosition = this.baseUpgradeBoardPos;
 			// The board slides from x = -700 to 0 over 0.5 s. OnFinishMoveUpgradeBoard runs at the
 			// end, and buttons stay disabled until then.
-			TweenPosition tweenPosition = TweenPosition.Begin(this.upgradeBoard, 0.5f, new Vector3(0f, 0f, 0f));
-			tweenPosition.method = UITweener.Method.EaseInOut;
-			tweenPosition.eventReceiver = base.gameObject;
-			tweenPosition.callWhenFinished = "OnFinishMoveUpgradeBoard";
+			TweenPosition boardTween = TweenPosition.Begin(this.upgradeBoard, 0.5f, new Vector3(0f, 0f, 0f));
+			boardTween.method = UITweener.Method.EaseInOut;
+			boardTween.eventReceiver = base.gameObject;
+			boardTween.callWhenFinished = "OnFinishMoveUpgradeBoard";
 			this.carBoard.transform.localPosition = this.baseCarBoardPos;
-			TweenPosition tweenPosition2 = TweenPosition.Begin(this.carBoard, 0.5f, new Vector3(240f, 26f, 0f));
-			tweenPosition2.method = UITweener.Method.EaseInOut;
-			GameObject gameObject = this.viewPortCar.viewPortPos[2].gameObject;
-			TweenPosition tweenPosition3 = TweenPosition.Begin(gameObject, 0.5f, new Vector3(-0.3f, 0.7576678f, 0f));
-			tweenPosition3.method = UITweener.Method.EaseInOut;
+			TweenPosition carBoardTween = TweenPosition.Begin(this.carBoard, 0.5f, new Vector3(240f, 26f, 0f));
+			carBoardTween.method = UITweener.Method.EaseInOut;
+			GameObject viewPortTop = this.viewPortCar.viewPortPos[2].gameObject;
+			TweenPosition viewPortTween = TweenPosition.Begin(viewPortTop, 0.5f, new Vector3(-0.3f, 0.7576678f, 0f));
+			viewPortTween.method = UITweener.Method.EaseInOut;
 			ThongTinXe thongTinXe = ThongTinXeQuanLy.instance.GetThongTinXe(CBQuanLy.instance.carName);
 			NguoiChoi.instance.ChangePlayerModel(thongTinXe.carName, thongTinXe.classType);
 			this.InitUpgradeInfo(thongTinXe);
@@ -1041,8 +1041,8 @@ public class NhaXeScreen : PhienTP
 		}
 		else if (this.funcButton == HamNut.LenDoi)
 		{
-			ThongTinXe thongTinXe2 = ThongTinXeQuanLy.instance.GetThongTinXe(CBQuanLy.instance.carName);
-			if (thongTinXe2.classType == CBQuanLy.CapDoXe.A)
+			ThongTinXe thongTinXe = ThongTinXeQuanLy.instance.GetThongTinXe(CBQuanLy.instance.carName);
+			if (thongTinXe.classType == CBQuanLy.CapDoXe.A)
 			{
 				// ContainsKey checks come before the indexer reads in the same || chain, so a
 				// missing part never reaches the indexer. All four parts need a quantity of at
@@ -1055,7 +1055,7 @@ public class NhaXeScreen : PhienTP
 					return;
 				}
 			}
-			else if (thongTinXe2.classType == CBQuanLy.CapDoXe.B)
+			else if (thongTinXe.classType == CBQuanLy.CapDoXe.B)
 			{
 				if (!EGHttpResponseXedien.instance.m_Inventory.ContainsKey("car_body_A") || !EGHttpResponseXedien.instance.m_Inventory.ContainsKey("car_engine_A") || !EGHttpResponseXedien.instance.m_Inventory.ContainsKey("car_tire_A") || !EGHttpResponseXedien.instance.m_Inventory.ContainsKey("car_chassis_A") || EGHttpResponseXedien.instance.m_Inventory["car_body_A"].m_iQuanlity == 0 || EGHttpResponseXedien.instance.m_Inventory["car_engine_A"].m_iQuanlity == 0 || EGHttpResponseXedien.instance.m_Inventory["car_tire_A"].m_iQuanlity == 0 || EGHttpResponseXedien.instance.m_Inventory["car_chassis_A"].m_iQuanlity == 0)
 				{
@@ -1063,7 +1063,7 @@ public class NhaXeScreen : PhienTP
 					return;
 				}
 			}
-			else if (thongTinXe2.classType == CBQuanLy.CapDoXe.C && (!EGHttpResponseXedien.instance.m_Inventory.ContainsKey("car_body_B") || !EGHttpResponseXedien.instance.m_Inventory.ContainsKey("car_engine_B") || !EGHttpResponseXedien.instance.m_Inventory.ContainsKey("car_tire_B") || !EGHttpResponseXedien.instance.m_Inventory.ContainsKey("car_chassis_B") || EGHttpResponseXedien.instance.m_Inventory["car_body_B"].m_iQuanlity == 0 || EGHttpResponseXedien.instance.m_Inventory["car_engine_B"].m_iQuanlity == 0 || EGHttpResponseXedien.instance.m_Inventory["car_tire_B"].m_iQuanlity == 0 || EGHttpResponseXedien.instance.m_Inventory["car_chassis_B"].m_iQuanlity == 0))
+			else if (thongTinXe.classType == CBQuanLy.CapDoXe.C && (!EGHttpResponseXedien.instance.m_Inventory.ContainsKey("car_body_B") || !EGHttpResponseXedien.instance.m_Inventory.ContainsKey("car_engine_B") || !EGHttpResponseXedien.instance.m_Inventory.ContainsKey("car_tire_B") || !EGHttpResponseXedien.instance.m_Inventory.ContainsKey("car_chassis_B") || EGHttpResponseXedien.instance.m_Inventory["car_body_B"].m_iQuanlity == 0 || EGHttpResponseXedien.instance.m_Inventory["car_engine_B"].m_iQuanlity == 0 || EGHttpResponseXedien.instance.m_Inventory["car_tire_B"].m_iQuanlity == 0 || EGHttpResponseXedien.instance.m_Inventory["car_chassis_B"].m_iQuanlity == 0))
 			{
 				BangQC.Create(BangQC.LoaiBang.YesNo, this.mainMenu.gameObject, "OnStoreButton", string.Empty, "ComponentEmpty", new object[0]);
 				return;
@@ -1084,8 +1084,8 @@ public class NhaXeScreen : PhienTP
 		// The target class is one enum step below the current one. The parts check in OnUpgrade
 		// pairs class A with S parts, B with A and C with B, so this relies on the enum order S,
 		// A, B, C.
-		CBQuanLy.CapDoXe capDoXe = thongTinXe.classType - 1;
-		EGHttpRequestXedien.UpgradeCarClass(new EGHttpRequest.OnRequest(EGHttpResponseXedien.instance.WaitForUpgradeCarClass), thongTinXe.carName.ToString() + "_" + thongTinXe.classType.ToString(), capDoXe.ToString());
+		CBQuanLy.CapDoXe targetClass = thongTinXe.classType - 1;
+		EGHttpRequestXedien.UpgradeCarClass(new EGHttpRequest.OnRequest(EGHttpResponseXedien.instance.WaitForUpgradeCarClass), thongTinXe.carName.ToString() + "_" + thongTinXe.classType.ToString(), targetClass.ToString());
 	}
 
 	private void UnlockBuyOk()
@@ -1113,10 +1113,10 @@ public class NhaXeScreen : PhienTP
 					StringBuilder stringBuilder = new StringBuilder();
 					stringBuilder.Append("CarName_");
 					stringBuilder.Append(this.sendThongTinXe.carName.ToString());
-					string @string = Localization.instance.Get(stringBuilder.ToString());
+					string carNameText = Localization.instance.Get(stringBuilder.ToString());
 					BangQC.Create(BangQC.LoaiBang.OkCancel, base.gameObject, "OnBuyCarOk", string.Empty, "BuyCar_Dialog", new object[]
 					{
-						@string
+						carNameText
 					});
 				}
 				else
@@ -1126,13 +1126,13 @@ public class NhaXeScreen : PhienTP
 			}
 			else if (EGHttpResponseXedien.instance.m_Inventory.ContainsKey(CBQuanLy.instance.carName.ToString() + "_" + ThongTinXeQuanLy.instance.GetThongTinXe(CBQuanLy.instance.carName).classType.ToString() + "_Part") && EGHttpResponseXedien.instance.m_Inventory[CBQuanLy.instance.carName.ToString() + "_" + ThongTinXeQuanLy.instance.GetThongTinXe(CBQuanLy.instance.carName).classType.ToString() + "_Part"].m_iQuanlity >= (long)this.sendThongTinXe.buyCost)
 			{
-				StringBuilder stringBuilder2 = new StringBuilder();
-				stringBuilder2.Append("CarName_");
-				stringBuilder2.Append(this.sendThongTinXe.carName.ToString());
-				string string2 = Localization.instance.Get(stringBuilder2.ToString());
+				StringBuilder stringBuilder = new StringBuilder();
+				stringBuilder.Append("CarName_");
+				stringBuilder.Append(this.sendThongTinXe.carName.ToString());
+				string carNameText = Localization.instance.Get(stringBuilder.ToString());
 				BangQC.Create(BangQC.LoaiBang.OkCancel, base.gameObject, "OnBuyCarOk", string.Empty, "BuyCar_Dialog", new object[]
 				{
-					string2
+					carNameText
 				});
 			}
 			else
@@ -1189,8 +1189,8 @@ public class NhaXeScreen : PhienTP
 		// A false result means the list was not rebuilt (Tab_Have was already current, or it had
 		// no cars). In that case the bought car's model and UI are refreshed in place, and the
 		// class-up fireworks are started.
-		bool flag = this.ChangeNhinXeScreenList(XeTabQuanLy.LoaiTab.Tab_Have, false, this.sendThongTinXe.carName);
-		if (!flag)
+		bool rebuilt = this.ChangeNhinXeScreenList(XeTabQuanLy.LoaiTab.Tab_Have, false, this.sendThongTinXe.carName);
+		if (!rebuilt)
 		{
 			this.InitUpgradeInfo(this.sendThongTinXe);
 			this.CheckTune(this.sendThongTinXe.carName);
@@ -1302,19 +1302,19 @@ public class NhaXeScreen : PhienTP
 	/// </summary>
 	private void InitUpgradeInfo(ThongTinXe info)
 	{
-		UILabel label = this.local.GetLabel("upgradeAccLabel1");
+		UILabel accLabel = this.local.GetLabel("upgradeAccLabel1");
 		string text = Localization.instance.Get("upgradeAccTitle");
-		label.text = string.Format(text, info.accel + 1);
-		UILabel label2 = this.local.GetLabel("upgradeSpeedLabel1");
+		accLabel.text = string.Format(text, info.accel + 1);
+		UILabel speedLabel = this.local.GetLabel("upgradeSpeedLabel1");
 		string text2 = Localization.instance.Get("upgradeSpeedTitle");
-		label2.text = string.Format(text2, info.speed + 1);
-		UILabel label3 = this.local.GetLabel("upgradeOilLabel1");
+		speedLabel.text = string.Format(text2, info.speed + 1);
+		UILabel oilLabel = this.local.GetLabel("upgradeOilLabel1");
 		string text3 = Localization.instance.Get("upgradeOilTitle");
-		label3.text = string.Format(text3, info.oil + 1);
+		oilLabel.text = string.Format(text3, info.oil + 1);
 		if (info.accel >= this.maxTuneLevel)
 		{
 			this.tuneAccelButton.isEnabled = false;
-			label.text = Localization.instance.Get("upgradeAccTitleMAX");
+			accLabel.text = Localization.instance.Get("upgradeAccTitleMAX");
 			this.local.SetLabel("tuneAccelButtonLabel2", "-----", new object[0]);
 		}
 		else
@@ -1326,7 +1326,7 @@ public class NhaXeScreen : PhienTP
 		if (info.speed >= this.maxTuneLevel)
 		{
 			this.tuneSpeedButton.isEnabled = false;
-			label2.text = Localization.instance.Get("upgradeSpeedTitleMAX");
+			speedLabel.text = Localization.instance.Get("upgradeSpeedTitleMAX");
 			this.local.SetLabel("tuneSpeedButtonLabel2", "-----", new object[0]);
 		}
 		else
@@ -1338,7 +1338,7 @@ public class NhaXeScreen : PhienTP
 		if (info.oil >= this.maxTuneLevel)
 		{
 			this.tuneOilButton.isEnabled = false;
-			label3.text = Localization.instance.Get("upgradeOilTitleMAX");
+			oilLabel.text = Localization.instance.Get("upgradeOilTitleMAX");
 			this.local.SetLabel("tuneOilButtonLabel2", "-----", new object[0]);
 		}
 		else
@@ -1350,35 +1350,35 @@ public class NhaXeScreen : PhienTP
 		NguoiChoi.instance.addedData.accelerationLevelUp = info.accel;
 		NguoiChoi.instance.addedData.speedLevelUp = info.speed;
 		NguoiChoi.instance.addedData.oilmileageLevelUp = info.oil;
-		float num = NguoiChoi.instance.addedData.correctedEarlyAcceleration;
-		float num2 = NguoiChoi.instance.baseData.correctedMaxSpeed;
-		float num3 = NguoiChoi.instance.addedData.correctedOilmileage;
-		float num4 = num + DuLieuXeNguoiChoi.lvEarlyAcceleration;
-		float num5 = num2 + DuLieuXeNguoiChoi.lvSpeed;
-		float num6 = num3 + DuLieuXeNguoiChoi.lvOilmileage;
+		float acceleration = NguoiChoi.instance.addedData.correctedEarlyAcceleration;
+		float maxSpeed = NguoiChoi.instance.baseData.correctedMaxSpeed;
+		float oilmileage = NguoiChoi.instance.addedData.correctedOilmileage;
+		float nextAcceleration = acceleration + DuLieuXeNguoiChoi.lvEarlyAcceleration;
+		float nextMaxSpeed = maxSpeed + DuLieuXeNguoiChoi.lvSpeed;
+		float nextOilmileage = oilmileage + DuLieuXeNguoiChoi.lvOilmileage;
 		this.local.SetLabel("upgradeAccLabel2", "{0} Km/s", new object[]
 		{
-			num.ToString()
+			acceleration.ToString()
 		});
 		this.local.SetLabel("upgradeAccLabel3", "{0} Km/s", new object[]
 		{
-			num4.ToString()
+			nextAcceleration.ToString()
 		});
 		this.local.SetLabel("upgradeSpeedLabel2", "{0} Km/h", new object[]
 		{
-			num2.ToString()
+			maxSpeed.ToString()
 		});
 		this.local.SetLabel("upgradeSpeedLabel3", "{0} Km/h", new object[]
 		{
-			num5.ToString()
+			nextMaxSpeed.ToString()
 		});
 		this.local.SetLabel("upgradeOilLabel2", "{0}", new object[]
 		{
-			num3.ToString()
+			oilmileage.ToString()
 		});
 		this.local.SetLabel("upgradeOilLabel3", "{0}", new object[]
 		{
-			num6.ToString()
+			nextOilmileage.ToString()
 		});
 	}
 
@@ -1426,10 +1426,10 @@ public class NhaXeScreen : PhienTP
 	{
 		// The count persists in PlayerPrefs, so the swipe hint appears at most four times in
 		// total.
-		int @int = PlayerPrefs.GetInt("TouchHelpCount", 0);
+		int helpCount = PlayerPrefs.GetInt("TouchHelpCount", 0);
 		if (bVisible)
 		{
-			if (@int < 4)
+			if (helpCount < 4)
 			{
 				PlayerPrefs.SetInt("TouchHelpCount", PlayerPrefs.GetInt("TouchHelpCount", 0) + 1);
 				this.m_LeftTouchMent.gameObject.SetActiveRecursively(true);
@@ -1698,8 +1698,8 @@ public class NhaXeScreen : PhienTP
 			{
 				for (int j = 8; j < 13; j++)
 				{
-					int itemCount2 = CBQuanLy.instance.itemInfo.GetItemCount((CBQuanLy.MaVatPham)j);
-					if (itemCount2 == 1)
+					int bonusCount = CBQuanLy.instance.itemInfo.GetItemCount((CBQuanLy.MaVatPham)j);
+					if (bonusCount == 1)
 					{
 						string text = Localization.instance.Get(((CBQuanLy.MaVatPham)j).ToString());
 						label.text = text;
@@ -1745,18 +1745,18 @@ public class NhaXeScreen : PhienTP
 		this.baseAccel = NguoiChoi.instance.addedData.baseLateAccelration - this.minAccel;
 		this.baseOil = NguoiChoi.instance.addedData.baseOilmileage - this.minOil;
 		this.baseSpeed = NguoiChoi.instance.baseData.maxSpeed - this.minSpeed;
-		float num = this.baseAccel + DuLieuXeNguoiChoi.lvLateAcceleration * (float)info.accel;
-		float num2 = this.baseSpeed + DuLieuXeNguoiChoi.lvSpeed * (float)info.speed;
-		float num3 = this.baseOil + DuLieuXeNguoiChoi.lvOilmileage * (float)info.oil;
-		float num4 = NguoiChoi.instance.baseData.weight - 1000f;
-		float num5 = Mathf.Max(num / 7f, 0.1f);
-		float num6 = Mathf.Max(num2 / 180f, 0.1f);
-		float num7 = Mathf.Max(num3 / 11f, 0.1f);
-		float num8 = Mathf.Max(num4 / 2000f, 0.1f);
-		this.tuneGaugeBar[0] = num5;
-		this.tuneGaugeBar[1] = num6;
-		this.tuneGaugeBar[2] = num7;
-		this.tuneGaugeBar[3] = num8;
+		float accel = this.baseAccel + DuLieuXeNguoiChoi.lvLateAcceleration * (float)info.accel;
+		float speed = this.baseSpeed + DuLieuXeNguoiChoi.lvSpeed * (float)info.speed;
+		float oil = this.baseOil + DuLieuXeNguoiChoi.lvOilmileage * (float)info.oil;
+		float weight = NguoiChoi.instance.baseData.weight - 1000f;
+		float accelFill = Mathf.Max(accel / 7f, 0.1f);
+		float speedFill = Mathf.Max(speed / 180f, 0.1f);
+		float oilFill = Mathf.Max(oil / 11f, 0.1f);
+		float weightFill = Mathf.Max(weight / 2000f, 0.1f);
+		this.tuneGaugeBar[0] = accelFill;
+		this.tuneGaugeBar[1] = speedFill;
+		this.tuneGaugeBar[2] = oilFill;
+		this.tuneGaugeBar[3] = weightFill;
 		// Preview bars are cleared here. Only OnAccelBar, OnSpeedBar and OnOilBar set them, and
 		// there is no preview for weight.
 		for (int i = 0; i < this.nextGaugeBar.Length; i++)
@@ -1774,86 +1774,84 @@ public class NhaXeScreen : PhienTP
 	private void OnAccelBar(bool sameNext)
 	{
 		ThongTinXe thongTinXe = ThongTinXeQuanLy.instance.GetThongTinXe(CBQuanLy.instance.carName);
-		float num = 0f;
-		float num2 = 0f;
+		float current = 0f;
+		float next = 0f;
 		if (thongTinXe != null)
 		{
 			if (thongTinXe.accel >= this.maxTuneLevel)
 			{
-				num = (num2 = this.baseAccel + DuLieuXeNguoiChoi.lvLateAcceleration * (float)thongTinXe.accel);
+				current = (next = this.baseAccel + DuLieuXeNguoiChoi.lvLateAcceleration * (float)thongTinXe.accel);
 			}
 			else
 			{
-				num2 = this.baseAccel + DuLieuXeNguoiChoi.lvLateAcceleration * (float)(thongTinXe.accel + 1);
-				num = this.baseAccel + DuLieuXeNguoiChoi.lvLateAcceleration * (float)thongTinXe.accel;
+				next = this.baseAccel + DuLieuXeNguoiChoi.lvLateAcceleration * (float)(thongTinXe.accel + 1);
+				current = this.baseAccel + DuLieuXeNguoiChoi.lvLateAcceleration * (float)thongTinXe.accel;
 			}
 		}
-		this.nextGaugeBar[0] = num2 / 7f;
+		this.nextGaugeBar[0] = next / 7f;
 		if (sameNext)
 		{
 			this.nextSlider[0].sliderValue = this.nextGaugeBar[0];
 		}
 		else
 		{
-			this.nextSlider[0].sliderValue = num / 7f;
+			this.nextSlider[0].sliderValue = current / 7f;
 		}
 	}
 
 	private void OnSpeedBar(bool sameNext)
 	{
 		ThongTinXe thongTinXe = ThongTinXeQuanLy.instance.GetThongTinXe(CBQuanLy.instance.carName);
-		float num = 0f;
-		float num2 = 0f;
+		float next = 0f;
+		float current = 0f;
 		if (thongTinXe != null)
 		{
 			if (thongTinXe.speed >= this.maxTuneLevel)
 			{
-				num = (num2 = this.baseSpeed + DuLieuXeNguoiChoi.lvSpeed * (float)thongTinXe.speed);
+				next = (current = this.baseSpeed + DuLieuXeNguoiChoi.lvSpeed * (float)thongTinXe.speed);
 			}
 			else
 			{
-				// Here num is the next level and num2 the current one, the reverse of OnAccelBar.
-				// The result is the same.
-				num = this.baseSpeed + DuLieuXeNguoiChoi.lvSpeed * (float)(thongTinXe.speed + 1);
-				num2 = this.baseSpeed + DuLieuXeNguoiChoi.lvSpeed * (float)thongTinXe.speed;
+				next = this.baseSpeed + DuLieuXeNguoiChoi.lvSpeed * (float)(thongTinXe.speed + 1);
+				current = this.baseSpeed + DuLieuXeNguoiChoi.lvSpeed * (float)thongTinXe.speed;
 			}
 		}
-		this.nextGaugeBar[1] = num / 180f;
+		this.nextGaugeBar[1] = next / 180f;
 		if (sameNext)
 		{
 			this.nextSlider[1].sliderValue = this.nextGaugeBar[1];
 		}
 		else
 		{
-			this.nextSlider[1].sliderValue = num2 / 180f;
+			this.nextSlider[1].sliderValue = current / 180f;
 		}
 	}
 
 	private void OnOilBar(bool sameNext)
 	{
 		ThongTinXe thongTinXe = ThongTinXeQuanLy.instance.GetThongTinXe(CBQuanLy.instance.carName);
-		float num = 0f;
-		float num2 = 0f;
+		float next = 0f;
+		float current = 0f;
 		if (thongTinXe != null)
 		{
 			if (thongTinXe.oil >= this.maxTuneLevel)
 			{
-				num = (num2 = this.baseOil + DuLieuXeNguoiChoi.lvOilmileage * (float)thongTinXe.oil);
+				next = (current = this.baseOil + DuLieuXeNguoiChoi.lvOilmileage * (float)thongTinXe.oil);
 			}
 			else
 			{
-				num = this.baseOil + DuLieuXeNguoiChoi.lvOilmileage * (float)(thongTinXe.oil + 1);
-				num2 = this.baseOil + DuLieuXeNguoiChoi.lvOilmileage * (float)thongTinXe.oil;
+				next = this.baseOil + DuLieuXeNguoiChoi.lvOilmileage * (float)(thongTinXe.oil + 1);
+				current = this.baseOil + DuLieuXeNguoiChoi.lvOilmileage * (float)thongTinXe.oil;
 			}
 		}
-		this.nextGaugeBar[2] = num / 11f;
+		this.nextGaugeBar[2] = next / 11f;
 		if (sameNext)
 		{
 			this.nextSlider[2].sliderValue = this.nextGaugeBar[2];
 		}
 		else
 		{
-			this.nextSlider[2].sliderValue = num2 / 11f;
+			this.nextSlider[2].sliderValue = current / 11f;
 		}
 	}
 
@@ -1911,9 +1909,9 @@ public class NhaXeScreen : PhienTP
 
 	private void PremiumMentVisible(bool bVisible)
 	{
-		int @int = PlayerPrefs.GetInt("premiumMentCount", 0);
+		int mentCount = PlayerPrefs.GetInt("premiumMentCount", 0);
 		// The premium hint appears at most three times; the count persists in PlayerPrefs.
-		if (@int < 3 && bVisible)
+		if (mentCount < 3 && bVisible)
 		{
 			this.m_premiumMent.gameObject.SetActiveRecursively(true);
 			PlayerPrefs.SetInt("premiumMentCount", PlayerPrefs.GetInt("premiumMentCount", 0) + 1);
@@ -1931,8 +1929,8 @@ public class NhaXeScreen : PhienTP
 	/// </summary>
 	public bool ChangeNhinXeScreenList(XeTabQuanLy.LoaiTab tabType, bool firstTime, CBQuanLy.LoaiXe focusCar)
 	{
-		XeTabQuanLy.LoaiTab tabType2 = this.m_CarTabProcessor.tabType;
-		if (!firstTime && tabType2 == tabType)
+		XeTabQuanLy.LoaiTab previousTab = this.m_CarTabProcessor.tabType;
+		if (!firstTime && previousTab == tabType)
 		{
 			// m_TabButtons is indexed by (int)tabType, so the checkbox order must match the tab
 			// enum.
@@ -1944,7 +1942,7 @@ public class NhaXeScreen : PhienTP
 		this.UpdatePageMark(currentLoaiTabCarList);
 		if (currentLoaiTabCarList.Count == 0)
 		{
-			this.m_CarTabProcessor.tabType = tabType2;
+			this.m_CarTabProcessor.tabType = previousTab;
 			this.m_TabButtons[(int)this.m_CarTabProcessor.tabType].isChecked = true;
 			return false;
 		}
@@ -1960,24 +1958,24 @@ public class NhaXeScreen : PhienTP
 		this.viewPortCar.ClearCarList();
 		for (int i = 0; i < currentLoaiTabCarList.Count; i++)
 		{
-			ThongTinXe thongTinXe2 = currentLoaiTabCarList[i];
-			this.viewPortCar.CreateCar(thongTinXe2);
+			ThongTinXe tabCar = currentLoaiTabCarList[i];
+			this.viewPortCar.CreateCar(tabCar);
 			// With NONE the first car is focused. Otherwise only the matching car is shown; if
 			// focusCar is not in the list, no car is made visible and carName keeps its value.
 			if (focusCar == CBQuanLy.LoaiXe.NONE)
 			{
 				if (i == 0)
 				{
-					this.viewPortCar.VisibleCar(thongTinXe2.carName, true);
-					CBQuanLy.instance.carName = thongTinXe2.carName;
-					this.viewPortCar.ResetPosition(thongTinXe2.carName);
+					this.viewPortCar.VisibleCar(tabCar.carName, true);
+					CBQuanLy.instance.carName = tabCar.carName;
+					this.viewPortCar.ResetPosition(tabCar.carName);
 				}
 			}
-			else if (thongTinXe2.carName == focusCar)
+			else if (tabCar.carName == focusCar)
 			{
-				this.viewPortCar.VisibleCar(thongTinXe2.carName, true);
-				CBQuanLy.instance.carName = thongTinXe2.carName;
-				this.viewPortCar.ResetPosition(thongTinXe2.carName);
+				this.viewPortCar.VisibleCar(tabCar.carName, true);
+				CBQuanLy.instance.carName = tabCar.carName;
+				this.viewPortCar.ResetPosition(tabCar.carName);
 			}
 		}
 		this.CheckFavoriteButtonEnable();
@@ -2022,13 +2020,13 @@ public class NhaXeScreen : PhienTP
 
 	private bool CheckPositionInSliderRect(float fx, float fy, float fz)
 	{
-		Transform transform = this.m_SliderLT.transform;
-		Transform transform2 = this.m_SliderRB.transform;
+		Transform leftTop = this.m_SliderLT.transform;
+		Transform rightBottom = this.m_SliderRB.transform;
 		Camera camera = CommonHelper.GetCamera(base.transform);
-		Vector3 vector = camera.WorldToScreenPoint(transform.position);
-		Vector3 vector2 = camera.WorldToScreenPoint(transform2.position);
+		Vector3 leftTopScreen = camera.WorldToScreenPoint(leftTop.position);
+		Vector3 rightBottomScreen = camera.WorldToScreenPoint(rightBottom.position);
 		// Screen y grows upward, so the bottom-right anchor has the smaller y.
-		return vector.x < fx && fx < vector2.x && vector2.y < fy && fy < vector.y;
+		return leftTopScreen.x < fx && fx < rightBottomScreen.x && rightBottomScreen.y < fy && fy < leftTopScreen.y;
 	}
 
 	private void OnShareFacebookButton()
@@ -2079,8 +2077,8 @@ public class NhaXeScreen : PhienTP
 		Debug.Log("compress texture");
 		// Encodes at quality 50 before the texture is destroyed below; the bytes are separate from
 		// the texture.
-		JPGEncoder jPGEncoder = new JPGEncoder(NhaXeScreen.texture, 50f);
-		byte[] bytes = jPGEncoder.GetBytes();
+		JPGEncoder encoder = new JPGEncoder(NhaXeScreen.texture, 50f);
+		byte[] bytes = encoder.GetBytes();
 		Debug.Log("prepare post image");
 		if (this.comment.text.Equals("Chia sẻ bình luận của bạn tại đây."))
 		{
