@@ -258,10 +258,8 @@ public class NhaXeScreen : PhienTP
 			this.local.Init();
 		}
 		// Max badges start hidden until CheckTune decides which to show.
-		NangCapToiDa[] array = this.tuneMax;
-		for (int i = 0; i < array.Length; i++)
+		foreach (NangCapToiDa nangCapToiDa in this.tuneMax)
 		{
-			NangCapToiDa nangCapToiDa = array[i];
 			NGUITools.SetActive(nangCapToiDa.gameObject, false);
 		}
 		this.VisibleHelpArrow();
@@ -279,7 +277,7 @@ public class NhaXeScreen : PhienTP
 					UISprite component = gameObject.GetComponent<UISprite>();
 					gameObject.transform.parent = this.pageBoard.transform;
 					gameObject.name = j + "_NutTron";
-					gameObject.transform.localPosition = new Vector3((float)j * 25f, 0f, 0f);
+					gameObject.transform.localPosition = new Vector3(j * 25f, 0f, 0f);
 					gameObject.transform.localScale = new Vector3(19f, 19f, 1f);
 					component.depth = 200;
 					this.pageMark.Add(component);
@@ -307,7 +305,7 @@ public class NhaXeScreen : PhienTP
 				if (i == (int)carList[j].carName)
 				{
 					NGUITools.SetActive(this.pageMark[i].gameObject, true);
-					float x = ((float)shown - (float)count * 0.5f) * 20f;
+					float x = (shown - count * 0.5f) * 20f;
 					Vector3 localPosition = this.pageMark[i].gameObject.transform.localPosition;
 					localPosition.x = x;
 					localPosition.y = 0f;
@@ -357,8 +355,7 @@ public class NhaXeScreen : PhienTP
 			// deltaPosition is in pixels per frame. With m_TouchStdValue 1, a drag of more than 20
 			// px in one frame flips the car. A leftward drag shows the next car, the same as the
 			// right arrow.
-			float swipe = Input.GetTouch(0).deltaPosition.x;
-			swipe /= 20f;
+			float swipe = Input.GetTouch(0).deltaPosition.x / 20f;
 			if (swipe < -this.m_TouchStdValue)
 			{
 				this.OnRightArrow();
@@ -543,10 +540,8 @@ public class NhaXeScreen : PhienTP
 	{
 		if (CBQuanLy.instance.isFirstArrow == 1)
 		{
-			GameObject[] array = this.arrowMent;
-			for (int i = 0; i < array.Length; i++)
+			foreach (GameObject go in this.arrowMent)
 			{
-				GameObject go = array[i];
 				NGUITools.SetActive(go, false);
 			}
 		}
@@ -732,16 +727,9 @@ public class NhaXeScreen : PhienTP
 				{
 					this.upgradeButton.isEnabled = true;
 					int upgradeCost = CBQuanLy.instance.GetUpgradeCost(thongTinXe.classType);
-					Debug.Log(string.Concat(new object[]
-					{
-						"Cost : ",
-						upgradeCost,
-						"ClassType : ",
-						thongTinXe.classType
-					}));
+					Debug.Log("Cost : " + upgradeCost + "ClassType : " + thongTinXe.classType);
 					UILabel label = this.local.GetLabel("Upgrade_Label");
-					string text = Localization.instance.Get("UpClass_Title");
-					label.text = text;
+					label.text = Localization.instance.Get("UpClass_Title");
 					this.funcButton = HamNut.LenDoi;
 					this.upgradePartsCount[0].alpha = 1f;
 					this.upgradePartsCount[1].alpha = 1f;
@@ -918,10 +906,8 @@ public class NhaXeScreen : PhienTP
 		this.TouchHelpMentVisible(true);
 		if (CBQuanLy.instance.isFirstArrow == 0)
 		{
-			GameObject[] array = this.arrowMent;
-			for (int i = 0; i < array.Length; i++)
+			foreach (GameObject go in this.arrowMent)
 			{
-				GameObject go = array[i];
 				NGUITools.SetActive(go, true);
 			}
 		}
@@ -1003,10 +989,8 @@ public class NhaXeScreen : PhienTP
 		this.TouchHelpMentVisible(false);
 		this.SetTabButtonState(false);
 		this.local.SetLabelActive("Mission_Label", false);
-		GameObject[] array = this.arrowMent;
-		for (int i = 0; i < array.Length; i++)
+		foreach (GameObject go in this.arrowMent)
 		{
-			GameObject go = array[i];
 			NGUITools.SetActive(go, false);
 		}
 		if (this.funcButton == HamNut.NangCap)
@@ -1303,14 +1287,11 @@ public class NhaXeScreen : PhienTP
 	private void InitUpgradeInfo(ThongTinXe info)
 	{
 		UILabel accLabel = this.local.GetLabel("upgradeAccLabel1");
-		string text = Localization.instance.Get("upgradeAccTitle");
-		accLabel.text = string.Format(text, info.accel + 1);
+		accLabel.text = string.Format(Localization.instance.Get("upgradeAccTitle"), info.accel + 1);
 		UILabel speedLabel = this.local.GetLabel("upgradeSpeedLabel1");
-		string text2 = Localization.instance.Get("upgradeSpeedTitle");
-		speedLabel.text = string.Format(text2, info.speed + 1);
+		speedLabel.text = string.Format(Localization.instance.Get("upgradeSpeedTitle"), info.speed + 1);
 		UILabel oilLabel = this.local.GetLabel("upgradeOilLabel1");
-		string text3 = Localization.instance.Get("upgradeOilTitle");
-		oilLabel.text = string.Format(text3, info.oil + 1);
+		oilLabel.text = string.Format(Localization.instance.Get("upgradeOilTitle"), info.oil + 1);
 		if (info.accel >= this.maxTuneLevel)
 		{
 			this.tuneAccelButton.isEnabled = false;
@@ -1701,8 +1682,7 @@ public class NhaXeScreen : PhienTP
 					int bonusCount = CBQuanLy.instance.itemInfo.GetItemCount((CBQuanLy.MaVatPham)j);
 					if (bonusCount == 1)
 					{
-						string text = Localization.instance.Get(((CBQuanLy.MaVatPham)j).ToString());
-						label.text = text;
+						label.text = Localization.instance.Get(((CBQuanLy.MaVatPham)j).ToString());
 						label.alpha = 1f;
 						break;
 					}
@@ -1745,9 +1725,9 @@ public class NhaXeScreen : PhienTP
 		this.baseAccel = NguoiChoi.instance.addedData.baseLateAccelration - this.minAccel;
 		this.baseOil = NguoiChoi.instance.addedData.baseOilmileage - this.minOil;
 		this.baseSpeed = NguoiChoi.instance.baseData.maxSpeed - this.minSpeed;
-		float accel = this.baseAccel + DuLieuXeNguoiChoi.lvLateAcceleration * (float)info.accel;
-		float speed = this.baseSpeed + DuLieuXeNguoiChoi.lvSpeed * (float)info.speed;
-		float oil = this.baseOil + DuLieuXeNguoiChoi.lvOilmileage * (float)info.oil;
+		float accel = this.baseAccel + DuLieuXeNguoiChoi.lvLateAcceleration * info.accel;
+		float speed = this.baseSpeed + DuLieuXeNguoiChoi.lvSpeed * info.speed;
+		float oil = this.baseOil + DuLieuXeNguoiChoi.lvOilmileage * info.oil;
 		float weight = NguoiChoi.instance.baseData.weight - 1000f;
 		float accelFill = Mathf.Max(accel / 7f, 0.1f);
 		float speedFill = Mathf.Max(speed / 180f, 0.1f);
@@ -1780,12 +1760,12 @@ public class NhaXeScreen : PhienTP
 		{
 			if (thongTinXe.accel >= this.maxTuneLevel)
 			{
-				current = (next = this.baseAccel + DuLieuXeNguoiChoi.lvLateAcceleration * (float)thongTinXe.accel);
+				current = (next = this.baseAccel + DuLieuXeNguoiChoi.lvLateAcceleration * thongTinXe.accel);
 			}
 			else
 			{
-				next = this.baseAccel + DuLieuXeNguoiChoi.lvLateAcceleration * (float)(thongTinXe.accel + 1);
-				current = this.baseAccel + DuLieuXeNguoiChoi.lvLateAcceleration * (float)thongTinXe.accel;
+				next = this.baseAccel + DuLieuXeNguoiChoi.lvLateAcceleration * (thongTinXe.accel + 1);
+				current = this.baseAccel + DuLieuXeNguoiChoi.lvLateAcceleration * thongTinXe.accel;
 			}
 		}
 		this.nextGaugeBar[0] = next / 7f;
@@ -1808,12 +1788,12 @@ public class NhaXeScreen : PhienTP
 		{
 			if (thongTinXe.speed >= this.maxTuneLevel)
 			{
-				next = (current = this.baseSpeed + DuLieuXeNguoiChoi.lvSpeed * (float)thongTinXe.speed);
+				next = (current = this.baseSpeed + DuLieuXeNguoiChoi.lvSpeed * thongTinXe.speed);
 			}
 			else
 			{
-				next = this.baseSpeed + DuLieuXeNguoiChoi.lvSpeed * (float)(thongTinXe.speed + 1);
-				current = this.baseSpeed + DuLieuXeNguoiChoi.lvSpeed * (float)thongTinXe.speed;
+				next = this.baseSpeed + DuLieuXeNguoiChoi.lvSpeed * (thongTinXe.speed + 1);
+				current = this.baseSpeed + DuLieuXeNguoiChoi.lvSpeed * thongTinXe.speed;
 			}
 		}
 		this.nextGaugeBar[1] = next / 180f;
@@ -1836,12 +1816,12 @@ public class NhaXeScreen : PhienTP
 		{
 			if (thongTinXe.oil >= this.maxTuneLevel)
 			{
-				next = (current = this.baseOil + DuLieuXeNguoiChoi.lvOilmileage * (float)thongTinXe.oil);
+				next = (current = this.baseOil + DuLieuXeNguoiChoi.lvOilmileage * thongTinXe.oil);
 			}
 			else
 			{
-				next = this.baseOil + DuLieuXeNguoiChoi.lvOilmileage * (float)(thongTinXe.oil + 1);
-				current = this.baseOil + DuLieuXeNguoiChoi.lvOilmileage * (float)thongTinXe.oil;
+				next = this.baseOil + DuLieuXeNguoiChoi.lvOilmileage * (thongTinXe.oil + 1);
+				current = this.baseOil + DuLieuXeNguoiChoi.lvOilmileage * thongTinXe.oil;
 			}
 		}
 		this.nextGaugeBar[2] = next / 11f;
@@ -1881,17 +1861,13 @@ public class NhaXeScreen : PhienTP
 			return;
 		}
 		// The not-owned tab has no class-up, so the part icons are hidden.
-		UISprite[] array = this.upgradeParts;
-		for (int i = 0; i < array.Length; i++)
+		foreach (UISprite part in this.upgradeParts)
 		{
-			UISprite uISprite = array[i];
-			uISprite.alpha = 0f;
+			part.alpha = 0f;
 		}
-		UILabel[] array2 = this.upgradePartsCount;
-		for (int j = 0; j < array2.Length; j++)
+		foreach (UILabel partCount in this.upgradePartsCount)
 		{
-			UILabel uILabel = array2[j];
-			uILabel.alpha = 0f;
+			partCount.alpha = 0f;
 		}
 		this.PremiumMentVisible(false);
 		this.ChangeNhinXeScreenList(XeTabQuanLy.LoaiTab.Tab_NotHave, false, CBQuanLy.LoaiXe.NONE);
@@ -2058,7 +2034,7 @@ public class NhaXeScreen : PhienTP
 		// The capture is RGB24 with no alpha, at screen size. It is stored in the static field
 		// that the finish button encodes.
 		NhaXeScreen.texture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
-		NhaXeScreen.texture.ReadPixels(new Rect(0f, 0f, (float)Screen.width, (float)Screen.height), 0, 0);
+		NhaXeScreen.texture.ReadPixels(new Rect(0f, 0f, Screen.width, Screen.height), 0, 0);
 		NhaXeScreen.texture.Apply();
 		yield return 0;
 		NGUITools.SetActive(this.screenShotBoard, true);
@@ -2107,11 +2083,9 @@ public class NhaXeScreen : PhienTP
 		this.upgradeButton.isEnabled = flag;
 		this.ShareFacbookButton.isEnabled = flag;
 		this.inventoryButton.isEnabled = flag;
-		UICheckbox[] array = this.m_TabButtons;
-		for (int i = 0; i < array.Length; i++)
+		foreach (UICheckbox tabButton in this.m_TabButtons)
 		{
-			UICheckbox uICheckbox = array[i];
-			uICheckbox.enabled = flag;
+			tabButton.enabled = flag;
 		}
 	}
 
