@@ -7,7 +7,7 @@ public class GiaNangCapCSDL
 		TURNLEVELCOUNT = 10,
 	}
 	
-	private TuningCost[] m_arrTuningCost = new TuningCost[4];
+	private TuningCost[] m_arrTuningCost = new TuningCost[(int)CBQuanLy.CapDoXe.MAX_CAP_DO_XE];
 	
 	/// <summary>
 	/// Fills one TuningCost per car class, 0 to 3, from shop prices. If shop info is empty, every

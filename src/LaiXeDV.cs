@@ -39,7 +39,7 @@ public class LaiXeDV : MonoBehaviour {
     {
         // Indices 0 to 6 are cast to LoaiLaiXe, so the enum order must match the order of the
         // driverCheck, drivers and CBQuanLy.driver arrays.
-        for (int i = 0; i < 7; ++i )
+        for (int i = 0; i < (int)CBQuanLy.LoaiLaiXe.MAX_LOAI_LAI_XE; ++i )
         {
             CBQuanLy.LoaiLaiXe type = (CBQuanLy.LoaiLaiXe)i;
             string sName = type.ToString() + "_name";
@@ -60,7 +60,7 @@ public class LaiXeDV : MonoBehaviour {
     //==========================================================================================
     public void SetDriverState()
     {
-        for (int i = 0; i < 7; i++)
+        for (int i = 0; i < (int)CBQuanLy.LoaiLaiXe.MAX_LOAI_LAI_XE; i++)
         {
             CBQuanLy.LoaiLaiXe type = (CBQuanLy.LoaiLaiXe)i;
             string sKey = type.ToString() + "_cost";

@@ -145,9 +145,9 @@ public class NhaXeScreen : PhienTP
 
 	private float baseOil;
 
-	private float[] nextGaugeBar = new float[4];
+	private float[] nextGaugeBar = new float[(int)LoaiNangCap.MAX_COUNT];
 
-	private float[] tuneGaugeBar = new float[4];
+	private float[] tuneGaugeBar = new float[(int)LoaiNangCap.MAX_COUNT];
 
 	public HamNut funcButton;
 
@@ -269,7 +269,7 @@ public class NhaXeScreen : PhienTP
 			// Thirty-two marks are made once and indexed by (int)carName, so a car whose enum
 			// value is 32 or more has no mark. The x spacing set here is replaced by
 			// UpdatePageMark.
-			for (int j = 0; j < 32; j++)
+			for (int j = 0; j < (int)CBQuanLy.LoaiXe.MAX_LOAI_XE; j++)
 			{
 				GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.pageMarkPrefab);
 				if (gameObject != null)
@@ -1594,7 +1594,7 @@ public class NhaXeScreen : PhienTP
 
 	private void SetPageMark(int index)
 	{
-		for (int i = 0; i < 32; i++)
+		for (int i = 0; i < (int)CBQuanLy.LoaiXe.MAX_LOAI_XE; i++)
 		{
 			if (i >= this.pageMark.Count)
 			{
@@ -1677,7 +1677,7 @@ public class NhaXeScreen : PhienTP
 			int itemCount = CBQuanLy.instance.itemInfo.GetItemCount(CBQuanLy.MaVatPham.ToolBox);
 			if (itemCount == 1)
 			{
-				for (int j = 8; j < 13; j++)
+				for (int j = (int)CBQuanLy.MaVatPham.TB_PremiumOil; j < (int)CBQuanLy.MaVatPham.MAX_MA_VAT_PHAM; j++)
 				{
 					int bonusCount = CBQuanLy.instance.itemInfo.GetItemCount((CBQuanLy.MaVatPham)j);
 					if (bonusCount == 1)

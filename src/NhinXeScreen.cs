@@ -62,7 +62,7 @@ public class NhinXeScreen : MonoBehaviour {
 	float m_changeModelCountdown = 0f;
 	int m_iCurrentClassObj = 0;
 	
-	GameObject[]	m_upClassObj = new GameObject[4];
+	GameObject[]	m_upClassObj = new GameObject[(int)CBQuanLy.CapDoXe.MAX_CAP_DO_XE];
 	
 	/// <summary>
 	/// The getter reads the global count, not _tireCount, and the label changes only when the
@@ -179,7 +179,7 @@ public class NhinXeScreen : MonoBehaviour {
 		if (iToolBoxItemCount >= 1) {
 			// Shows the name of the first item from item codes 8 to 12 that the player owns, only
 			// when a ToolBox is owned.
-			for(int k = 8; k < 13; ++k) {
+			for(int k = (int)CBQuanLy.MaVatPham.TB_PremiumOil; k < (int)CBQuanLy.MaVatPham.MAX_MA_VAT_PHAM; ++k) {
 				int iItemCount = CBQuanLy.instance.itemInfo.GetItemCount((CBQuanLy.MaVatPham)k);
 				if (iItemCount >= 1) {
 					label[2].alpha = 1.0f;
@@ -298,8 +298,8 @@ public class NhinXeScreen : MonoBehaviour {
 	void CreateCarPrefabs() {
 		// Tries every car type (0 to 31) with every class (0 to 3). Missing resources are skipped,
 		// so CarPrefabs holds only prefabs that exist, keyed as "Player_<car>_<class>".
-		for (int i = 0; i < 32; ++i ) {
-			for (int j = 0; j < 4; ++j ) {
+		for (int i = 0; i < (int)CBQuanLy.LoaiXe.MAX_LOAI_XE; ++i ) {
+			for (int j = 0; j < (int)CBQuanLy.CapDoXe.MAX_CAP_DO_XE; ++j ) {
 				string	dir		= "Car/"+((CBQuanLy.LoaiXe)i).ToString()+"/";
 				string	name	= "Player_"+((CBQuanLy.LoaiXe)i).ToString()+"_"+((CBQuanLy.CapDoXe)j).ToString();
 				string	full_name	= dir + name;
@@ -391,7 +391,7 @@ public class NhinXeScreen : MonoBehaviour {
 				// Upgradable cars get all four class models under one rotating root; VisibleCar
 				// later finds them by the "NhinXeScreen_<car>_<class>" name to pick which one
 				// shows.
-				for (int i = 0; i < 4; ++i) {
+				for (int i = 0; i < (int)CBQuanLy.CapDoXe.MAX_CAP_DO_XE; ++i) {
 					CBQuanLy.CapDoXe	carClassId	= (CBQuanLy.CapDoXe)i;
 					string				name		= "Player_"+info.carName.ToString()+"_"+carClassId.ToString();
 					
@@ -430,7 +430,7 @@ public class NhinXeScreen : MonoBehaviour {
 	void InitCarList() {
 		// Builds one model per car type 0 to 31; a type with no car info logs an error and pauses
 		// the editor.
-		for (int i = 0; i < 32; ++i) {
+		for (int i = 0; i < (int)CBQuanLy.LoaiXe.MAX_LOAI_XE; ++i) {
 			var	my_Car	= ThongTinXeQuanLy.instance.GetThongTinXe((CBQuanLy.LoaiXe)i);
 			if( my_Car == null ) {
 				Debug.LogError("[NhinXeScreen::CreateCar]Not Find ThongTinXe : "+((CBQuanLy.LoaiXe)i));
@@ -489,7 +489,7 @@ public class NhinXeScreen : MonoBehaviour {
 		// GameObject.Find only sees active objects, so the car is activated above before its class
 		// models are looked up.
 		if (info.classUpable == true && flag == true) {
-			for (int i = 0; i < 4; ++i) {
+			for (int i = 0; i < (int)CBQuanLy.CapDoXe.MAX_CAP_DO_XE; ++i) {
 				CBQuanLy.CapDoXe	carClassId	= (CBQuanLy.CapDoXe)i;
 				
 				string name		= "NhinXeScreen_" + info.carName.ToString() + "_" + carClassId.ToString();

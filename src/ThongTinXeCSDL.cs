@@ -5,7 +5,7 @@ public class ThongTinXeCSDL
 	//#####################################################################
 	// 변수 선언부
 	//#####################################################################
-	private ThongTinXe[] m_arrThongTinXe = new ThongTinXe[32];      		// 차량 수만큼 CarInfo 클래스를 배열로 만듬
+	private ThongTinXe[] m_arrThongTinXe = new ThongTinXe[(int)CBQuanLy.LoaiXe.MAX_LOAI_XE];      		// 차량 수만큼 CarInfo 클래스를 배열로 만듬
 	
 	//#####################################################################
 	// 초기 차량의 정보 입력
