@@ -49,10 +49,6 @@ public class BangMoRuong : MonoBehaviour
 	
 	// Gui chest display
 	public GameObject muaChest;
-    
-    private static Dictionary<string, int> cv;
-    
-    private static Dictionary<string, int> cw;
     #endregion
     #region Chest Methods
     /// <summary>

@@ -140,8 +140,7 @@ public class LaiXeDV : MonoBehaviour {
         {
             // For an owned driver, choiceDriver is replaced by the characterNo stored in that slot
             // before selecting.
-            int type = (int)CBQuanLy.instance.driver[(int)choiceDriver].characterNo;
-            choiceDriver = (CBQuanLy.LoaiLaiXe)type;
+            choiceDriver = CBQuanLy.instance.driver[(int)choiceDriver].characterNo;
 
             OnSelectDriverComplete();
         }

@@ -48,12 +48,12 @@ public class MuaLopScreen : MonoBehaviour
 		// lookup throws) leaves a popup that its cancel button can still close.
 		currentMuaLopScreen = script;
 		
-		((script.transform.FindChild("Turn1") as Transform).FindChild("Gold1Cost") as Transform).GetComponent<UILabel>().text = EGHttpResponseXedien.instance.m_ShopInfo["TurnPack5"].m_iBuyCoin.ToString();
-		((script.transform.FindChild("Turn2") as Transform).FindChild("Gold2Cost") as Transform).GetComponent<UILabel>().text = EGHttpResponseXedien.instance.m_ShopInfo["TurnPack12"].m_iBuyCoin.ToString();
-		((script.transform.FindChild("Turn3") as Transform).FindChild("Gold3Cost") as Transform).GetComponent<UILabel>().text = EGHttpResponseXedien.instance.m_ShopInfo["TurnPack30"].m_iBuyCoin.ToString();
-		((script.transform.FindChild("Turn4") as Transform).FindChild("Gold4Cost") as Transform).GetComponent<UILabel>().text = EGHttpResponseXedien.instance.m_ShopInfo["TurnPack50"].m_iBuyCoin.ToString();
-		((script.transform.FindChild("Turn5") as Transform).FindChild("Gold5Cost") as Transform).GetComponent<UILabel>().text = EGHttpResponseXedien.instance.m_ShopInfo["TurnPack90"].m_iBuyCoin.ToString();
-		((script.transform.FindChild("Turn6") as Transform).FindChild("Gold6Cost") as Transform).GetComponent<UILabel>().text = EGHttpResponseXedien.instance.m_ShopInfo["TurnPack200"].m_iBuyCoin.ToString();
+		script.transform.FindChild("Turn1").FindChild("Gold1Cost").GetComponent<UILabel>().text = EGHttpResponseXedien.instance.m_ShopInfo["TurnPack5"].m_iBuyCoin.ToString();
+		script.transform.FindChild("Turn2").FindChild("Gold2Cost").GetComponent<UILabel>().text = EGHttpResponseXedien.instance.m_ShopInfo["TurnPack12"].m_iBuyCoin.ToString();
+		script.transform.FindChild("Turn3").FindChild("Gold3Cost").GetComponent<UILabel>().text = EGHttpResponseXedien.instance.m_ShopInfo["TurnPack30"].m_iBuyCoin.ToString();
+		script.transform.FindChild("Turn4").FindChild("Gold4Cost").GetComponent<UILabel>().text = EGHttpResponseXedien.instance.m_ShopInfo["TurnPack50"].m_iBuyCoin.ToString();
+		script.transform.FindChild("Turn5").FindChild("Gold5Cost").GetComponent<UILabel>().text = EGHttpResponseXedien.instance.m_ShopInfo["TurnPack90"].m_iBuyCoin.ToString();
+		script.transform.FindChild("Turn6").FindChild("Gold6Cost").GetComponent<UILabel>().text = EGHttpResponseXedien.instance.m_ShopInfo["TurnPack200"].m_iBuyCoin.ToString();
 		
 		
 		script.sender = sender;

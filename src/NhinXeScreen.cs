@@ -87,7 +87,7 @@ public class NhinXeScreen : MonoBehaviour {
 	private int GetCarIndex(CBQuanLy.LoaiXe loaiXe) {
 		// Position is the order in which m_CarList yields its keys, which is the order cars were
 		// added; returns -1 when the car is absent.
-		System.Collections.IDictionaryEnumerator it = (System.Collections.IDictionaryEnumerator)m_CarList.GetEnumerator();
+		System.Collections.IDictionaryEnumerator it = m_CarList.GetEnumerator();
 
 		int index = 0;
 		while (it.MoveNext()) {
@@ -105,7 +105,7 @@ public class NhinXeScreen : MonoBehaviour {
 	/// not in m_CarList.
 	/// </summary>
 	CBQuanLy.LoaiXe GetNextCarName(CBQuanLy.LoaiXe eCurCarName) {
-		System.Collections.IDictionaryEnumerator it	= (System.Collections.IDictionaryEnumerator)m_CarList.GetEnumerator();
+		System.Collections.IDictionaryEnumerator it	= m_CarList.GetEnumerator();
 
 		while (it.MoveNext()) {
 			CBQuanLy.LoaiXe key = (CBQuanLy.LoaiXe)it.Key;
@@ -130,7 +130,7 @@ public class NhinXeScreen : MonoBehaviour {
 	/// list again. Returns NONE when the car is absent.
 	/// </summary>
 	CBQuanLy.LoaiXe GetPrevCarName(CBQuanLy.LoaiXe eCurCarName) {
-		System.Collections.IDictionaryEnumerator it	= (System.Collections.IDictionaryEnumerator)m_CarList.GetEnumerator();
+		System.Collections.IDictionaryEnumerator it	= m_CarList.GetEnumerator();
 		CBQuanLy.LoaiXe prevCar = CBQuanLy.LoaiXe.NONE;
 
 		while ( it.MoveNext() ) {
@@ -506,7 +506,7 @@ public class NhinXeScreen : MonoBehaviour {
 				        mainMenu.myCarRoom.m_CarTabProcessor.tabType == XeTabQuanLy.LoaiTab.Tab_Premium){
 					// For cars not owned, the cycle restarts at class index 3 with a 1.5 second
 					// first wait before Update starts stepping.
-					if((int)i != 3){
+					if(i != 3){
 						m_iCurrentClassObj = 3;
 						
 						NGUITools.SetActive(_gameObject, false);
