@@ -271,16 +271,16 @@ public class NhaXeScreen : PhienTP
 			// UpdatePageMark.
 			for (int j = 0; j < (int)CBQuanLy.LoaiXe.MAX_LOAI_XE; j++)
 			{
-				GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.pageMarkPrefab);
-				if (gameObject != null)
+				GameObject mark = (GameObject)UnityEngine.Object.Instantiate(this.pageMarkPrefab);
+				if (mark != null)
 				{
-					UISprite component = gameObject.GetComponent<UISprite>();
-					gameObject.transform.parent = this.pageBoard.transform;
-					gameObject.name = j + "_NutTron";
-					gameObject.transform.localPosition = new Vector3(j * 25f, 0f, 0f);
-					gameObject.transform.localScale = new Vector3(19f, 19f, 1f);
-					component.depth = 200;
-					this.pageMark.Add(component);
+					UISprite markSprite = mark.GetComponent<UISprite>();
+					mark.transform.parent = this.pageBoard.transform;
+					mark.name = j + "_NutTron";
+					mark.transform.localPosition = new Vector3(j * 25f, 0f, 0f);
+					mark.transform.localScale = new Vector3(19f, 19f, 1f);
+					markSprite.depth = 200;
+					this.pageMark.Add(markSprite);
 				}
 			}
 		}
@@ -1460,7 +1460,7 @@ public class NhaXeScreen : PhienTP
 	private bool CheckPossibleCarMove()
 	{
 		// Blocked while any dialog or a gold or coin purchase screen is open.
-		return this.m_bPossibleCarMove && !(BangQC.GetCurrentBangQC() != null) && !(MuaVangScreen.getThis != null) && !(MuaXuScreen.getThis != null);
+		return this.m_bPossibleCarMove && BangQC.GetCurrentBangQC() == null && MuaVangScreen.getThis == null && MuaXuScreen.getThis == null;
 	}
 
 	private void ResetCarMoveUIAll()
