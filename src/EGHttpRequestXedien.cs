@@ -23,7 +23,7 @@ public partial class EGHttpRequestXedien : EGHttpRequest
     /// write the check below never passes again, so the event is sent at most once per install
     /// unless prefs are cleared.
     /// </summary>
-    public static void TrackFirstCoinUse(int coin, string item_name, int quality)
+    public static void TrackFirstCoinUse(int coin, string item_name, int quantity)
     {
         // Spends of 5 coins or fewer are ignored and do not use up the one-time event.
         if(coin > 5)
@@ -34,7 +34,7 @@ public partial class EGHttpRequestXedien : EGHttpRequest
                 // Must be written before the event is sent so that a second call in the same frame
                 // cannot report twice.
                 PlayerPrefs.SetInt("IsSpentCoin", coin);
-                EasyAnalytics.Instance.sendEventWith("gameplay", "first_spent_money", item_name, quality);
+                EasyAnalytics.Instance.sendEventWith("gameplay", "first_spent_money", item_name, quantity);
             }
         }
     }
@@ -71,7 +71,7 @@ public partial class EGHttpRequestXedien : EGHttpRequest
         {
 			int shopID = EGHttpResponseXedien.instance.m_ShopInfo[server_item_name].m_iShopId;
 
-			TrackFirstCoinUse((int)EGHttpResponseXedien.instance.m_ShopInfo[server_item_name].m_iBuyCoin, server_item_name, (int)1);
+			TrackFirstCoinUse(EGHttpResponseXedien.instance.m_ShopInfo[server_item_name].m_iBuyCoin, server_item_name, 1);
 
             EGHttpRequest.BuyItem(EGHttpResponseXedien.instance.WaitForBuyItem, shopID, 1);
         }
@@ -87,7 +87,7 @@ public partial class EGHttpRequestXedien : EGHttpRequest
 		{
 			int shopID = EGHttpResponseXedien.instance.m_ShopInfo[server_item_name].m_iShopId;
 
-			TrackFirstCoinUse((int)EGHttpResponseXedien.instance.m_ShopInfo[server_item_name].m_iBuyCoin, server_item_name, (int)1);
+			TrackFirstCoinUse(EGHttpResponseXedien.instance.m_ShopInfo[server_item_name].m_iBuyCoin, server_item_name, 1);
 
 			EGHttpRequest.BuyItem(EGHttpResponseXedien.instance.WaitForBuyItem, shopID, 1);
 		}
@@ -106,7 +106,7 @@ public partial class EGHttpRequestXedien : EGHttpRequest
         {
             int shopID = EGHttpResponseXedien.instance.m_ShopInfo[driverName].m_iShopId;
 
-			TrackFirstCoinUse((int)EGHttpResponseXedien.instance.m_ShopInfo[driverName].m_iBuyCoin, driverName, (int)1);
+			TrackFirstCoinUse(EGHttpResponseXedien.instance.m_ShopInfo[driverName].m_iBuyCoin, driverName, 1);
 
             EGHttpRequest.BuyItem(EGHttpResponseXedien.instance.WaitForBuyItem, shopID, 1);
         }
@@ -123,7 +123,7 @@ public partial class EGHttpRequestXedien : EGHttpRequest
         {
             int shopID = EGHttpResponseXedien.instance.m_ShopInfo[itemN].m_iShopId;
 
-			TrackFirstCoinUse((int)EGHttpResponseXedien.instance.m_ShopInfo[itemN].m_iBuyCoin, itemN, (int)1);
+			TrackFirstCoinUse(EGHttpResponseXedien.instance.m_ShopInfo[itemN].m_iBuyCoin, itemN, 1);
 
             EGHttpRequest.BuyItem(EGHttpResponseXedien.instance.WaitForBuyItem, shopID, 1);
         }
@@ -156,7 +156,7 @@ public partial class EGHttpRequestXedien : EGHttpRequest
         {
             int shopID = EGHttpResponseXedien.instance.m_ShopInfo[carString].m_iShopId;
 
-			TrackFirstCoinUse((int)EGHttpResponseXedien.instance.m_ShopInfo[carString].m_iBuyCoin, carString, (int)1);
+			TrackFirstCoinUse(EGHttpResponseXedien.instance.m_ShopInfo[carString].m_iBuyCoin, carString, 1);
 
             EGHttpRequest.BuyItem(EGHttpResponseXedien.instance.WaitForBuyItem, shopID, 1);
         }
