@@ -130,7 +130,7 @@ public class BangDKChinh : PhienTP
 
         // The button list is rebuilt from the children here, so anything assigned in the inspector
         // is replaced; UpdateGlow and EnableMenuButtons work on this list.
-        this.menuButton = (UIButton[])GetComponentsInChildren<UIButton>();
+        this.menuButton = GetComponentsInChildren<UIButton>();
 
         // PREFAB POPULATE.
         this.hashPrefab[(Int32)CBQuanLy.Cuaso.XepHangGoc] = (GameObject)Resources.Load( "UI/Prefabs/XepHangGoc" );
@@ -371,9 +371,9 @@ public class BangDKChinh : PhienTP
         banDoBoard = GameObject.Find("SellItemConfirm").gameObject;
 
 		// Chest Mo 1
-        mo1ChestBoard = GameObject.Find("Mo1Chest").gameObject as GameObject;
-        mo10ChestBoard = GameObject.Find("Mo10Chest").gameObject as GameObject;
-        muaChestBoard = GameObject.Find("MuaChest").gameObject as GameObject; // Nut Mua
+        mo1ChestBoard = GameObject.Find("Mo1Chest").gameObject;
+        mo10ChestBoard = GameObject.Find("Mo10Chest").gameObject;
+        muaChestBoard = GameObject.Find("MuaChest").gameObject; // Nut Mua
         phanThuongBoard = GameObject.Find("FirstPaymentReward").gameObject; // Phan thuong hon du
         phanThuongBoard.active = false;
         banDoBoard.active = false;
