@@ -337,7 +337,7 @@ public class EGHttpResponse : MonoBehaviour
 		{
 			JSONObject jsonObj = new JSONObject(decode_str);
 			int error_code = jsonObj.GetInt("errorCode");
-			if (error_code == 1)
+			if (error_code == (int)EGHttpConfig.HTTP_ERROR_CODE.OK)
 			{
 				return jsonObj;
 			}
@@ -350,7 +350,7 @@ public class EGHttpResponse : MonoBehaviour
 		}
 		else if (www.error == null || www.error.Length == 0)
 		{
-			OnHttpRequestError(message, 1000, decode_str);
+			OnHttpRequestError(message, (int)EGHttpConfig.HTTP_ERROR_CODE.INVALID_SERVER_RESPONSE, decode_str);
 		}
 		else
 		{

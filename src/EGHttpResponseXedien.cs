@@ -232,14 +232,14 @@ public class EGHttpResponseXedien : EGHttpResponse
 	/// </summary>
 	public override void OnHttpRequestError(EGHttpConfig.HTTP_MESSAGE_ID message, int error_code, string data_str)
 	{
-		if (error_code == 0)
+		if (error_code == (int)EGHttpConfig.HTTP_ERROR_CODE.EXPIRED_TOKEN)
 		{
 			DangTai.ReleaseObject();
 			BangQC.Create(BangQC.LoaiBang.Done,gameObject,"OnExpiredToken","OnExpiredToken","Popup_ExpiredToken",data_str);
 			return;
 			
 		}
-		else if (error_code == 100)
+		else if (error_code == (int)EGHttpConfig.HTTP_ERROR_CODE.ANOTHER_LOGIN)
 		{
 			DangTai.ReleaseObject();
 			BangQC.Create(BangQC.LoaiBang.Done,gameObject,"OnAnotherLogin","OnAnotherLogin","Popup_AnotherLogin",data_str);
@@ -273,11 +273,11 @@ public class EGHttpResponseXedien : EGHttpResponse
 			// Other codes get the generic popup.
 			if (message == EGHttpConfig.HTTP_MESSAGE_ID.GET_VERSION)
 			{
-				if (error_code == -1)
+				if (error_code == (int)EGHttpConfig.HTTP_ERROR_CODE.LOGIN_CANT_CONNECT_TO_PUBLISHER)
 				{
 					BangQC.Create(BangQC.LoaiBang.Done,gameObject,string.Empty,string.Empty,"Popup_LoginCantConnectPublisher",data_str);
 				}
-				else if (error_code == 2)
+				else if (error_code == (int)EGHttpConfig.HTTP_ERROR_CODE.LOGIN_INVALID_ACC_OR_PASS)
 				{
 					BangQC.Create(BangQC.LoaiBang.Done,gameObject,string.Empty,string.Empty,"Popup_LoginInvalidAccOrPass",data_str);
 				}
@@ -339,10 +339,10 @@ public class EGHttpResponseXedien : EGHttpResponse
 	
 	public void OnGetMailListSuccess()
 	{
-		GameObject a = GameObject.Find("QuaTangScreen");
-		if (a)
+		GameObject quaTangScreen = GameObject.Find("QuaTangScreen");
+		if (quaTangScreen)
 		{
-			a.SendMessage("OnGetMailListComplete");
+			quaTangScreen.SendMessage("OnGetMailListComplete");
 		}
 	}
 	
@@ -358,10 +358,10 @@ public class EGHttpResponseXedien : EGHttpResponse
 
 		SyncAllUserItem();
 		
-		GameObject a = GameObject.Find("QuaTangScreen");
-		if (a)
+		GameObject quaTangScreen = GameObject.Find("QuaTangScreen");
+		if (quaTangScreen)
 		{
-			a.SendMessage("OnUseMailComplete");
+			quaTangScreen.SendMessage("OnUseMailComplete");
 		}
 		
 	}
@@ -423,20 +423,19 @@ public class EGHttpResponseXedien : EGHttpResponse
 		CBQuanLy.instance.rankDataList.Clear();		
 		foreach (EGHttpResponse.FriendInfo f in m_PlayGameFriend.Values)
 		{
-			CBQuanLy.RankData temp = new CBQuanLy.RankData();
-			temp.isMe = false;
-			temp.userId = f.m_uid;
-			temp.score = (int)f.m_iScore;
-			temp.nickname = f.m_displayName;
-			temp.friendListKey = f.m_jalmedexAccount;
-			temp.imageUrl = f.m_avatarURL;
+			CBQuanLy.RankData rankData = new CBQuanLy.RankData();
+			rankData.isMe = false;
+			rankData.userId = f.m_uid;
+			rankData.score = (int)f.m_iScore;
+			rankData.nickname = f.m_displayName;
+			rankData.friendListKey = f.m_jalmedexAccount;
+			rankData.imageUrl = f.m_avatarURL;
 			
 			// Friend custom info is "car;driver;class" separated by semicolons. A field that fails
 			// to parse keeps the RankData default and only logs a warning.
 			if (f.m_CustomInfo != null)
 			{
-				string s = f.m_CustomInfo;
-				string [] info = s.Split(';');
+				string [] info = f.m_CustomInfo.Split(';');
 				
 				// A car is read only when at least 2 fields exist. The class is read from field
 				// index 2, so it needs 3 fields.
@@ -444,8 +443,7 @@ public class EGHttpResponseXedien : EGHttpResponse
 				{
 					try
 					{
-						CBQuanLy.LoaiXe carNo = (CBQuanLy.LoaiXe)Enum.Parse(typeof(CBQuanLy.LoaiXe), info[0], true);
-						temp.carNo = carNo;
+						rankData.carNo = (CBQuanLy.LoaiXe)Enum.Parse(typeof(CBQuanLy.LoaiXe), info[0], true);
 					}
 					catch (Exception)
 					{
@@ -456,7 +454,7 @@ public class EGHttpResponseXedien : EGHttpResponse
 				{	
 					try
 					{
-						temp.carClass = (CBQuanLy.CapDoXe)Enum.Parse(typeof(CBQuanLy.CapDoXe), info[2], true);
+						rankData.carClass = (CBQuanLy.CapDoXe)Enum.Parse(typeof(CBQuanLy.CapDoXe), info[2], true);
 					}
 					catch (Exception)
 					{
@@ -466,7 +464,7 @@ public class EGHttpResponseXedien : EGHttpResponse
 			}
 				
 				
-			CBQuanLy.instance.rankDataList.Add(temp);
+			CBQuanLy.instance.rankDataList.Add(rankData);
 		}
 		
 		
@@ -482,8 +480,7 @@ public class EGHttpResponseXedien : EGHttpResponse
 		// The player's row gets m_JalmedexID as its image url.
 		myRankData.imageUrl = m_GamerInfo.m_JalmedexID;
 		// The player's car class comes from local car data, not from the server.
-		ThongTinXe ttx = ThongTinXeQuanLy.instance.GetThongTinXe(myRankData.carNo);
-		myRankData.carClass = ttx.classType;
+		myRankData.carClass = ThongTinXeQuanLy.instance.GetThongTinXe(myRankData.carNo).classType;
 		
 		CBQuanLy.instance.rankDataList.Add(myRankData);
 
@@ -731,8 +728,7 @@ public class EGHttpResponseXedien : EGHttpResponse
 	{
 		if ( m_GamerInfo.m_CustomInfo != null)
 		{ 
-			string s = m_GamerInfo.m_CustomInfo;
-			string [] info = s.Split(';');
+			string [] info = m_GamerInfo.m_CustomInfo.Split(';');
 			if (info.Length >= 2)
 			{
 				// Defaults used when parsing fails. If the car parses and the driver does not, the
@@ -773,7 +769,7 @@ public class EGHttpResponseXedien : EGHttpResponse
 		}
 		// kiểm tra version
 		string[] versionParts = m_GameVersion.Split('.');
-		bool IsNews = true;
+		bool isLatest = true;
 		// A version with fewer than 3 parts skips the check and counts as current. A part that is
 		// not a number makes Convert.ToInt32 throw.
 		if (versionParts.Length >= 3)
@@ -782,18 +778,18 @@ public class EGHttpResponseXedien : EGHttpResponse
 			{
 				if( m_XeDienVersion[i] < Convert.ToInt32(versionParts[i]))
 				{
-					IsNews = false;
+					isLatest = false;
 					break;
 				}
 				else if( m_XeDienVersion[i] > Convert.ToInt32(versionParts[i]) )
 				{
-					IsNews = true;
+					isLatest = true;
 					break;
 				}
 			}
 		}
 		// Outdated client: the only way out of the popup opens the download page and quits.
-		if(!IsNews)
+		if(!isLatest)
 		{
 			// có phiên bản mới, bắt ngừng game
 			BangQC.Create(BangQC.LoaiBang.Done,gameObject,"OnUpdateNewVerOk","OnUpdateNewVerOk","Popup_NewVer",m_GameVersion);
@@ -885,8 +881,7 @@ public class EGHttpResponseXedien : EGHttpResponse
 			string key = ((CBQuanLy.LoaiVatPham)i).ToString();
 			if (m_Inventory.ContainsKey(key))
 			{
-				int quatity = m_Inventory[key].m_iQuanlity;
-				CBQuanLy.instance.itemInfo.SetItemCount((CBQuanLy.MaVatPham)i, quatity);
+				CBQuanLy.instance.itemInfo.SetItemCount((CBQuanLy.MaVatPham)i, m_Inventory[key].m_iQuanlity);
 			}
 			else
 			{
@@ -985,7 +980,7 @@ public class EGHttpResponseXedien : EGHttpResponse
 		for(int i = maxClassType; i>=0;--i)
 		{
 			// sync upto class type
-			bool haveCar = SyncCarFromItem(info, carName, (CBQuanLy.CapDoXe)i);
+			SyncCarFromItem(info, carName, (CBQuanLy.CapDoXe)i);
 		}
 	}
 	
@@ -1069,7 +1064,7 @@ public class EGHttpResponseXedien : EGHttpResponse
 		{
 			JSONObject jsonObj = new JSONObject( decode_str );
 			int error_code = jsonObj.GetInt("errorCode");
-			if ( error_code == 1 )
+			if ( error_code == (int)EGHttpConfig.HTTP_ERROR_CODE.OK )
 			{
 				m_accessToken = jsonObj.GetString("token");
 				m_uid = jsonObj.GetString("uid");
@@ -1156,7 +1151,7 @@ public class EGHttpResponseXedien : EGHttpResponse
 		}
 		else if( www.error == null || www.error.Length == 0 )
 		{
-			OnHttpRequestError(  EGHttpConfig.HTTP_MESSAGE_ID.LOGIN_FACEBOOK, 1000, decode_str );
+			OnHttpRequestError(  EGHttpConfig.HTTP_MESSAGE_ID.LOGIN_FACEBOOK, (int)EGHttpConfig.HTTP_ERROR_CODE.INVALID_SERVER_RESPONSE, decode_str );
 		}
 		else
 		{
@@ -1238,7 +1233,7 @@ public class EGHttpResponseXedien : EGHttpResponse
 			JSONObject jsonObj = new JSONObject(decode_str);
 			
 			int error_code = jsonObj.GetInt("errorCode");
-			if ( error_code == 1 )
+			if ( error_code == (int)EGHttpConfig.HTTP_ERROR_CODE.OK )
 			{
 				OnHttpRequestSuccess( EGHttpConfig.HTTP_MESSAGE_ID.PUSH_FACEBOOK_FRIEND );
 			}
@@ -1256,7 +1251,7 @@ public class EGHttpResponseXedien : EGHttpResponse
 		}
 		else if( www.error == null || www.error.Length == 0 )
 		{
-			OnHttpRequestError(  EGHttpConfig.HTTP_MESSAGE_ID.PUSH_FACEBOOK_FRIEND, 1000, decode_str );
+			OnHttpRequestError(  EGHttpConfig.HTTP_MESSAGE_ID.PUSH_FACEBOOK_FRIEND, (int)EGHttpConfig.HTTP_ERROR_CODE.INVALID_SERVER_RESPONSE, decode_str );
 		}
 		else
 		{
@@ -1283,7 +1278,7 @@ public class EGHttpResponseXedien : EGHttpResponse
 		{
 			JSONObject jsonObj = new JSONObject( decode_str );
 			int error_code = jsonObj.GetInt("errorCode");
-			if ( error_code == 1 )
+			if ( error_code == (int)EGHttpConfig.HTTP_ERROR_CODE.OK )
 			{
 				long new_gold = jsonObj.GetInt("gold");
 				int new_coin = jsonObj.GetInt("coin");
@@ -1499,7 +1494,7 @@ public class EGHttpResponseXedien : EGHttpResponse
 		}
 		else if( www.error == null || www.error.Length == 0 )
 		{
-			OnHttpRequestError(  EGHttpConfig.HTTP_MESSAGE_ID.OPEN_BOX, 1000, decode_str );
+			OnHttpRequestError(  EGHttpConfig.HTTP_MESSAGE_ID.OPEN_BOX, (int)EGHttpConfig.HTTP_ERROR_CODE.INVALID_SERVER_RESPONSE, decode_str );
 		}
 		else
 		{
@@ -1528,7 +1523,7 @@ public class EGHttpResponseXedien : EGHttpResponse
 		{
 			JSONObject jsonObj = new JSONObject( decode_str );
 			int error_code = jsonObj.GetInt("errorCode");
-			if ( error_code == 1 )
+			if ( error_code == (int)EGHttpConfig.HTTP_ERROR_CODE.OK )
 			{
 				EGHttpResponse.ItemInfo info = m_ShopInfo[jsonObj.GetString("item_name")];
                 info.m_iQuanlity = jsonObj.GetInt("quantity");
@@ -1545,8 +1540,8 @@ public class EGHttpResponseXedien : EGHttpResponse
 				
 				OnHttpRequestSuccess( EGHttpConfig.HTTP_MESSAGE_ID.SELL_ITEM );
 				
-				InventoryScreen a = (InventoryScreen) FindObjectOfType(typeof(InventoryScreen));
-				a.OnEnable();
+				InventoryScreen inventoryScreen = (InventoryScreen) FindObjectOfType(typeof(InventoryScreen));
+				inventoryScreen.OnEnable();
 				SyncThongTinTienBac();
 				GameObject.Find("gold_label").GetComponent<UILabel>().text = m_GamerInfo.m_iGold.ToString();
 				
@@ -1579,7 +1574,7 @@ public class EGHttpResponseXedien : EGHttpResponse
 		}
 		else if( www.error == null || www.error.Length == 0 )
 		{
-			OnHttpRequestError(  EGHttpConfig.HTTP_MESSAGE_ID.SELL_ITEM, 1000, decode_str );
+			OnHttpRequestError(  EGHttpConfig.HTTP_MESSAGE_ID.SELL_ITEM, (int)EGHttpConfig.HTTP_ERROR_CODE.INVALID_SERVER_RESPONSE, decode_str );
 		}
 		else
 		{
@@ -1608,7 +1603,7 @@ public class EGHttpResponseXedien : EGHttpResponse
 		{
 			JSONObject jsonObj = new JSONObject( decode_str );
 			int error_code = jsonObj.GetInt("errorCode");
-			if ( error_code == 1 )
+			if ( error_code == (int)EGHttpConfig.HTTP_ERROR_CODE.OK )
 			{
                 m_Inventory.Add(jsonObj.GetString("car_name"), m_ShopInfo[jsonObj.GetString("car_name")]);
 				OnHttpRequestSuccess( EGHttpConfig.HTTP_MESSAGE_ID.UNLOCK_CAR );
@@ -1629,7 +1624,7 @@ public class EGHttpResponseXedien : EGHttpResponse
 		}
 		else if( www.error == null || www.error.Length == 0 )
 		{
-			OnHttpRequestError(  EGHttpConfig.HTTP_MESSAGE_ID.UNLOCK_CAR, 1000, decode_str );
+			OnHttpRequestError(  EGHttpConfig.HTTP_MESSAGE_ID.UNLOCK_CAR, (int)EGHttpConfig.HTTP_ERROR_CODE.INVALID_SERVER_RESPONSE, decode_str );
 		}
 		else
 		{
@@ -1654,7 +1649,7 @@ public class EGHttpResponseXedien : EGHttpResponse
 		{
 			JSONObject jsonObj = new JSONObject( decode_str );
 			int error_code = jsonObj.GetInt("errorCode");
-			if ( error_code == 1 )
+			if ( error_code == (int)EGHttpConfig.HTTP_ERROR_CODE.OK )
 			{
                 // The upgraded car is added, and one of each of the four parts of its class is
                 // taken away. Class C uses no parts here.
@@ -1703,7 +1698,7 @@ public class EGHttpResponseXedien : EGHttpResponse
 		}
 		else if( www.error == null || www.error.Length == 0 )
 		{
-			OnHttpRequestError(  EGHttpConfig.HTTP_MESSAGE_ID.UPGRADE_CAR, 1000, decode_str );
+			OnHttpRequestError(  EGHttpConfig.HTTP_MESSAGE_ID.UPGRADE_CAR, (int)EGHttpConfig.HTTP_ERROR_CODE.INVALID_SERVER_RESPONSE, decode_str );
 		}
 		else
 		{
@@ -1735,7 +1730,7 @@ public class EGHttpResponseXedien : EGHttpResponse
 
 			int error_code = jsonObj.GetInt("errorCode");
 			
-			if ( error_code == 1 )
+			if ( error_code == (int)EGHttpConfig.HTTP_ERROR_CODE.OK )
 			{
 				instance.m_GamerInfo.m_iCoin = Convert.ToInt32(jsonObj.GetString("coin"));
 				instance.m_GamerInfo.m_iGold += Convert.ToInt32(jsonObj.GetString("gold"));
@@ -1779,7 +1774,7 @@ public class EGHttpResponseXedien : EGHttpResponse
 		}
 		else if( www.error == null || www.error.Length == 0 )
 		{
-			OnHttpRequestError(  EGHttpConfig.HTTP_MESSAGE_ID.RECEIVE_GOLD, 1000, decode_str );
+			OnHttpRequestError(  EGHttpConfig.HTTP_MESSAGE_ID.RECEIVE_GOLD, (int)EGHttpConfig.HTTP_ERROR_CODE.INVALID_SERVER_RESPONSE, decode_str );
 		}
 		else
 		{
@@ -1803,7 +1798,7 @@ public class EGHttpResponseXedien : EGHttpResponse
             
             int error_code = jsonObj.GetInt("errorCode");
             
-            if ( error_code == 1 )
+            if ( error_code == (int)EGHttpConfig.HTTP_ERROR_CODE.OK )
             {
                 // Coin is added, not replaced, and the pack is marked received for the session.
                 instance.m_GamerInfo.m_iCoin += Convert.ToInt32(jsonObj.GetString("coin"));
@@ -1828,7 +1823,7 @@ public class EGHttpResponseXedien : EGHttpResponse
         }
         else if( www.error == null || www.error.Length == 0 )
         {
-            OnHttpRequestError(  EGHttpConfig.HTTP_MESSAGE_ID.RECEIVE_SPECIAL_PACK, 1000, decode_str );
+            OnHttpRequestError(  EGHttpConfig.HTTP_MESSAGE_ID.RECEIVE_SPECIAL_PACK, (int)EGHttpConfig.HTTP_ERROR_CODE.INVALID_SERVER_RESPONSE, decode_str );
         }
         else
         {
@@ -1850,7 +1845,7 @@ public class EGHttpResponseXedien : EGHttpResponse
 			JSONObject jsonObj = new JSONObject( decode_str );
 			
 			int error_code = jsonObj.GetInt("errorCode");
-			if ( error_code == 1 )
+			if ( error_code == (int)EGHttpConfig.HTTP_ERROR_CODE.OK )
 			{
 				// Bonus gold and item quantities are parsed as Int16, so values outside
 				// -32768..32767 throw.
@@ -1911,7 +1906,7 @@ public class EGHttpResponseXedien : EGHttpResponse
 		}
 		else if( www.error == null || www.error.Length == 0 )
 		{
-			OnHttpRequestError(  EGHttpConfig.HTTP_MESSAGE_ID.FIRST_PAYMENT, 1000, decode_str );
+			OnHttpRequestError(  EGHttpConfig.HTTP_MESSAGE_ID.FIRST_PAYMENT, (int)EGHttpConfig.HTTP_ERROR_CODE.INVALID_SERVER_RESPONSE, decode_str );
 		}
 		else
 		{
@@ -1938,36 +1933,36 @@ public class EGHttpResponseXedien : EGHttpResponse
         {
             JSONObject jsonObj = new JSONObject( decode_str );
             int error_code = jsonObj.GetInt("errorCode");
-            if ( error_code == 1 )
+            if ( error_code == (int)EGHttpConfig.HTTP_ERROR_CODE.OK )
             {
                 JSONObject[] itemArray = jsonObj.GetJSONArray("Items");
                 if (itemArray != null)
                 {
                     for (int i = 0; i < itemArray.Length; ++i)
                     {
-						EGHttpResponse.ItemInfo temp = new EGHttpResponse.ItemInfo();
-						temp.m_Name = itemArray[i].GetString("item_name");
-                        temp.m_iQuanlity = Convert.ToInt32(itemArray[i].GetString("quantity"));
-                        temp.m_sGUID = itemArray[i].GetString("GU_ID");
+						EGHttpResponse.ItemInfo itemInfo = new EGHttpResponse.ItemInfo();
+						itemInfo.m_Name = itemArray[i].GetString("item_name");
+                        itemInfo.m_iQuanlity = Convert.ToInt32(itemArray[i].GetString("quantity"));
+                        itemInfo.m_sGUID = itemArray[i].GetString("GU_ID");
 						
-						if (temp.m_iQuanlity > 0)
+						if (itemInfo.m_iQuanlity > 0)
 						{
-	                        if (m_Inventory.ContainsKey(temp.m_Name))
+	                        if (m_Inventory.ContainsKey(itemInfo.m_Name))
 	                        {
-	                            m_Inventory[temp.m_Name].m_iQuanlity = temp.m_iQuanlity;
-	                            m_Inventory[temp.m_Name].m_sGUID = temp.m_sGUID;
+	                            m_Inventory[itemInfo.m_Name].m_iQuanlity = itemInfo.m_iQuanlity;
+	                            m_Inventory[itemInfo.m_Name].m_sGUID = itemInfo.m_sGUID;
 	                        }
 	                        else
 	                        {
-	                            m_Inventory.Add(temp.m_Name, temp);
-	                            m_Inventory[temp.m_Name].m_sGUID = temp.m_sGUID;
+	                            m_Inventory.Add(itemInfo.m_Name, itemInfo);
+	                            m_Inventory[itemInfo.m_Name].m_sGUID = itemInfo.m_sGUID;
 	                        }
 						}
 						else
 						{
-							if (m_Inventory.ContainsKey(temp.m_Name))
+							if (m_Inventory.ContainsKey(itemInfo.m_Name))
 							{
-								m_Inventory.Remove(temp.m_Name);
+								m_Inventory.Remove(itemInfo.m_Name);
 							}
 						}
                     }
@@ -2005,7 +2000,7 @@ public class EGHttpResponseXedien : EGHttpResponse
         }
         else if( www.error == null || www.error.Length == 0 )
         {
-            OnHttpRequestError(  EGHttpConfig.HTTP_MESSAGE_ID.GET_USER_INFO_NO_ACTION, 1000, decode_str );
+            OnHttpRequestError(  EGHttpConfig.HTTP_MESSAGE_ID.GET_USER_INFO_NO_ACTION, (int)EGHttpConfig.HTTP_ERROR_CODE.INVALID_SERVER_RESPONSE, decode_str );
         }
         else
         {
@@ -2031,10 +2026,10 @@ public class EGHttpResponseXedien : EGHttpResponse
         {
             JSONObject jsonObj = new JSONObject( decode_str );
             int error_code = jsonObj.GetInt("errorCode");
-            if ( error_code == 1 )
+            if ( error_code == (int)EGHttpConfig.HTTP_ERROR_CODE.OK )
             {
                 // add quest list
-                EGHttpResponse.QuestCondition temp = new EGHttpResponse.QuestCondition();
+                EGHttpResponse.QuestCondition condition = new EGHttpResponse.QuestCondition();
 
                 m_QuestCondition = new Dictionary<string, EGHttpResponse.QuestCondition>();
                 m_QuestStatus = new Dictionary<string, EGHttpResponse.QuestCondition>();
@@ -2044,17 +2039,17 @@ public class EGHttpResponseXedien : EGHttpResponse
                 // m_QuestCondition and the progress in m_QuestStatus.
                 for (int i = 0; i < 39; ++i)
                 {
-                    temp = new EGHttpResponse.QuestCondition();
-                    temp.m_sConditionId = ((ConditionID)i).ToString();
-                    temp.m_sConditionName = ((ConditionID)i).ToString();
-                    temp.m_iConditionValue = 0;
-                    instance.m_QuestCondition.Add(temp.m_sConditionId, temp);
+                    condition = new EGHttpResponse.QuestCondition();
+                    condition.m_sConditionId = ((ConditionID)i).ToString();
+                    condition.m_sConditionName = ((ConditionID)i).ToString();
+                    condition.m_iConditionValue = 0;
+                    instance.m_QuestCondition.Add(condition.m_sConditionId, condition);
 
-                    temp = new EGHttpResponse.QuestCondition();
-                    temp.m_sConditionId = ((ConditionID)i).ToString();
-                    temp.m_sConditionName = ((ConditionID)i).ToString();
-                    temp.m_iConditionValue = 0;
-                    instance.m_QuestStatus.Add(temp.m_sConditionId, temp);
+                    condition = new EGHttpResponse.QuestCondition();
+                    condition.m_sConditionId = ((ConditionID)i).ToString();
+                    condition.m_sConditionName = ((ConditionID)i).ToString();
+                    condition.m_iConditionValue = 0;
+                    instance.m_QuestStatus.Add(condition.m_sConditionId, condition);
                 }
 
                 JSONObject[] eventList = jsonObj.GetJSONArray("events");
@@ -2169,7 +2164,7 @@ public class EGHttpResponseXedien : EGHttpResponse
         }
         else if( www.error == null || www.error.Length == 0 )
         {
-            OnHttpRequestError(  EGHttpConfig.HTTP_MESSAGE_ID.GET_CUSTOM_EVENT, 1000, decode_str );
+            OnHttpRequestError(  EGHttpConfig.HTTP_MESSAGE_ID.GET_CUSTOM_EVENT, (int)EGHttpConfig.HTTP_ERROR_CODE.INVALID_SERVER_RESPONSE, decode_str );
         }
         else
         {
@@ -2196,7 +2191,7 @@ public class EGHttpResponseXedien : EGHttpResponse
         {
             JSONObject jsonObj = new JSONObject( decode_str );
             int error_code = jsonObj.GetInt("errorCode");
-            if ( error_code == 1 )
+            if ( error_code == (int)EGHttpConfig.HTTP_ERROR_CODE.OK )
             {
                 // claim success move to next claim
 				
@@ -2218,7 +2213,7 @@ public class EGHttpResponseXedien : EGHttpResponse
         }
         else if( www.error == null || www.error.Length == 0 )
         {
-            OnHttpRequestError(  EGHttpConfig.HTTP_MESSAGE_ID.CLAIM_EVENT_REWARD, 1000, decode_str );
+            OnHttpRequestError(  EGHttpConfig.HTTP_MESSAGE_ID.CLAIM_EVENT_REWARD, (int)EGHttpConfig.HTTP_ERROR_CODE.INVALID_SERVER_RESPONSE, decode_str );
         }
         else
         {
@@ -2243,7 +2238,7 @@ public class EGHttpResponseXedien : EGHttpResponse
         {
             JSONObject jsonObj = new JSONObject( decode_str );
             int error_code = jsonObj.GetInt("errorCode");
-            if ( error_code == 1 )
+            if ( error_code == (int)EGHttpConfig.HTTP_ERROR_CODE.OK )
             {
                 // claim success move to next claim
 				
@@ -2276,7 +2271,7 @@ public class EGHttpResponseXedien : EGHttpResponse
         {
             JSONObject jsonObj = new JSONObject( decode_str );
             int error_code = jsonObj.GetInt("errorCode");
-            if ( error_code == 1 )
+            if ( error_code == (int)EGHttpConfig.HTTP_ERROR_CODE.OK )
             {
                 // claim success move to next claim
 				m_GamerInfo.m_iFacebookRewardState = 2;
@@ -2319,7 +2314,7 @@ public class EGHttpResponseXedien : EGHttpResponse
             
             int error_code = jsonObj.GetInt("errorCode");
             
-            if ( error_code == 1 )
+            if ( error_code == (int)EGHttpConfig.HTTP_ERROR_CODE.OK )
             {
                 JSONObject[] infoObj = jsonObj.GetJSONArray("items");
                 
@@ -2527,7 +2522,7 @@ public class EGHttpResponseXedien : EGHttpResponse
         }
         else if( www.error == null || www.error.Length == 0 )
         {
-            OnHttpRequestError(  EGHttpConfig.HTTP_MESSAGE_ID.USE_BOX, 1000, decode_str );
+            OnHttpRequestError(  EGHttpConfig.HTTP_MESSAGE_ID.USE_BOX, (int)EGHttpConfig.HTTP_ERROR_CODE.INVALID_SERVER_RESPONSE, decode_str );
         }
         else
         {
@@ -2557,7 +2552,7 @@ public class EGHttpResponseXedien : EGHttpResponse
         {
             JSONObject jsonObj = new JSONObject( decode_str );
             int error_code = jsonObj.GetInt("errorCode");
-            if ( error_code == 1 )
+            if ( error_code == (int)EGHttpConfig.HTTP_ERROR_CODE.OK )
             {
                 // claim success move to next claim
                 
@@ -2590,7 +2585,7 @@ public class EGHttpResponseXedien : EGHttpResponse
         {
             JSONObject jsonObj = new JSONObject( decode_str );
             int error_code = jsonObj.GetInt("errorCode");
-            if ( error_code == 1 )
+            if ( error_code == (int)EGHttpConfig.HTTP_ERROR_CODE.OK )
             {
                 // claim success move to next claim
                 
