@@ -837,7 +837,7 @@ public class EGHttpResponseXedien : EGHttpResponse
 			CBQuanLy.instance.CreateDriver();
 		}
 		
-		for(int i = 1; i < 7; ++i)
+		for(int i = 1; i < (int)CBQuanLy.LoaiLaiXe.MAX_LOAI_LAI_XE; ++i)
 		{
 			CBQuanLy.LoaiLaiXe lx = (CBQuanLy.LoaiLaiXe)i;
 			if (m_Inventory.ContainsKey(lx.ToString()))
@@ -895,7 +895,7 @@ public class EGHttpResponseXedien : EGHttpResponse
 	/// </summary>
 	private void SyncAllCar()
 	{
-		for(int i=0;i<32;++i)
+		for(int i=0;i<(int)CBQuanLy.LoaiXe.MAX_LOAI_XE;++i)
 		{
 			SyncCarFromItem((CBQuanLy.LoaiXe)i);
 		}

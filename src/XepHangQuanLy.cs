@@ -209,13 +209,13 @@ public class XepHangQuanLy : PhienTP
         if (CBQuanLy.instance.rankDataList.Count > maxXepHangDVCount)
         {
 			// 하단 처리
-			if (startIndex <= CBQuanLy.instance.rankDataList.Count - 20)
+			if (startIndex <= CBQuanLy.instance.rankDataList.Count - maxXepHangDVCount)
 			{
 				// Each pass moves the topmost pooled row 20 rows (20 * 95 = 1900) lower and gives
 				// it the entry 20 further on, until only 5 rows sit above targetIndex or the last
 				// row holds the last entry. For example, with startIndex 0 and targetIndex 7, rows
 				// 0 and 1 take entries 20 and 21, and startIndex ends at 2.
-				for (int i = targetIndex - startIndex; i > 5 && startIndex < CBQuanLy.instance.rankDataList.Count - 20; startIndex++, i--)
+				for (int i = targetIndex - startIndex; i > 5 && startIndex < CBQuanLy.instance.rankDataList.Count - maxXepHangDVCount; startIndex++, i--)
 				{
 					int index = (targetIndex - i) % maxXepHangDVCount;
 					rankUnitList[index].transform.localPosition -= new Vector3(0, maxXepHangDVCount * imageSize, 0);
@@ -872,7 +872,7 @@ public class XepHangQuanLy : PhienTP
 		case LoaiManHinh.Invite:
 			break;
 		case LoaiManHinh.Driver:
-			count = 7;
+			count = (int)CBQuanLy.LoaiLaiXe.MAX_LOAI_LAI_XE;
 			break;
 		}
 	}
