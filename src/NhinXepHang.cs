@@ -286,11 +286,11 @@ public class NhinXepHang : MonoBehaviour
 
         EGHttpResponseXedien.instance.m_GamerInfo.m_JalmedexID = jsonObj.GetString("id");
 
-        string Devceid = "0";
-        Devceid = SystemInfo.deviceUniqueIdentifier;
+        string deviceId = "0";
+        deviceId = SystemInfo.deviceUniqueIdentifier;
 
         EGHttpRequestXedien.LoginByFacebook(new EGHttpRequest.OnRequest(EGHttpResponseXedien.instance.WaitForLoginFacebook),
-            Devceid, EGHttpResponseXedien.instance.m_GamerInfo.m_JalmedexID, fbToken);                      
+            deviceId, EGHttpResponseXedien.instance.m_GamerInfo.m_JalmedexID, fbToken);                      
     }
     
     /// <summary>

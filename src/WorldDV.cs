@@ -185,12 +185,12 @@ public class WorldDV : MonoBehaviour
 			try
 			{
 				
-				CBQuanLy.LoaiXe nb = (CBQuanLy.LoaiXe)CBQuanLy.LoaiXe.Parse(typeof(CBQuanLy.LoaiXe), extInfo[0], true);
+				CBQuanLy.LoaiXe car = (CBQuanLy.LoaiXe)CBQuanLy.LoaiXe.Parse(typeof(CBQuanLy.LoaiXe), extInfo[0], true);
 				// The driver type is parsed only to validate the field; a failure here also resets
 				// the car to PinkMiniVan.
-				CBQuanLy.LoaiLaiXe nj = (CBQuanLy.LoaiLaiXe)CBQuanLy.LoaiLaiXe.Parse(typeof(CBQuanLy.LoaiLaiXe), extInfo[1], true);
+				CBQuanLy.LoaiLaiXe driver = (CBQuanLy.LoaiLaiXe)CBQuanLy.LoaiLaiXe.Parse(typeof(CBQuanLy.LoaiLaiXe), extInfo[1], true);
 				
-				carNo = nb;
+				carNo = car;
 			}
 			catch(Exception)
 			{
@@ -199,15 +199,15 @@ public class WorldDV : MonoBehaviour
 			
 		}
 		
-		bool t = false;
+		bool isFriend = false;
 		foreach(CBQuanLy.RankData r in CBQuanLy.instance.rankDataList)
 		{
 			if(info.m_jalmedexAccount.CompareTo(r.friendListKey) == 0)
 			{
-				t = true;
+				isFriend = true;
 			}
 		}
-		if(!t && isMe)
+		if(!isFriend && isMe)
 		{
 		}
 	}

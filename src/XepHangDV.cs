@@ -116,7 +116,7 @@ public class XepHangDV : MonoBehaviour
 		set
 		{
 			rankData.nickname = value;
-			nameLabel.text	= rankData.nickname.ToString();
+			nameLabel.text	= rankData.nickname;
 		}
 	}
 	
@@ -226,8 +226,7 @@ public class XepHangDV : MonoBehaviour
 					int min = sec / 60;
 					int hour = min / 60;
 					int newMin = min - (hour * 60);
-					string str =  string.Format("{0}h:{1}'", hour, newMin);
-					sendTurnLabel.text = str;
+					sendTurnLabel.text = string.Format("{0}h:{1}'", hour, newMin);
 					giftButton.isEnabled = false;
 				}
 				else
