@@ -876,7 +876,7 @@ public class EGHttpResponseXedien : EGHttpResponse
 			CBQuanLy.instance.itemInfo = new CBQuanLy.ItemInfo();
 		}
 		
-		for (int i=1; i<=7;++i)
+		for (int i=1; i<=(int)CBQuanLy.LoaiVatPham.Turbo;++i)
 		{
 			string key = ((CBQuanLy.LoaiVatPham)i).ToString();
 			if (m_Inventory.ContainsKey(key))

@@ -89,7 +89,7 @@ public class QuaTangDV : MonoBehaviour
         {
             // Checks LoaiVatPham values 1 to 7 and LoaiXe values 0 to 31 by name; these bounds
             // must follow the enums.
-            for (int i = 1; i <= 7; ++i)
+            for (int i = 1; i <= (int)CBQuanLy.LoaiVatPham.Turbo; ++i)
             {
                 string name = ((CBQuanLy.LoaiVatPham)i).ToString();
 
@@ -99,7 +99,7 @@ public class QuaTangDV : MonoBehaviour
                 }
             }
 
-            for (int i = 0; i <= 31; ++i)
+            for (int i = 0; i < (int)CBQuanLy.LoaiXe.MAX_LOAI_XE; ++i)
             {
                 string name = ((CBQuanLy.LoaiXe)i).ToString();
 
