@@ -175,7 +175,7 @@ public class GUIEventItem : MonoBehaviour
 				objClone.transform.localScale = Vector3.one;
 				objClone.transform.localPosition = new Vector3(0, curHeight, 0);
 				
-				GUIEventQuestItem eventItem = (GUIEventQuestItem)objClone.GetComponent<GUIEventQuestItem>();
+				GUIEventQuestItem eventItem = objClone.GetComponent<GUIEventQuestItem>();
 				questItems.Add(eventItem);
 				
 				eventItem.itemId = eventInfo.m_QuestList[i].m_sQuestId;

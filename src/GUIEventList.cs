@@ -132,7 +132,7 @@ public class GUIEventList : MonoBehaviour
 			objClone.transform.localScale = Vector3.one;
 			objClone.transform.localPosition = Vector3.zero;
 			
-			GUIEventItem eventItem = (GUIEventItem)objClone.GetComponent<GUIEventItem>();
+			GUIEventItem eventItem = objClone.GetComponent<GUIEventItem>();
 			items.Add(eventItem);
 			
 			// itemId is the row index, used later as selectedIndex.

@@ -104,7 +104,7 @@ public class GUIHelpList : MonoBehaviour
 			objClone.transform.localScale = Vector3.one;
 			objClone.transform.localPosition = Vector3.zero;
 			
-			GUIEventItem eventItem = (GUIEventItem)objClone.GetComponent<GUIEventItem>();
+			GUIEventItem eventItem = objClone.GetComponent<GUIEventItem>();
 			items.Add(eventItem);
 			
 			eventItem.itemId = i;
