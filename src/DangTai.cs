@@ -67,9 +67,7 @@ public class DangTai : MonoBehaviour
 
         DangTai comp = instObj.GetComponent<DangTai>();
 
-        string str = string.Format(text, list);
-
-        comp.SetLabel(str);
+        comp.SetLabel(string.Format(text, list));
 
         // Releases the previous indicator before this one is recorded, so only one exists at a
         // time.
@@ -104,8 +102,7 @@ public class DangTai : MonoBehaviour
 
         DangTai comp = instObj.GetComponent<DangTai>();
 
-        string str = string.Format(text, list);
-        comp.SetLabel(str);
+        comp.SetLabel(string.Format(text, list));
 
         ReleaseObject();
 

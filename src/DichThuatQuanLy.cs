@@ -134,9 +134,7 @@ public class DichThuatQuanLy : MonoBehaviour
         if (lab != null)
         {
             // The comment is used as a format string, so literal braces in it must be doubled.
-            string str = string.Format(comment, param);
-            
-            lab.text = str;
+            lab.text = string.Format(comment, param);
         }
         else
         {
