@@ -41,12 +41,12 @@ public class DatabaseScreen : MonoBehaviour
     public void AddCarToShop(CBQuanLy.LoaiXe car, CBQuanLy.CapDoXe type, int gold, int coin)
     {
         // Shop item name is built as car_grade_Part, for example "BMW_A_Part".
-        string cs = string.Format("{0}_{1}_Part", car, type);
+        string partName = string.Format("{0}_{1}_Part", car, type);
 
         // A car with neither a gold nor a coin price is not sent to the shop.
         if (gold > 0 || coin > 0)
         {
-            AddItemToShop(cs, gold, coin);
+            AddItemToShop(partName, gold, coin);
         }
 
         // Nine upgrade costs per grade, rising with each level; grade C starts at 100 and ends at

@@ -28,17 +28,17 @@ public class LoginForm : MonoBehaviour {
 	public void OnGuestClick(){
 		// The two strings must stay equal to the method names below: confirming calls
 		// LoginGuestConfirm, declining calls FacebookLogin.
-		BangQC b = BangQC.Create(BangQC.LoaiBang.OkCancel, gameObject,
+		BangQC dialog = BangQC.Create(BangQC.LoaiBang.OkCancel, gameObject,
 			"LoginGuestConfirm", "FacebookLogin", "Khi chơi bằng tài khoản khách, bạn sẽ bị mất kết quả đua khi thay đổi phiên bản game và không nạp được thẻ.");
-		b.transform.FindChild("bkg").transform.localScale = new Vector3 (.65f, .8f, 1);
-		b.transform.FindChild ("dialog_content").transform.localPosition = new Vector3 (0, 44, -139);
+		dialog.transform.FindChild("bkg").transform.localScale = new Vector3 (.65f, .8f, 1);
+		dialog.transform.FindChild ("dialog_content").transform.localPosition = new Vector3 (0, 44, -139);
 		// Both buttons move down by the same 20 units so they stay level.
-		b.button [0].transform.localPosition -= 20 * Vector3.up;
-		b.button [0].transform.FindChild ("BtnOkLabel").GetComponent<UILabel> ().text = "Chơi thử";
-		b.button [0].transform.FindChild ("Background").localScale = new Vector3 (200, 80, 1);
-		b.button [1].transform.localPosition -= 20 * Vector3.up;
-		b.button [1].transform.FindChild ("BtnCancelLabel").GetComponent<UILabel> ().text = "Kết nối\nFacebook";
-		b.button [1].transform.FindChild ("Background").localScale = new Vector3 (200, 80, 1);
+		dialog.button [0].transform.localPosition -= 20 * Vector3.up;
+		dialog.button [0].transform.FindChild ("BtnOkLabel").GetComponent<UILabel> ().text = "Chơi thử";
+		dialog.button [0].transform.FindChild ("Background").localScale = new Vector3 (200, 80, 1);
+		dialog.button [1].transform.localPosition -= 20 * Vector3.up;
+		dialog.button [1].transform.FindChild ("BtnCancelLabel").GetComponent<UILabel> ().text = "Kết nối\nFacebook";
+		dialog.button [1].transform.FindChild ("Background").localScale = new Vector3 (200, 80, 1);
 
 	}
 	void LoginGuestConfirm(){

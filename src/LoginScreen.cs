@@ -15,8 +15,8 @@ public class LoginScreen : MonoBehaviour
 	// The shared response object lives from the first level on (back key, session state).
 	void Start()
 	{
-		int[] v = EGHttpResponseXedien.instance.m_XeDienVersion;
-		Debug.Log("Xedien " + v[0] + "." + v[1] + "." + v[2]);
+		int[] version = EGHttpResponseXedien.instance.m_XeDienVersion;
+		Debug.Log("Xedien " + version[0] + "." + version[1] + "." + version[2]);
 	}
 
 	void OnEnable()

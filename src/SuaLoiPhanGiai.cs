@@ -29,7 +29,7 @@ public class SuaLoiPhanGiai : MonoBehaviour
         }
     }
 
-    Vector2 oldedScreenSize = Vector2.zero;
+    Vector2 oldScreenSize = Vector2.zero;
     void Update()
     {
         if (root.automatic)
@@ -38,7 +38,7 @@ public class SuaLoiPhanGiai : MonoBehaviour
         }
 
         // Recalculates only when the screen size changes.
-        if (!Mathf.Approximately(oldedScreenSize.x, Screen.width) || !Mathf.Approximately(oldedScreenSize.y, Screen.height))
+        if (!Mathf.Approximately(oldScreenSize.x, Screen.width) || !Mathf.Approximately(oldScreenSize.y, Screen.height))
         {
             CalcManualHeight();
         }
@@ -71,6 +71,6 @@ public class SuaLoiPhanGiai : MonoBehaviour
             mScreen.y = (Screen.height - mScreen.height) * 0.5f;
         }
 
-        oldedScreenSize = new Vector2(Screen.width, Screen.height);
+        oldScreenSize = new Vector2(Screen.width, Screen.height);
     }
 }
