@@ -75,15 +75,15 @@ public class MoiBanFacebookDV : MonoBehaviour
 		string tMsg = string.Format(	Localization.instance.Get("InviteSMS"),
 			EGHttpResponseXedien.instance.m_GameDownloadLink);
 
-		Dictionary<String, String> prams = new Dictionary<String, String>();
-		prams.Add("message", "Chơi Xế Siêu hạng đi! - Xế Siêu hạng - Jalmedex JSC");
-		prams.Add("redirect_url", "http://xe.jalmedex.example/dl");	// android store URL
-		prams.Add("to", info.m_Phone);
-		prams.Add("frictionless", "1");
+		Dictionary<String, String> dialogParams = new Dictionary<String, String>();
+		dialogParams.Add("message", "Chơi Xế Siêu hạng đi! - Xế Siêu hạng - Jalmedex JSC");
+		dialogParams.Add("redirect_url", "http://xe.jalmedex.example/dl");	// android store URL
+		dialogParams.Add("to", info.m_Phone);
+		dialogParams.Add("frictionless", "1");
 
 		// "frictionless" set to "1" asks the plugin to skip the confirmation for recipients
 		// already asked before.
-		FacebookAndroid.showDialog("apprequests", prams);
+		FacebookAndroid.showDialog("apprequests", dialogParams);
 	}
 
 	public void OnSendFail()
