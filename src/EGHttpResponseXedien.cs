@@ -769,7 +769,7 @@ public class EGHttpResponseXedien : EGHttpResponse
 		}
 		// kiểm tra version
 		string[] versionParts = m_GameVersion.Split('.');
-		bool isLatest = true;
+		bool isUpToDate = true;
 		// A version with fewer than 3 parts skips the check and counts as current. A part that is
 		// not a number makes Convert.ToInt32 throw.
 		if (versionParts.Length >= 3)
@@ -778,18 +778,18 @@ public class EGHttpResponseXedien : EGHttpResponse
 			{
 				if( m_XeDienVersion[i] < Convert.ToInt32(versionParts[i]))
 				{
-					isLatest = false;
+					isUpToDate = false;
 					break;
 				}
 				else if( m_XeDienVersion[i] > Convert.ToInt32(versionParts[i]) )
 				{
-					isLatest = true;
+					isUpToDate = true;
 					break;
 				}
 			}
 		}
 		// Outdated client: the only way out of the popup opens the download page and quits.
-		if(!isLatest)
+		if(!isUpToDate)
 		{
 			// có phiên bản mới, bắt ngừng game
 			BangQC.Create(BangQC.LoaiBang.Done,gameObject,"OnUpdateNewVerOk","OnUpdateNewVerOk","Popup_NewVer",m_GameVersion);
