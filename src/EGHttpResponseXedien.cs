@@ -232,7 +232,7 @@ public class EGHttpResponseXedien : EGHttpResponse
 	/// </summary>
 	public override void OnHttpRequestError(EGHttpConfig.HTTP_MESSAGE_ID message, int error_code, string data_str)
 	{
-		if (error_code == (int)EGHttpConfig.HTTP_ERROR_CODE.EXPIRED_TOKEN)
+		if (error_code == 0)
 		{
 			DangTai.ReleaseObject();
 			BangQC.Create(BangQC.LoaiBang.Done,gameObject,"OnExpiredToken","OnExpiredToken","Popup_ExpiredToken",data_str);
@@ -1798,7 +1798,7 @@ public class EGHttpResponseXedien : EGHttpResponse
             
             int error_code = jsonObj.GetInt("errorCode");
             
-            if ( error_code == (int)EGHttpConfig.HTTP_ERROR_CODE.OK )
+            if ( error_code == 1 )
             {
                 // Coin is added, not replaced, and the pack is marked received for the session.
                 instance.m_GamerInfo.m_iCoin += Convert.ToInt32(jsonObj.GetString("coin"));
@@ -1823,7 +1823,7 @@ public class EGHttpResponseXedien : EGHttpResponse
         }
         else if( www.error == null || www.error.Length == 0 )
         {
-            OnHttpRequestError(  EGHttpConfig.HTTP_MESSAGE_ID.RECEIVE_SPECIAL_PACK, (int)EGHttpConfig.HTTP_ERROR_CODE.INVALID_SERVER_RESPONSE, decode_str );
+            OnHttpRequestError(  EGHttpConfig.HTTP_MESSAGE_ID.RECEIVE_SPECIAL_PACK, 1000, decode_str );
         }
         else
         {
@@ -1845,7 +1845,7 @@ public class EGHttpResponseXedien : EGHttpResponse
 			JSONObject jsonObj = new JSONObject( decode_str );
 			
 			int error_code = jsonObj.GetInt("errorCode");
-			if ( error_code == (int)EGHttpConfig.HTTP_ERROR_CODE.OK )
+			if ( error_code == 1 )
 			{
 				// Bonus gold and item quantities are parsed as Int16, so values outside
 				// -32768..32767 throw.
@@ -1906,7 +1906,7 @@ public class EGHttpResponseXedien : EGHttpResponse
 		}
 		else if( www.error == null || www.error.Length == 0 )
 		{
-			OnHttpRequestError(  EGHttpConfig.HTTP_MESSAGE_ID.FIRST_PAYMENT, (int)EGHttpConfig.HTTP_ERROR_CODE.INVALID_SERVER_RESPONSE, decode_str );
+			OnHttpRequestError(  EGHttpConfig.HTTP_MESSAGE_ID.FIRST_PAYMENT, 1000, decode_str );
 		}
 		else
 		{
