@@ -116,7 +116,7 @@ public class XepHangDV : MonoBehaviour
 		set
 		{
 			rankData.nickname = value;
-			nameLabel.text	= rankData.nickname;
+			nameLabel.text	= rankData.nickname.ToString();
 		}
 	}
 	
