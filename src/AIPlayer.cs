@@ -62,24 +62,24 @@ public class AIPlayer : MonoBehaviour
 		// at half of correctedMaxSpeed adds 1.5 * 4.5 = 6.75. sensorSentivity needs at least two
 		// entries.
 		boundsExtend.size += new Vector3(1f, 0, (1f + Random.Range(sensorSentivity[0], sensorSentivity[1])) * (4f + extendLengthZ / car.baseData.correctedMaxSpeed));
-		XeCoSo tmp = null;
+		XeCoSo other = null;
 		for(int i = 0; i < XeCoSo.carList.Count; i++)
 		{
-			if(XeCoSo.carList[i] as XeCoSo == tmp)
+			if(XeCoSo.carList[i] as XeCoSo == other)
 				continue;
 			if((XeCoSo.carList[i] as XeCoSo).GetInstanceID() == GetInstanceID())
 				continue;
-			tmp = XeCoSo.carList[i] as XeCoSo;
-			Bounds itemBounds = tmp.GetBounds();
+			other = XeCoSo.carList[i] as XeCoSo;
+			Bounds itemBounds = other.GetBounds();
 			Vector3 botArriveDestPos = car.mTrans.position;
 			botArriveDestPos.y = 0;
-			Vector3 carTargetToPos = tmp.transform.position;
+			Vector3 carTargetToPos = other.transform.position;
 			carTargetToPos.y = 0;
 			float angleSensorBotAndTrafficCar = Mathf.Abs(Vector3.Angle(carTargetToPos - botArriveDestPos, Vector3.forward) - 180);
 			// Cars already overlapping the unextended bounds never trigger a swerve.
 			if(!bounds.Intersects(itemBounds))
 			{
-				if(tmp.type == XeCoSo.LoaiXe.XeDich && tmp.GetInstanceID() != GetInstanceID() &&  boundsExtend.Intersects(itemBounds) && (targetPlayer != null ? targetPlayer.damageElapsedTime : targetBot.damageElapsedTime) == 0f)
+				if(other.type == XeCoSo.LoaiXe.XeDich && other.GetInstanceID() != GetInstanceID() &&  boundsExtend.Intersects(itemBounds) && (targetPlayer != null ? targetPlayer.damageElapsedTime : targetBot.damageElapsedTime) == 0f)
 				{
 					// The int Random.Range excludes its upper bound, so the offset is -10 to 9
 					// pixels.

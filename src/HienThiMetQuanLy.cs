@@ -42,15 +42,15 @@ public class HienThiMetQuanLy : MonoBehaviour {
 		// shows as 1000.
 		meter+= 500;
 		
-		int mokresult = meter * 2;
+		int remaining = meter * 2;
 		int j = 0;
 		// Digits are written least significant first into numbers[0], numbers[1], and so on. This
 		// reads as (nonzero && room) || first pass, so a value of 0 still shows one "0".
-		while(mokresult != 0 && j < numbers.Length || j == 0)
+		while(remaining != 0 && j < numbers.Length || j == 0)
 		{
-			int num = mokresult % 10;
-			mokresult = mokresult/10;
-			Texture texture = Resources.Load("RoadMark/HienThiMetRoad"+num, typeof(Texture)) as Texture;
+			int digit = remaining % 10;
+			remaining = remaining/10;
+			Texture texture = Resources.Load("RoadMark/HienThiMetRoad"+digit, typeof(Texture)) as Texture;
 			
 			NGUITools.SetActiveSelf(numbers[j], true);
 			numbers[j].renderer.material.mainTexture = texture;

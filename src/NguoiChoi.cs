@@ -864,10 +864,10 @@ public class NguoiChoi : XeCoSo
 
 		itemGroup = FindObjectOfType ( typeof ( DoQuanLy ) ) as DoQuanLy;
 
-		GameObject hea = GameObject.Find ( "HieuUngDacBiet" );
+		GameObject effectObj = GameObject.Find ( "HieuUngDacBiet" );
 
-		if ( hea != null ) {
-			chaEffect = hea.GetComponent< HieuUngDacBiet >();
+		if ( effectObj != null ) {
+			chaEffect = effectObj.GetComponent< HieuUngDacBiet >();
 		} else {
 			chaEffect = null;
 		}
@@ -1352,24 +1352,24 @@ public class NguoiChoi : XeCoSo
 			playTime += dt;					// 플레이 지속 시간
 		}
 
-		int meterdng = totalScore;			// 총 점수
-		meterSprite.SetNumericSprite ( meterdng );
+		int score = totalScore;			// 총 점수
+		meterSprite.SetNumericSprite ( score );
 		coinSprite.SetNumericSprite ( coin );
 		
 		//////////////////////////////////////////////////////////////
 		// 라이벌 처리
 		//////////////////////////////////////////////////////////////
 		// 라이벌이 null 인 경우에도 갱신을 해주자 레코드 차이 값과 아크 값 갱신을 위해
-		if ( rivalData == null || rivalData.score <= meterdng ) {
+		if ( rivalData == null || rivalData.score <= score ) {
 			FindNextRival ();
 		}
 		
 		if ( rivalData != null ) {
-			rivalRecordSprite.SetNumericSprite ( Mathf.Max ( rivalData.score - meterdng, 0 ) );
+			rivalRecordSprite.SetNumericSprite ( Mathf.Max ( rivalData.score - score, 0 ) );
 			rivalRankSprite.SetNumericSprite ( rivalData.rank );
 			// Arrow value is the score gap capped at 2000, times 0.0001, giving a range of 0 to
 			// 0.2.
-			arrowEffect.SetTarget ( Mathf.Min ( rivalData.score - meterdng, 2000 ) * 0.0001f );
+			arrowEffect.SetTarget ( Mathf.Min ( rivalData.score - score, 2000 ) * 0.0001f );
 			
 			rivalNickname.text = rivalData.nickname;
 		} else {
@@ -1435,8 +1435,8 @@ public class NguoiChoi : XeCoSo
 	public float GetStageWeight () {
 		// Weight added per stage starts at 0.5 and falls by 0.05 after the first stage, floored at
 		// 0. For example, stage 3 adds 0.40 to the previous total.
-		int tmp = Mathf.Max ( stagLoaiPhine - 1, 0 ); 
-		float weight = 0.50f - tmp * 0.05f;
+		int stagesPastFirst = Mathf.Max ( stagLoaiPhine - 1, 0 ); 
+		float weight = 0.50f - stagesPastFirst * 0.05f;
 		
 		weight = Mathf.Max ( weight, 0f ); 
 		
@@ -1756,7 +1756,7 @@ public class NguoiChoi : XeCoSo
 	//	주행 차선 변경을 위한 처리
 	//////////////////////////////////////////////////////////////
 	void _OnTransform () {
-		Vector3 tsr = mTrans.localPosition;
+		Vector3 pos = mTrans.localPosition;
 		
 		// 측면 처리
 		float x = targetLine * CanhNen.lineSpace;
@@ -1769,35 +1769,35 @@ public class NguoiChoi : XeCoSo
 		
 		// Lateral speed grows with speed: 2 + 0.015*speed units per second. For example, speed 200
 		// gives 5.
-		tsr.x = Mathf.MoveTowards ( tsr.x, x, Time.deltaTime * ( speed * 0.015f + 2f ) );
+		pos.x = Mathf.MoveTowards ( pos.x, x, Time.deltaTime * ( speed * 0.015f + 2f ) );
 		
 		if ( isGameStart ) {
-			float tmpcdt = dt;
+			float frontSpeed = dt;
 			
 			// Drifts back to z 0 three times as fast when there is no forward target. It moves
 			// faster forward during boost and five times as fast when knocked back (negative
 			// target).
-			if ( tsr.z > 0f && 0f == newmoveFrontPosition ) {
-				tmpcdt = dt * 3f;
+			if ( pos.z > 0f && 0f == newmoveFrontPosition ) {
+				frontSpeed = dt * 3f;
 			} else if ( newmoveFrontPosition > 0f && bonusAccelerationTime > 0f ) {
-				tmpcdt = dt * ( 1f + bonusAccelerationTime );
+				frontSpeed = dt * ( 1f + bonusAccelerationTime );
 			} else if ( newmoveFrontPosition < 0f ) {
-				tmpcdt = dt * 5f;
+				frontSpeed = dt * 5f;
 			}
 			
-			tsr.z = Mathf.MoveTowards ( tsr.z, newmoveFrontPosition, tmpcdt );
+			pos.z = Mathf.MoveTowards ( pos.z, newmoveFrontPosition, frontSpeed );
 		}
 		
-		mTrans.localPosition = tsr;
+		mTrans.localPosition = pos;
 		
 		// mLine only updates once the car has exactly reached the target lane x. Input below
 		// compares against mLine, so a lane change cannot be reversed mid-way.
-		if ( tsr.x == x ) {
+		if ( pos.x == x ) {
 			mLine = targetLine;
 		}
 		
 		// Once the forward target is reached, it is cleared so the car eases back toward z 0.
-		if ( tsr.z == newmoveFrontPosition && newmoveFrontPosition != 0f ) {
+		if ( pos.z == newmoveFrontPosition && newmoveFrontPosition != 0f ) {
 			newmoveFrontPosition = 0f;
 		}
 		moveFrontPosition = newmoveFrontPosition;
@@ -1954,7 +1954,7 @@ public class NguoiChoi : XeCoSo
 	}
 
 	public override void ClashProc ( XeCoSo dest, float destSpeed, XeCoSo.TrangThaiVa _state ) {
-		Vector3 cmp = mTrans.localPosition;
+		Vector3 pos = mTrans.localPosition;
 		float my = mTrans.localPosition.x / CanhNen.lineSpace;	// { -2, -1, 0, 1, 2 }
 		
 		float newSpeed = speed;
@@ -2092,9 +2092,9 @@ public class NguoiChoi : XeCoSo
 					
 					// Restores last frame's x, then slides by the lane difference divided by
 					// lineSpace, so a lane change started this frame is undone.
-					cmp.x = prevFramePosition.x;			// 충돌 전에 옆 차선이 변경되었을 경우 원위치
-					cmp.x += ( my - dest.currentLine ) / CanhNen.lineSpace;	// 충돌로 인한 슬라이딩
-					mTrans.localPosition = cmp;
+					pos.x = prevFramePosition.x;			// 충돌 전에 옆 차선이 변경되었을 경우 원위치
+					pos.x += ( my - dest.currentLine ) / CanhNen.lineSpace;	// 충돌로 인한 슬라이딩
+					mTrans.localPosition = pos;
 					
 					if ( baseData.robot == null ) {
 						if ( crashSound )
@@ -2144,9 +2144,9 @@ public class NguoiChoi : XeCoSo
 					ResetEdgeShot ();
 					slipped = 0;
 					
-					cmp.x = prevFramePosition.x;			// 충돌 전에 옆 차선이 변경되었을 경우 원위치
-					cmp.x += ( my - dest.currentLine ) / CanhNen.lineSpace;	// 충돌로 인한 슬라이딩
-					mTrans.localPosition = cmp;
+					pos.x = prevFramePosition.x;			// 충돌 전에 옆 차선이 변경되었을 경우 원위치
+					pos.x += ( my - dest.currentLine ) / CanhNen.lineSpace;	// 충돌로 인한 슬라이딩
+					mTrans.localPosition = pos;
 					
 					if ( baseData.robot == null ) {
 						if ( crashSound )
@@ -2282,12 +2282,12 @@ public class NguoiChoi : XeCoSo
 			case DoCoSo.LoaiVatPham.CucVang :
 				
 				//2배 체크
-				int tmpCoint = ( (DoDongXu)item ).coinValue * ( isDoubleCoin ? 2 : 1 );
+				int gainedCoin = ( (DoDongXu)item ).coinValue * ( isDoubleCoin ? 2 : 1 );
 			
-				coin += tmpCoint;
+				coin += gainedCoin;
 				
-				if ( tmpCoint > 2 ) {
-					numeric.SetNumerick ( HienThiSoHudDV.LoaiSoHUD.GetCoin, tmpCoint, gameObject );
+				if ( gainedCoin > 2 ) {
+					numeric.SetNumerick ( HienThiSoHudDV.LoaiSoHUD.GetCoin, gainedCoin, gameObject );
 				}
 				break;
 			case DoCoSo.LoaiVatPham.TramXang:		// 콜라 획득!

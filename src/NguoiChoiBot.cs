@@ -662,10 +662,10 @@ public class NguoiChoiBot : XeCoSo
     public float GetStageWeight()
     {
         // Each stage kind past the first takes 0.05 off a 0.5 base, with a floor of 0. Example:
-        // stagLoaiPhine 3 gives tmpNum 2 and weight 0.4, so the result with the default
+        // stagLoaiPhine 3 gives stagesPastFirst 2 and weight 0.4, so the result with the default
         // prevStageWeight is 0.9. From stagLoaiPhine 11 on, only prevStageWeight remains.
-        int tmpNum  = Mathf.Max(stagLoaiPhine - 1, 0);
-        float weight= 0.5f - tmpNum * 0.05f;
+        int stagesPastFirst  = Mathf.Max(stagLoaiPhine - 1, 0);
+        float weight= 0.5f - stagesPastFirst * 0.05f;
         weight      = Mathf.Max(weight, 0);
         return  prevStageWeight + weight;
     }
@@ -1118,11 +1118,11 @@ public class NguoiChoiBot : XeCoSo
                 {
                     robocaCrashSound.Play();
                 }
-                int opp         =  Mathf.Abs(targetLine);
-                int otr         =  Mathf.Abs(dest.currentLine);
+                int myLaneOffset         =  Mathf.Abs(targetLine);
+                int destLaneOffset         =  Mathf.Abs(dest.currentLine);
                 // When both cars are on the outer lanes (line ±2), the side hit destroys the other
                 // car instead of bouncing it.
-                if (opp == 2 && otr == 2) {
+                if (myLaneOffset == 2 && destLaneOffset == 2) {
                     dest.ClashProc(this, _speed_, TrangThaiVa.Nitro);             // 자기가 한쪽이 부숴짐
 
                     int score       = 300 + System.Math.Max((int)((_speed_ - destSpeed) * 0.2f), 0); // 점수
@@ -1167,9 +1167,9 @@ public class NguoiChoiBot : XeCoSo
                 {
                     robocaCrashSound.Play();
                 }
-				int opp         = Mathf.Abs(targetLine);
-				int otr			= Mathf.Abs(dest.currentLine);
-                if (opp == 2 && otr == 2) {
+				int myLaneOffset         = Mathf.Abs(targetLine);
+				int destLaneOffset			= Mathf.Abs(dest.currentLine);
+                if (myLaneOffset == 2 && destLaneOffset == 2) {
                     dest.ClashProc(this, _speed_, TrangThaiVa.Nitro);             // 자기가 한쪽이 부숴짐
 
                     int score       = 300 + System.Math.Max((int)((_speed_ - destSpeed) * 0.2f), 0); // 점수
