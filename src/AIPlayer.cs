@@ -92,8 +92,7 @@ public class AIPlayer : MonoBehaviour
 	
 	public Bounds GetBounds()
 	{
-		Bounds ret = (targetPlayer != null ? targetPlayer.mCollider : targetBot.mCollider).bounds;
-		return ret;
+		return (targetPlayer != null ? targetPlayer.mCollider : targetBot.mCollider).bounds;
 	}
 	
 	public void _BotMove(int direction)

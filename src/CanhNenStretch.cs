@@ -17,6 +17,6 @@ public class CanhNenStretch : MonoBehaviour
 
     void Start()
     {
-        widget.cachedTransform.localScale = new Vector3(1280f, (float)root.manualHeight, 1f);
+        widget.cachedTransform.localScale = new Vector3(1280f, root.manualHeight, 1f);
     }
 }

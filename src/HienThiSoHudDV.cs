@@ -88,7 +88,7 @@ public class HienThiSoHudDV : MonoBehaviour {
 		Vector3 screenSpace = Camera.mainCamera.WorldToViewportPoint(trans);
 		// Converts the viewport position to UIRoot pixels. At activeHeight 720 on 16:9, x spans 0
 		// to 1280 and y spans 0 to 720.
-		screenSpace.x *= (UIRoot.list[0].activeHeight * ((float)((float)Screen.width / (float)Screen.height)));
+		screenSpace.x *= (UIRoot.list[0].activeHeight * (Screen.width / (float)Screen.height));
 		screenSpace.y *= UIRoot.list[0].activeHeight;
 		screenSpace.z = 0;
 		mTrans.localPosition = screenSpace;

@@ -32,15 +32,14 @@ public class TinhtoanXe
 		int iChaChaPoint = (int)((MySpeed-EnumySpeed-100)*1.3) * (iCombo+1);    
 		iChaChaPoint += 150*iCombo;					// 캐차캐차 포인트 
 
-		int weightedpoint = (int)((float)iChaChaPoint * SpageBonusFactor(Stage));
-		return weightedpoint;
+		return (int)(iChaChaPoint * StageBonusFactor(Stage));
 	}
 	
 	
 	/// <summary>
 	/// Stage 0 gives 1.0, stage 2 gives 2.0.
 	/// </summary>
-	public static float SpageBonusFactor(int Stage) {
+	public static float StageBonusFactor(int Stage) {
 		return (1 + ms_StagePointWeight * Stage);
 	}
 	
@@ -52,8 +51,7 @@ public class TinhtoanXe
 		// gives 25.
 		float weight = (LaneGab > 1) ? 0.5f : 1f;
 		int p = (int)((MySpeed-EnumySpeed-100) * weight);
-		int weightedpoint = (int)((float)p * SpageBonusFactor(Stage));
-		return weightedpoint;
+		return (int)(p * StageBonusFactor(Stage));
 	}
 	
 	
@@ -81,9 +79,7 @@ public class TinhtoanXe
 		float InitVal = 1150;
 		float d = Stage * 150;
 		// Grows by 150 per stage from 1150 and stays at 2500 from stage 9 on.
-		float result = Mathf.Min(InitVal + d, 2500);
-		
-		return result;
+		return Mathf.Min(InitVal + d, 2500);
 	}
 	
 	// 캐 차 퐁 점수 산출 방식.
@@ -109,8 +105,7 @@ public class TinhtoanXe
 		int iChaChaPoint = Mathf.Clamp(Combo, 0, iMaxCombo) * 100	// 기본 점수
 						+ (int)((MySpeed - EnumySpeed) * 0.2f)		// 속도가 더 빠를때 마다 0.2씩 증가
 						+ (Mathf.Clamp(Combo - 1, 0, iMaxCombo-1)) * 100;	// 연속적으로 따라 잡았을때 마다 가산점
-	   	int weightedpoint = (int)((float)iChaChaPoint * SpageBonusFactor(Stage));
-		return weightedpoint;
+	   	return (int)(iChaChaPoint * StageBonusFactor(Stage));
 	}
 	
 	public static int CarPassingPointVer1
@@ -122,13 +117,12 @@ public class TinhtoanXe
 		
 		if (UsedNitro) {
 			// 너트로를 쓰는 중이면 1.5배 증가
-			weightWBase = (int)((float)weightWBase * 1.5f);
+			weightWBase = (int)(weightWBase * 1.5f);
 		} else {
 			// 너트로 쓰는 중이 아니면, 차속이 더 빠를때마다 0.2씩 가산점
 			weightWBase += Mathf.Max((int)((MySpeed - EnumySpeed) * 0.2f), 0);	
 		}
 		   
-		int weightedpoint = (int)((float)weightWBase * SpageBonusFactor(Stage));
-		return weightedpoint;
+		return (int)(weightWBase * StageBonusFactor(Stage));
 	}	
 }
