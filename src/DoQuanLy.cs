@@ -180,22 +180,22 @@ public class DoQuanLy : MonoBehaviour {
 			nextGenerationSpeedUpPoint += 500;
 		}
 		
-		if(player.stagLoaiPhine >=4 && totalMoveLength >= nextGenerationBarricades) {
+		if(player.stage >=4 && totalMoveLength >= nextGenerationBarricades) {
 			SetBarricades();
 			// The gap shrinks by 10 per stage past 4, reaching its minimum of 400 at stage 44.
-			nextGenerationBarricades = totalMoveLength + 800 - Mathf.Clamp((int)((player.stagLoaiPhine - 4) * 10f), 0, 400);
+			nextGenerationBarricades = totalMoveLength + 800 - Mathf.Clamp((int)((player.stage - 4) * 10f), 0, 400);
 		}
 		
-		if(player.stagLoaiPhine >= 10 && totalMoveLength >= nextGenerationOilSpots) {
+		if(player.stage >= 10 && totalMoveLength >= nextGenerationOilSpots) {
 			SetOilSpots();
 			// The gap stays 500 until stage 12, then shrinks by 50 per stage to its minimum of
 			// 100.
-			nextGenerationOilSpots = totalMoveLength + 500 - Mathf.Clamp((int)((player.stagLoaiPhine - 12) * 50f), 0, 400);
+			nextGenerationOilSpots = totalMoveLength + 500 - Mathf.Clamp((int)((player.stage - 12) * 50f), 0, 400);
 		}
 
-		if(player.stagLoaiPhine >= 20 && totalMoveLength >= nextGenerationBomb) {
+		if(player.stage >= 20 && totalMoveLength >= nextGenerationBomb) {
 			// At stage 20 this gives (int)(14*0.2)+1 = 3 bombs; the cap of 5 matches bombList.
-			var Bombcount = (int)((player.stagLoaiPhine - 6) * 0.2f) + 1;
+			var Bombcount = (int)((player.stage - 6) * 0.2f) + 1;
 			Bombcount = Mathf.Clamp(Bombcount, 1, 5);
 			var targetLine = 	TaoSoNgauNhien.Range(0, 5);
 			var checker = 0;
@@ -219,7 +219,7 @@ public class DoQuanLy : MonoBehaviour {
 				}
 			}
 			
-			nextGenerationBomb = totalMoveLength + 750 - Mathf.Clamp((int)((player.stagLoaiPhine - 8) * 20f), 0, 400);
+			nextGenerationBomb = totalMoveLength + 750 - Mathf.Clamp((int)((player.stage - 8) * 20f), 0, 400);
 		}
 	}
 
@@ -259,24 +259,24 @@ public class DoQuanLy : MonoBehaviour {
 			if(rand < prevRate) {
 				type = DoCoSo.LoaiVatPham.ThuyTinh;
 
-				var stagLoaiPhine = NguoiChoi.instance.stagLoaiPhine;
+				var stage = NguoiChoi.instance.stage;
 
 				//I. CucVang
-				newRate = (int)(stagLoaiPhine * 0.3f);
+				newRate = (int)(stage * 0.3f);
 				newRate = Mathf.Min(newRate, 5);
 				if(rand < newRate) {
 					type = DoCoSo.LoaiVatPham.CucVang;
 				}
 				else {
 					//II. KimCuong
-					newRate += (int)(stagLoaiPhine * 1.0f);
+					newRate += (int)(stage * 1.0f);
 					newRate = Mathf.Min(newRate, 15);
 					if(rand < newRate) {
 						type = DoCoSo.LoaiVatPham.KimCuong;
 					}
 					else {
 						//III. HongNgoc
-						newRate += (int)(stagLoaiPhine * 3.0f);
+						newRate += (int)(stage * 3.0f);
 						newRate = Mathf.Min(newRate, 30);
 						if(rand < newRate) {
 							type = DoCoSo.LoaiVatPham.HongNgoc;

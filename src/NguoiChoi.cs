@@ -344,10 +344,10 @@ public class NguoiChoi : XeCoSo
 	// associated with game BGM
 	//////////////////////////////////////////////////////////////
 	[HideInInspector]
-	MaHoaInt _stagLoaiPhine = new MaHoaInt(0);
-	public int stagLoaiPhine {
-		get { return _stagLoaiPhine.Get();	}
-		set { _stagLoaiPhine.Set(value); }
+	MaHoaInt _stage = new MaHoaInt(0);
+	public int stage {
+		get { return _stage.Get();	}
+		set { _stage.Set(value); }
 	}
 	
 	MaHoaFloat _prevStageWeight = new MaHoaFloat(0.5f);					// 이전 스테이지의 가중치
@@ -742,7 +742,7 @@ public class NguoiChoi : XeCoSo
 		
 		this._recoverySpeed = new MaHoaFloat ();									// 저장이 복원될 가속 취소 값
 		
-		this._stagLoaiPhine = new MaHoaInt ();					// 스테이지 수
+		this._stage = new MaHoaInt ();					// 스테이지 수
 		
 		background = FindObjectOfType(typeof(CanhNen)) as CanhNen;
 
@@ -1435,7 +1435,7 @@ public class NguoiChoi : XeCoSo
 	public float GetStageWeight () {
 		// Weight added per stage starts at 0.5 and falls by 0.05 after the first stage, floored at
 		// 0. For example, stage 3 adds 0.40 to the previous total.
-		int stagesPastFirst = Mathf.Max ( stagLoaiPhine - 1, 0 ); 
+		int stagesPastFirst = Mathf.Max ( stage - 1, 0 ); 
 		float weight = 0.50f - stagesPastFirst * 0.05f;
 		
 		weight = Mathf.Max ( weight, 0f ); 
@@ -1975,7 +1975,7 @@ public class NguoiChoi : XeCoSo
 						
 						//포인트 지급
 						int point = 50 + Mathf.Max ( (int)( ( newSpeed - destSpeed ) * 0.2f ), 0 );
-						point = (int)(point * (1f + stagLoaiPhine * stageWeight));
+						point = (int)(point * (1f + stage * stageWeight));
 						
 						totalPoint += point;
 						numeric.SetNumerick ( HienThiSoHudDV.LoaiSoHUD.GetPoint, point, dest.gameObject );
@@ -2061,7 +2061,7 @@ public class NguoiChoi : XeCoSo
 						dest.ClashProc ( this, newSpeed, XeCoSo.TrangThaiVa.Nitro );
 						
 						int point = 3000 + Mathf.Max ( (int)( ( newSpeed - destSpeed ) * 0.2f ), 0 );
-						point = (int)(point * (1f + stagLoaiPhine * stageWeight));
+						point = (int)(point * (1f + stage * stageWeight));
 						
 						totalPoint += point;
 						numeric.SetNumerick( HienThiSoHudDV.LoaiSoHUD.GetPoint, point, gameObject );
@@ -2109,7 +2109,7 @@ public class NguoiChoi : XeCoSo
 						dest.ClashProc ( this, newSpeed, XeCoSo.TrangThaiVa.Nitro );	// 상대편의 차선 상황에도 불구하고 상대측에게 중복 효과를 부여함
 						
 						int point = 300 + Mathf.Max ( (int)( ( newSpeed - destSpeed ) * 0.2f ), 0 );
-						point = (int)(point * (1f + stagLoaiPhine * stageWeight));
+						point = (int)(point * (1f + stage * stageWeight));
 						totalPoint += point;
 						numeric.SetNumerick ( HienThiSoHudDV.LoaiSoHUD.GetPoint, point, dest.gameObject );
 						nitroDestroyRecord++;
@@ -2160,7 +2160,7 @@ public class NguoiChoi : XeCoSo
 						dest.ClashProc ( this, newSpeed, XeCoSo.TrangThaiVa.Nitro );	// 상대편의 차선 상황에도 불구하고 상대측에게 중복 효과를 부여함
 						
 						int point = 300 + Mathf.Max ( (int)( ( newSpeed - destSpeed ) * 0.2f ), 0 );
-						point = (int)(point * (1f + stagLoaiPhine * stageWeight));
+						point = (int)(point * (1f + stage * stageWeight));
 						
 						totalPoint += point;
 						numeric.SetNumerick ( HienThiSoHudDV.LoaiSoHUD.GetPoint, point, dest.gameObject );
@@ -2197,7 +2197,7 @@ public class NguoiChoi : XeCoSo
 					
 					// Stage multiplier is 1 + stage * stageWeight. At stage 2 with stageWeight 0.5
 					// that is 2.0, so 508 becomes 1016. The cast truncates toward zero.
-					addPoint = (int)( addPoint * ( 1f + stagLoaiPhine * stageWeight ) );	// 보정 처리
+					addPoint = (int)( addPoint * ( 1f + stage * stageWeight ) );	// 보정 처리
 					totalPoint += addPoint;
 					
 					//누적 슬래시 계산
@@ -2256,7 +2256,7 @@ public class NguoiChoi : XeCoSo
 				
 				// Fixed 50 points times the stage multiplier. For example, stage 2 with weight 0.5
 				// gives 100.
-				int nitroPoint = (int)( 50f * ( 1f + stagLoaiPhine * stageWeight ) );
+				int nitroPoint = (int)( 50f * ( 1f + stage * stageWeight ) );
 				totalPoint += nitroPoint;
 				numeric.SetNumerick ( HienThiSoHudDV.LoaiSoHUD.GetPoint, nitroPoint, dest.gameObject );
 				nitroDestroyRecord++;
@@ -2305,10 +2305,10 @@ public class NguoiChoi : XeCoSo
 				oilLengthUI.Init();
 				
 				// A checkpoint advances the map theme and stage. prevStageWeight is updated before
-				// stagLoaiPhine increments, so it uses the old stage.
+				// stage increments, so it uses the old stage.
 				background.NextMapTheme();	// 배경 변경
 				prevStageWeight = GetStageWeight ();
-				stagLoaiPhine++;	// 스테이지 보너스 점수 증가
+				stage++;	// 스테이지 보너스 점수 증가
 				
 				cutin.PlayVoice ( BangHienXe.LoaiTieng.CHECKPOINT );
 				

@@ -99,7 +99,7 @@ public class NguoiChoiBot : XeCoSo
     MaHoaInt                    _turboCount         = new MaHoaInt                  (0);
     MaHoaBool                   _isTurboBoost       = new MaHoaBool                 (false);
     [HideInInspector]
-    MaHoaInt                    _stagLoaiPhine      = new MaHoaInt                  (0);
+    MaHoaInt                    _stage      = new MaHoaInt                  (0);
     MaHoaFloat                  _prevStageWeight    = new MaHoaFloat                (0.5f);
     MaHoaInt                    _mTotalPoint        = new MaHoaInt                  (0);
     MaHoaInt                    _slipped = new MaHoaInt                             ();
@@ -276,15 +276,15 @@ public class NguoiChoiBot : XeCoSo
             _recoverySpeed.Set(value);
         }
     }
-    public  int stagLoaiPhine
+    public  int stage
     {
         get
         {
-            return _stagLoaiPhine.Get();
+            return _stage.Get();
         }
         set
         {
-            _stagLoaiPhine.Set(value);
+            _stage.Set(value);
         }
     }
     public float prevStageWeight
@@ -447,7 +447,7 @@ public class NguoiChoiBot : XeCoSo
         _nitroDestroyRecord     = new MaHoaInt ();
         _jumpRecord             = new  MaHoaInt ();
         _recoverySpeed          = new MaHoaFloat ();
-        _stagLoaiPhine          = new MaHoaInt ();
+        _stage          = new MaHoaInt ();
         isInitialize            = true;
         isGameStart             = false;
         isPause                 = false;
@@ -662,9 +662,9 @@ public class NguoiChoiBot : XeCoSo
     public float GetStageWeight()
     {
         // Each stage kind past the first takes 0.05 off a 0.5 base, with a floor of 0. Example:
-        // stagLoaiPhine 3 gives stagesPastFirst 2 and weight 0.4, so the result with the default
-        // prevStageWeight is 0.9. From stagLoaiPhine 11 on, only prevStageWeight remains.
-        int stagesPastFirst  = Mathf.Max(stagLoaiPhine - 1, 0);
+        // stage 3 gives stagesPastFirst 2 and weight 0.4, so the result with the default
+        // prevStageWeight is 0.9. From stage 11 on, only prevStageWeight remains.
+        int stagesPastFirst  = Mathf.Max(stage - 1, 0);
         float weight= 0.5f - stagesPastFirst * 0.05f;
         weight      = Mathf.Max(weight, 0);
         return  prevStageWeight + weight;
@@ -1008,7 +1008,7 @@ public class NguoiChoiBot : XeCoSo
                 dest.ClashProc(this, _speed_, TrangThaiVa.Nitro);             // 자기가 한쪽이 부숴짐
 
                 int score       = 50 + System.Math.Max((int)((_speed_ - destSpeed) * 0.2f), 0); // 점수
-                score           = (int)(score * (1 + stagLoaiPhine * stageWeight));
+                score           = (int)(score * (1 + stage * stageWeight));
                 nitroDestroyRecord++;
             } else {
                 // recoverySpeed is a fraction of the speed before the hit, so the car climbs back
@@ -1082,7 +1082,7 @@ public class NguoiChoiBot : XeCoSo
                 dest.ClashProc(this, _speed_, TrangThaiVa.Nitro);             // 자기가 한쪽이 부숴짐
 
                 int score       = 3000 + System.Math.Max((int)((_speed_ - destSpeed) * 0.2f), 0); // 점수
-                score           = (int)(score * (1 + stagLoaiPhine * stageWeight));
+                score           = (int)(score * (1 + stage * stageWeight));
                 nitroDestroyRecord++;
             } else {
                 dest.ClashProc(this, _speed_, TrangThaiVa.Front);             // 자기가 안부숴짐
@@ -1126,7 +1126,7 @@ public class NguoiChoiBot : XeCoSo
                     dest.ClashProc(this, _speed_, TrangThaiVa.Nitro);             // 자기가 한쪽이 부숴짐
 
                     int score       = 300 + System.Math.Max((int)((_speed_ - destSpeed) * 0.2f), 0); // 점수
-                    score           = (int)(score * (1 + stagLoaiPhine * stageWeight));
+                    score           = (int)(score * (1 + stage * stageWeight));
                     nitroDestroyRecord++;
 
                     if (!tutorialMgr.IsSucceedTutorial(HuongDanQuanLy.eMessageType.PTTutorial6))
@@ -1173,7 +1173,7 @@ public class NguoiChoiBot : XeCoSo
                     dest.ClashProc(this, _speed_, TrangThaiVa.Nitro);             // 자기가 한쪽이 부숴짐
 
                     int score       = 300 + System.Math.Max((int)((_speed_ - destSpeed) * 0.2f), 0); // 점수
-                    score           = (int)(score * (1 + stagLoaiPhine * stageWeight));
+                    score           = (int)(score * (1 + stage * stageWeight));
                     nitroDestroyRecord++;
                     if (!tutorialMgr.IsSucceedTutorial(HuongDanQuanLy.eMessageType.PTTutorial6))
                     {
@@ -1200,9 +1200,9 @@ public class NguoiChoiBot : XeCoSo
                 }
                 // Score = min(combo, n)*100 + (own speed - target speed)*0.2 + min(combo-1,
                 // n-1)*100. Example: class B (n=5), combo 3, speed gap 50 gives 300 + 10 + 200 =
-                // 510. That is then scaled by 1 + stagLoaiPhine * stageWeight.
+                // 510. That is then scaled by 1 + stage * stageWeight.
                 int score           = (Mathf.Clamp(slashCombo, 0, n) * 100) + (int)((_speed_ - destSpeed) * 0.2f) + (Mathf.Clamp(slashCombo - 1, 0, n - 1) * 100); // 점수
-                score               = (int)(score * (1 + stagLoaiPhine * stageWeight));
+                score               = (int)(score * (1 + stage * stageWeight));
                 if (maxChuoiLienTiepNeRecord   < slashCombo) {
                     maxChuoiLienTiepNeRecord    = slashCombo;
                 }
@@ -1244,7 +1244,7 @@ public class NguoiChoiBot : XeCoSo
                     crashSound3.Play();
                 }
 				slipped				= 0;
-                int score           = (int)(50 * (1 + stagLoaiPhine * stageWeight));
+                int score           = (int)(50 * (1 + stage * stageWeight));
                 nitroDestroyRecord++;
             }
             break;

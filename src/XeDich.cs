@@ -233,7 +233,7 @@ public class XeDich : XeCoSo
 
 				// Stage bonus is multiplicative: at stage 2 with a weight of 0.1 the points become
 				// 1.2 times larger.
-				cornering = (int)(cornering * (1 + uInstance.stagLoaiPhine * NguoiChoi.stageWeight));
+				cornering = (int)(cornering * (1 + uInstance.stage * NguoiChoi.stageWeight));
 				uInstance.totalPoint += cornering;
 				uInstance.numeric.SetNumerick(HienThiSoHudDV.LoaiSoHUD.GetPoint, cornering, gameObject);
 				

@@ -137,7 +137,7 @@ public class XeDichQuanLy : MonoBehaviour
 			SetXeDich(line);
 			// The spawn gap shrinks from 35 by 0.8 per stage, at most 15 less, so it never falls
 			// below 20.
-			nextGenerationPoint += 35.0f - Mathf.Clamp((int)(instance.stagLoaiPhine*0.8f ) , 0 ,15);
+			nextGenerationPoint += 35.0f - Mathf.Clamp((int)(instance.stage*0.8f ) , 0 ,15);
 		}
 		else if (!instance.isGameStart)
 		{
@@ -157,7 +157,7 @@ public class XeDichQuanLy : MonoBehaviour
 	
 	private XeDich SetXeDich(int _line)
 	{
-		int		stage	= NguoiChoi.instance.stagLoaiPhine;
+		int		stage	= NguoiChoi.instance.stage;
 		// Spawns come from three consecutive types starting at min(stage, 2); from stage 1 there
 		// is a chance of 10% plus 2% per stage for a heavy vehicle (type 5 or more) one lane to
 		// the left, wrapping from -2 to 2.

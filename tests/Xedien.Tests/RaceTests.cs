@@ -61,7 +61,7 @@ public class RaceTests : GameTest
 		Frames(2);
 		Assert.True(Player.defOil < oil && !Shown("Pause"));
 
-		Until(() => Player.stagLoaiPhine == 1, 90);		// the first fuel station reached on the first tank
+		Until(() => Player.stage == 1, 90);		// the first fuel station reached on the first tank
 		Player.defOil = 0f;
 		Until(() => Shown("Result"), 30);
 		Assert.Equal(0f, Player.defOil);
