@@ -173,8 +173,8 @@ public class DuLieuCoBan : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-        NguoiChoi distManager = NguoiChoi.instance;
-		if(distManager.isPause || distManager.isTutorial)
+        NguoiChoi player = NguoiChoi.instance;
+		if(player.isPause || player.isTutorial)
 			return;
 		
 		if (model.animation != null && !model.animation.isPlaying)
@@ -196,11 +196,11 @@ public class DuLieuCoBan : MonoBehaviour {
 			
 			if(tDeltaLine > 0 || mDir == LoaiHuong.Right)
 			{
-				mTargetRotation.y = (distManager.baseData == this && distManager.slipped != 0) ? -10 : 10;
+				mTargetRotation.y = (player.baseData == this && player.slipped != 0) ? -10 : 10;
 			}
 			else if(tDeltaLine < 0 || mDir == LoaiHuong.Left)
 			{
-				mTargetRotation.y = (distManager.baseData == this && distManager.slipped != 0) ? 10 : -10;
+				mTargetRotation.y = (player.baseData == this && player.slipped != 0) ? 10 : -10;
 			}
 			
 			if(mDir == LoaiHuong.Front && Mathf.Abs(tDeltaLine) < 0.3f)

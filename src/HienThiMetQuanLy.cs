@@ -14,20 +14,20 @@ public class HienThiMetQuanLy : MonoBehaviour {
 	}
 	
 	void Update () {
-		NguoiChoi go_player = NguoiChoi.instance;
+		NguoiChoi player = NguoiChoi.instance;
 		
 		// The marker slides toward the player by each frame's move. Once it passes z = -10 it is
 		// relabelled and placed ahead again.
 		if(mTrans.localPosition.z <= -10)
 		{
-			if(go_player.totalMoveLength > 0)
+			if(player.totalMoveLength > 0)
 				SetHienThiMet ();
 			
 		}
 		else
 		{
 			Vector3 pos = mTrans.localPosition;
-			pos.z -= go_player.moveLength;
+			pos.z -= player.moveLength;
 			mTrans.localPosition = pos;
 		}
 		
@@ -63,10 +63,10 @@ public class HienThiMetQuanLy : MonoBehaviour {
 			NGUITools.SetActiveSelf(numbers[j], false);
 		}
 		
-		NguoiChoi go_player = NguoiChoi.instance;
+		NguoiChoi player = NguoiChoi.instance;
 		// Puts the marker at the next 500-unit boundary. With totalMoveLength 1230, z = 500 - 230
 		// = 270.
-		mTrans.localPosition = new Vector3(0, 0.1f, 500 - (go_player.totalMoveLength%500));
+		mTrans.localPosition = new Vector3(0, 0.1f, 500 - (player.totalMoveLength%500));
 		
 		
 	}

@@ -46,24 +46,24 @@ public class HieuUngQuanLy : MonoBehaviour
 	/// </summary>
 	public void Refresh(bool isRobot)
 	{
-		GameObject g;
+		GameObject effectObject;
 
 		if(isRobot)
 		{
-			g = robotEffectObject;
+			effectObject = robotEffectObject;
 		}
 		else
 		{
-			g = defaultEffectObject;
+			effectObject = defaultEffectObject;
 		}
 
 		// With no robot effect loaded, the fields keep their previous bindings and nothing is
 		// stopped.
-		if(g == null)
+		if(effectObject == null)
 		{
 			return;
 		}
-		ParticleSystem[] particleSystems = g.GetComponentsInChildren<ParticleSystem>();
+		ParticleSystem[] particleSystems = effectObject.GetComponentsInChildren<ParticleSystem>();
 		// If two children share a name, the later one in hierarchy order wins.
 		foreach(ParticleSystem p in particleSystems)
 		{

@@ -562,9 +562,9 @@ public class NguoiChoi : XeCoSo
 		mTrans = transform;					
 
 		//사운드를 불러온다.
-		AudioSource[] tmpSound = GetComponents<AudioSource> ();
+		AudioSource[] sounds = GetComponents<AudioSource> ();
 		
-		foreach ( AudioSource a in tmpSound ) {
+		foreach ( AudioSource a in sounds ) {
 			a.minDistance = 5;
 			a.maxDistance = 50;
 			
