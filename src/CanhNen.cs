@@ -176,7 +176,6 @@ public class CanhNen : MonoBehaviour
             // numbering must have no gaps.
             while (true)
             {
-                string cs = string.Format("Background/{0}{1:D2}", mapThemeOrder[themeIndex].themeName, loop);
 
                 GameObject res = Resources.Load(string.Format("Background/{0}{1:D2}", mapThemeOrder[themeIndex].themeName, loop)) as GameObject;
 
@@ -185,23 +184,23 @@ public class CanhNen : MonoBehaviour
                     break;
                 }
 
-                GameObject cc = Instantiate(res) as GameObject;
-                CommonHelper.SetParent(cc, mapAttachedObject);
+                GameObject segment = Instantiate(res) as GameObject;
+                CommonHelper.SetParent(segment, mapAttachedObject);
 
-                cc.isStatic = true;
+                segment.isStatic = true;
 
                 // Segments with "sand" in their name get the Sand tag, all others Asphalt.
-                if(cc.name.IndexOf("sand") >= 0)
+                if(segment.name.IndexOf("sand") >= 0)
                 {
-                    cc.tag = "Sand";
+                    segment.tag = "Sand";
                 }
                 else
                 {
-                    cc.tag = "Asphalt";
+                    segment.tag = "Asphalt";
                 }
                 
-                mapThemeOrder[themeIndex].mapRes.Add(cc);
-                NGUITools.SetActive(cc, false);
+                mapThemeOrder[themeIndex].mapRes.Add(segment);
+                NGUITools.SetActive(segment, false);
 
                 loop++;
             }
@@ -214,7 +213,7 @@ public class CanhNen : MonoBehaviour
             GameObject obj = Instantiate(tunnelMap[loop]) as GameObject;
             CommonHelper.SetParent(obj, mapAttachedObject);
 
-            obj.isStatic = true; ;
+            obj.isStatic = true;
 
             tunnelMapRes.Add(obj);
             NGUITools.SetActive(obj, false);

@@ -28,8 +28,8 @@ public class ThayDoiTexVatlieu : MonoBehaviour {
 		selectTexure = index;
 		
 		// Skinned renderers win; plain mesh renderers are searched only when there are none.
-		SkinnedMeshRenderer[] rendarrs = GetComponentsInChildren<SkinnedMeshRenderer>();
-		if (rendarrs != null && rendarrs.Length > 0)
+		SkinnedMeshRenderer[] renderers = GetComponentsInChildren<SkinnedMeshRenderer>();
+		if (renderers != null && renderers.Length > 0)
 		{
 			int nNewIndex = 0;
 			if (isRandomSelect)
@@ -47,13 +47,13 @@ public class ThayDoiTexVatlieu : MonoBehaviour {
 			
 			// A first renderer whose name contains "shadow" is skipped and the second one gets the
 			// skin, so such objects need at least two renderers.
-			if (rendarrs[0].gameObject.name.Contains("shadow")) 
+			if (renderers[0].gameObject.name.Contains("shadow")) 
 			{
-				rendarrs[1].material = materials[selectTexure];
+				renderers[1].material = materials[selectTexure];
 			}
 			else 
 			{
-				rendarrs[0].material = materials[selectTexure];
+				renderers[0].material = materials[selectTexure];
 			}
 		}
 		else 

@@ -619,10 +619,10 @@ public class XeDich : XeCoSo
 
 		if (NguoiChoi.instance.isUsedNitro)
 		{
-			RaycastHit	anotherMode;
-			if (Physics.Raycast(mTrans.position, carFace,out anotherMode, Mathf.Max(curSpeed * 0.05f, 0.1f), layerMask))
+			RaycastHit	hit;
+			if (Physics.Raycast(mTrans.position, carFace,out hit, Mathf.Max(curSpeed * 0.05f, 0.1f), layerMask))
 			{
-				XeDich  xeDich = anotherMode.transform.GetComponentInChildren<XeDich>();
+				XeDich  xeDich = hit.transform.GetComponentInChildren<XeDich>();
 				if(xeDich.targetSpeed != 0)
 				{
 					targetSpeed = Mathf.Min(xeDich.targetSpeed, targetSpeed);
