@@ -101,9 +101,9 @@ public class BangKetQua : MonoBehaviour
             bool IsNewScore = (NguoiChoi.instance.totalScore >= bestScore);
             if(IsNewScore)
             {
-                GameObject temp = Instantiate(this.newRecordPrefab) as GameObject;                
-                CommonHelper.SetParent(temp, gameObject);                
-                temp.transform.localPosition = new Vector3(0, 0, -655);
+                GameObject newRecord = Instantiate(this.newRecordPrefab) as GameObject;                
+                CommonHelper.SetParent(newRecord, gameObject);                
+                newRecord.transform.localPosition = new Vector3(0, 0, -655);
             }
             else
             {

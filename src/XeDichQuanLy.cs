@@ -189,11 +189,10 @@ public class XeDichQuanLy : MonoBehaviour
 		{
 			if(EGHttpResponse.m_EventCarName.Equals("any") || idx == int.Parse(EGHttpResponse.m_EventCarName))
 			{
-				bool init = false;
 				// Random.Range with int bounds 0 and 2 returns 0 or 1: half of the eligible cars carry the chest.
-				init = UnityEngine.Random.Range(0,2) == 0 ;//랜덤
+				bool eventCar = UnityEngine.Random.Range(0,2) == 0 ;//랜덤
 				
-				xeDich.Init(_line, init);
+				xeDich.Init(_line, eventCar);
 			}
 			else
 			{
