@@ -37,12 +37,12 @@ public class NguoiChoi : XeCoSo
 	public static NguoiChoi instance {
 		get {
 			if (mInst == null) {
-				var a = Instantiate(
+				var go = Instantiate(
 					Resources.Load ("Car/NguoiChoi")	// 80.NguoiChoi/Resources/Car/NguoiChoi를 참조
 				) as GameObject;
-				DontDestroyOnLoad( a );
+				DontDestroyOnLoad( go );
 				
-				mInst = a.GetComponent<NguoiChoi>();
+				mInst = go.GetComponent<NguoiChoi>();
 			}
 			return mInst;
 		}

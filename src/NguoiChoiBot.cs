@@ -975,13 +975,13 @@ public class NguoiChoiBot : XeCoSo
     /// </summary>
     /// <returns></returns>
     public override Bounds GetBounds() {
-        Bounds k            = mCollider.bounds;
+        Bounds bounds            = mCollider.bounds;
         if (isJumping) {
             // While jumping, the box shrinks to 5% of its size, so the car almost never overlaps
             // other cars in the air.
-            k.size         *= 0.05f;
+            bounds.size         *= 0.05f;
         }
-        return  k;
+        return  bounds;
     }
     /// <summary>
     /// ------------------ ClashProc

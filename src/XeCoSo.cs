@@ -81,7 +81,7 @@ public class XeCoSo : MonoBehaviour
 		}
 		get
 		{
-			return (float)_speed.Get();
+			return _speed.Get();
 		}
 	}
 
