@@ -207,8 +207,7 @@ public class BangHienXe : MonoBehaviour
 			// "Voice/Driver3/BOOST".
 			path.Remove(loc, path.Length - loc);
 			path.Append(((BangHienXe.LoaiTieng)i).ToString());
-			string name = path.ToString();
-			voiceList[i] = (AudioClip)Resources.Load(name);
+			voiceList[i] = (AudioClip)Resources.Load(path.ToString());
 			m_voiceTimer[i] = 0;
 		}
 	}

@@ -877,14 +877,14 @@ public class NguoiChoiBot : XeCoSo
     //
     void _OnTransform()
     {
-        Vector3 _mTrans         = mTrans.localPosition;
+        Vector3 pos             = mTrans.localPosition;
         float delta             = targetLine * CanhNen.lineSpace;
         float _moveFrontPos     = moveFrontPosition;
         float         deltaTime          = Time.deltaTime;
         // Lateral speed grows with forward speed: speed*0.015 + 2 units per second. At speed 100
         // that is 3.5. MoveTowards lands exactly on the target, and the lane check further down
         // relies on that.
-        _mTrans.x               = Mathf.MoveTowards(_mTrans.x, delta, Time.deltaTime * (speed * 0.015f + 2f));
+        pos.x                   = Mathf.MoveTowards(pos.x, delta, Time.deltaTime * (speed * 0.015f + 2f));
         if (isGameStart)
         {
             float currentFrontSpeed = deltaTime;
@@ -912,7 +912,7 @@ public class NguoiChoiBot : XeCoSo
                     currentFrontSpeed       = 0;
                 }
             }
-            else if (_mTrans.z > 0 && _moveFrontPos == 0)
+            else if (pos.z > 0 && _moveFrontPos == 0)
             {
                 currentFrontSpeed = deltaTime * 3;                         // 원래대로 돌아가는 시간
             }
@@ -925,12 +925,12 @@ public class NguoiChoiBot : XeCoSo
                 currentFrontSpeed = deltaTime * 5;                         // 빨리 돌아가는 시간
             }
 
-            _mTrans.z       = Mathf.MoveTowards(_mTrans.z, _moveFrontPos, currentFrontSpeed);
+            pos.z           = Mathf.MoveTowards(pos.z, _moveFrontPos, currentFrontSpeed);
         }
          
-        mTrans.localPosition    = _mTrans;
+        mTrans.localPosition    = pos;
         //-----------------
-        if (_mTrans.x == delta)
+        if (pos.x == delta)
         {
             mLine           = targetLine;
         }
@@ -945,7 +945,7 @@ public class NguoiChoiBot : XeCoSo
             {
                 if (_moveFrontPos > 0)
                 {
-                    _moveFrontPos   = _mTrans.z + 1;
+                    _moveFrontPos   = pos.z + 1;
                 }
                 else
                 {
@@ -956,7 +956,7 @@ public class NguoiChoiBot : XeCoSo
             {
                 if (_moveFrontPos < 0)
                 {
-                    _moveFrontPos    = _mTrans.z - 1;
+                    _moveFrontPos    = pos.z - 1;
                 }
                 else
                 {
@@ -964,7 +964,7 @@ public class NguoiChoiBot : XeCoSo
                 }
             }
         }
-        else if (_mTrans.z == _moveFrontPos && _moveFrontPos != 0)
+        else if (pos.z == _moveFrontPos && _moveFrontPos != 0)
         {
             _moveFrontPos     = 0;
         }
@@ -991,7 +991,7 @@ public class NguoiChoiBot : XeCoSo
     /// <param name="_state"></param>
 
     public override void ClashProc(XeCoSo dest, float destSpeed, XeCoSo.TrangThaiVa _state) {
-        Vector3 mTrans          = this.mTrans.localPosition;
+        Vector3 pos             = this.mTrans.localPosition;
         float delta             = this.mTrans.localPosition.x / CanhNen.lineSpace;
         float _speed_            = speed;
         switch (_state) {
@@ -1104,9 +1104,9 @@ public class NguoiChoiBot : XeCoSo
                 slipped             = 0;
                 // A side hit reverts x to the previous frame's position, then offsets it by the
                 // lane gap. This is why Update saves prevFramePosition last, after all movement.
-                mTrans.x            = prevFramePosition.x;
-                mTrans.x           += (delta - dest.currentLine) / CanhNen.lineSpace;
-                this.mTrans.localPosition = mTrans;
+                pos.x               = prevFramePosition.x;
+                pos.x              += (delta - dest.currentLine) / CanhNen.lineSpace;
+                this.mTrans.localPosition = pos;
                 if (baseData.robot == null)
                 {
                     if ((bool)crashSound)
@@ -1153,9 +1153,9 @@ public class NguoiChoiBot : XeCoSo
                 damageElapsedTime       = 0.1f;
                 ResetEdgeShot();
                 slipped             = 0;
-                mTrans.x            = prevFramePosition.x;
-                mTrans.x           += (delta - dest.currentLine) / CanhNen.lineSpace;
-                this.mTrans.localPosition = mTrans;
+                pos.x               = prevFramePosition.x;
+                pos.x              += (delta - dest.currentLine) / CanhNen.lineSpace;
+                this.mTrans.localPosition = pos;
                 if (baseData.robot == null)
                 {
                     if ((bool)crashSound)
