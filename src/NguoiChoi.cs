@@ -2652,8 +2652,8 @@ public class NguoiChoi : XeCoSo
 			isTurboBoost = true;
 			turboCount--;
 			
-			int itemCode = CBQuanLy.instance.itemInfo.GetItemCount ( CBQuanLy.MaVatPham.Turbo );
-			CBQuanLy.instance.itemInfo.SetItemCount ( CBQuanLy.MaVatPham.Turbo, itemCode - 1 );
+			int itemCount = CBQuanLy.instance.itemInfo.GetItemCount ( CBQuanLy.MaVatPham.Turbo );
+			CBQuanLy.instance.itemInfo.SetItemCount ( CBQuanLy.MaVatPham.Turbo, itemCount - 1 );
 
 			EGHttpRequest.UseItemDelayToFinish ( CBQuanLy.LoaiVatPham.Turbo.ToString (  ) ) ;			
 		}
