@@ -233,7 +233,7 @@ public class XeDich : XeCoSo
 
 				// Stage bonus is multiplicative: at stage 2 with a weight of 0.1 the points become
 				// 1.2 times larger.
-				cornering = (int)(cornering * (1 + uInstance.stagLoaiPhine * NguoiChoi.stageWeight));
+				cornering = (int)(cornering * (1 + uInstance.stage * NguoiChoi.stageWeight));
 				uInstance.totalPoint += cornering;
 				uInstance.numeric.SetNumerick(HienThiSoHudDV.LoaiSoHUD.GetPoint, cornering, gameObject);
 				
@@ -619,10 +619,10 @@ public class XeDich : XeCoSo
 
 		if (NguoiChoi.instance.isUsedNitro)
 		{
-			RaycastHit	anotherMode;
-			if (Physics.Raycast(mTrans.position, carFace,out anotherMode, Mathf.Max(curSpeed * 0.05f, 0.1f), layerMask))
+			RaycastHit	hit;
+			if (Physics.Raycast(mTrans.position, carFace,out hit, Mathf.Max(curSpeed * 0.05f, 0.1f), layerMask))
 			{
-				XeDich  xeDich = anotherMode.transform.GetComponentInChildren<XeDich>();
+				XeDich  xeDich = hit.transform.GetComponentInChildren<XeDich>();
 				if(xeDich.targetSpeed != 0)
 				{
 					targetSpeed = Mathf.Min(xeDich.targetSpeed, targetSpeed);

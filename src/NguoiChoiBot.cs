@@ -99,7 +99,7 @@ public class NguoiChoiBot : XeCoSo
     MaHoaInt                    _turboCount         = new MaHoaInt                  (0);
     MaHoaBool                   _isTurboBoost       = new MaHoaBool                 (false);
     [HideInInspector]
-    MaHoaInt                    _stagLoaiPhine      = new MaHoaInt                  (0);
+    MaHoaInt                    _stage      = new MaHoaInt                  (0);
     MaHoaFloat                  _prevStageWeight    = new MaHoaFloat                (0.5f);
     MaHoaInt                    _mTotalPoint        = new MaHoaInt                  (0);
     MaHoaInt                    _slipped = new MaHoaInt                             ();
@@ -276,15 +276,15 @@ public class NguoiChoiBot : XeCoSo
             _recoverySpeed.Set(value);
         }
     }
-    public  int stagLoaiPhine
+    public  int stage
     {
         get
         {
-            return _stagLoaiPhine.Get();
+            return _stage.Get();
         }
         set
         {
-            _stagLoaiPhine.Set(value);
+            _stage.Set(value);
         }
     }
     public float prevStageWeight
@@ -447,7 +447,7 @@ public class NguoiChoiBot : XeCoSo
         _nitroDestroyRecord     = new MaHoaInt ();
         _jumpRecord             = new  MaHoaInt ();
         _recoverySpeed          = new MaHoaFloat ();
-        _stagLoaiPhine          = new MaHoaInt ();
+        _stage          = new MaHoaInt ();
         isInitialize            = true;
         isGameStart             = false;
         isPause                 = false;
@@ -662,10 +662,10 @@ public class NguoiChoiBot : XeCoSo
     public float GetStageWeight()
     {
         // Each stage kind past the first takes 0.05 off a 0.5 base, with a floor of 0. Example:
-        // stagLoaiPhine 3 gives tmpNum 2 and weight 0.4, so the result with the default
-        // prevStageWeight is 0.9. From stagLoaiPhine 11 on, only prevStageWeight remains.
-        int tmpNum  = Mathf.Max(stagLoaiPhine - 1, 0);
-        float weight= 0.5f - tmpNum * 0.05f;
+        // stage 3 gives stagesPastFirst 2 and weight 0.4, so the result with the default
+        // prevStageWeight is 0.9. From stage 11 on, only prevStageWeight remains.
+        int stagesPastFirst  = Mathf.Max(stage - 1, 0);
+        float weight= 0.5f - stagesPastFirst * 0.05f;
         weight      = Mathf.Max(weight, 0);
         return  prevStageWeight + weight;
     }
@@ -877,14 +877,14 @@ public class NguoiChoiBot : XeCoSo
     //
     void _OnTransform()
     {
-        Vector3 _mTrans         = mTrans.localPosition;
+        Vector3 pos             = mTrans.localPosition;
         float delta             = targetLine * CanhNen.lineSpace;
         float _moveFrontPos     = moveFrontPosition;
         float         deltaTime          = Time.deltaTime;
         // Lateral speed grows with forward speed: speed*0.015 + 2 units per second. At speed 100
         // that is 3.5. MoveTowards lands exactly on the target, and the lane check further down
         // relies on that.
-        _mTrans.x               = Mathf.MoveTowards(_mTrans.x, delta, Time.deltaTime * (speed * 0.015f + 2f));
+        pos.x                   = Mathf.MoveTowards(pos.x, delta, Time.deltaTime * (speed * 0.015f + 2f));
         if (isGameStart)
         {
             float currentFrontSpeed = deltaTime;
@@ -912,7 +912,7 @@ public class NguoiChoiBot : XeCoSo
                     currentFrontSpeed       = 0;
                 }
             }
-            else if (_mTrans.z > 0 && _moveFrontPos == 0)
+            else if (pos.z > 0 && _moveFrontPos == 0)
             {
                 currentFrontSpeed = deltaTime * 3;                         // 원래대로 돌아가는 시간
             }
@@ -925,12 +925,12 @@ public class NguoiChoiBot : XeCoSo
                 currentFrontSpeed = deltaTime * 5;                         // 빨리 돌아가는 시간
             }
 
-            _mTrans.z       = Mathf.MoveTowards(_mTrans.z, _moveFrontPos, currentFrontSpeed);
+            pos.z           = Mathf.MoveTowards(pos.z, _moveFrontPos, currentFrontSpeed);
         }
          
-        mTrans.localPosition    = _mTrans;
+        mTrans.localPosition    = pos;
         //-----------------
-        if (_mTrans.x == delta)
+        if (pos.x == delta)
         {
             mLine           = targetLine;
         }
@@ -945,7 +945,7 @@ public class NguoiChoiBot : XeCoSo
             {
                 if (_moveFrontPos > 0)
                 {
-                    _moveFrontPos   = _mTrans.z + 1;
+                    _moveFrontPos   = pos.z + 1;
                 }
                 else
                 {
@@ -956,7 +956,7 @@ public class NguoiChoiBot : XeCoSo
             {
                 if (_moveFrontPos < 0)
                 {
-                    _moveFrontPos    = _mTrans.z - 1;
+                    _moveFrontPos    = pos.z - 1;
                 }
                 else
                 {
@@ -964,7 +964,7 @@ public class NguoiChoiBot : XeCoSo
                 }
             }
         }
-        else if (_mTrans.z == _moveFrontPos && _moveFrontPos != 0)
+        else if (pos.z == _moveFrontPos && _moveFrontPos != 0)
         {
             _moveFrontPos     = 0;
         }
@@ -975,13 +975,13 @@ public class NguoiChoiBot : XeCoSo
     /// </summary>
     /// <returns></returns>
     public override Bounds GetBounds() {
-        Bounds k            = mCollider.bounds;
+        Bounds bounds            = mCollider.bounds;
         if (isJumping) {
             // While jumping, the box shrinks to 5% of its size, so the car almost never overlaps
             // other cars in the air.
-            k.size         *= 0.05f;
+            bounds.size         *= 0.05f;
         }
-        return  k;
+        return  bounds;
     }
     /// <summary>
     /// ------------------ ClashProc
@@ -991,7 +991,7 @@ public class NguoiChoiBot : XeCoSo
     /// <param name="_state"></param>
 
     public override void ClashProc(XeCoSo dest, float destSpeed, XeCoSo.TrangThaiVa _state) {
-        Vector3 mTrans          = this.mTrans.localPosition;
+        Vector3 pos             = this.mTrans.localPosition;
         float delta             = this.mTrans.localPosition.x / CanhNen.lineSpace;
         float _speed_            = speed;
         switch (_state) {
@@ -1008,7 +1008,7 @@ public class NguoiChoiBot : XeCoSo
                 dest.ClashProc(this, _speed_, TrangThaiVa.Nitro);             // 자기가 한쪽이 부숴짐
 
                 int score       = 50 + System.Math.Max((int)((_speed_ - destSpeed) * 0.2f), 0); // 점수
-                score           = (int)(score * (1 + stagLoaiPhine * stageWeight));
+                score           = (int)(score * (1 + stage * stageWeight));
                 nitroDestroyRecord++;
             } else {
                 // recoverySpeed is a fraction of the speed before the hit, so the car climbs back
@@ -1082,7 +1082,7 @@ public class NguoiChoiBot : XeCoSo
                 dest.ClashProc(this, _speed_, TrangThaiVa.Nitro);             // 자기가 한쪽이 부숴짐
 
                 int score       = 3000 + System.Math.Max((int)((_speed_ - destSpeed) * 0.2f), 0); // 점수
-                score           = (int)(score * (1 + stagLoaiPhine * stageWeight));
+                score           = (int)(score * (1 + stage * stageWeight));
                 nitroDestroyRecord++;
             } else {
                 dest.ClashProc(this, _speed_, TrangThaiVa.Front);             // 자기가 안부숴짐
@@ -1104,9 +1104,9 @@ public class NguoiChoiBot : XeCoSo
                 slipped             = 0;
                 // A side hit reverts x to the previous frame's position, then offsets it by the
                 // lane gap. This is why Update saves prevFramePosition last, after all movement.
-                mTrans.x            = prevFramePosition.x;
-                mTrans.x           += (delta - dest.currentLine) / CanhNen.lineSpace;
-                this.mTrans.localPosition = mTrans;
+                pos.x               = prevFramePosition.x;
+                pos.x              += (delta - dest.currentLine) / CanhNen.lineSpace;
+                this.mTrans.localPosition = pos;
                 if (baseData.robot == null)
                 {
                     if ((bool)crashSound)
@@ -1118,15 +1118,15 @@ public class NguoiChoiBot : XeCoSo
                 {
                     robocaCrashSound.Play();
                 }
-                int opp         =  Mathf.Abs(targetLine);
-                int otr         =  Mathf.Abs(dest.currentLine);
+                int myLaneOffset         =  Mathf.Abs(targetLine);
+                int destLaneOffset         =  Mathf.Abs(dest.currentLine);
                 // When both cars are on the outer lanes (line ±2), the side hit destroys the other
                 // car instead of bouncing it.
-                if (opp == 2 && otr == 2) {
+                if (myLaneOffset == 2 && destLaneOffset == 2) {
                     dest.ClashProc(this, _speed_, TrangThaiVa.Nitro);             // 자기가 한쪽이 부숴짐
 
                     int score       = 300 + System.Math.Max((int)((_speed_ - destSpeed) * 0.2f), 0); // 점수
-                    score           = (int)(score * (1 + stagLoaiPhine * stageWeight));
+                    score           = (int)(score * (1 + stage * stageWeight));
                     nitroDestroyRecord++;
 
                     if (!tutorialMgr.IsSucceedTutorial(HuongDanQuanLy.eMessageType.PTTutorial6))
@@ -1153,9 +1153,9 @@ public class NguoiChoiBot : XeCoSo
                 damageElapsedTime       = 0.1f;
                 ResetEdgeShot();
                 slipped             = 0;
-                mTrans.x            = prevFramePosition.x;
-                mTrans.x           += (delta - dest.currentLine) / CanhNen.lineSpace;
-                this.mTrans.localPosition = mTrans;
+                pos.x               = prevFramePosition.x;
+                pos.x              += (delta - dest.currentLine) / CanhNen.lineSpace;
+                this.mTrans.localPosition = pos;
                 if (baseData.robot == null)
                 {
                     if ((bool)crashSound)
@@ -1167,13 +1167,13 @@ public class NguoiChoiBot : XeCoSo
                 {
                     robocaCrashSound.Play();
                 }
-				int opp         = Mathf.Abs(targetLine);
-				int otr			= Mathf.Abs(dest.currentLine);
-                if (opp == 2 && otr == 2) {
+				int myLaneOffset         = Mathf.Abs(targetLine);
+				int destLaneOffset			= Mathf.Abs(dest.currentLine);
+                if (myLaneOffset == 2 && destLaneOffset == 2) {
                     dest.ClashProc(this, _speed_, TrangThaiVa.Nitro);             // 자기가 한쪽이 부숴짐
 
                     int score       = 300 + System.Math.Max((int)((_speed_ - destSpeed) * 0.2f), 0); // 점수
-                    score           = (int)(score * (1 + stagLoaiPhine * stageWeight));
+                    score           = (int)(score * (1 + stage * stageWeight));
                     nitroDestroyRecord++;
                     if (!tutorialMgr.IsSucceedTutorial(HuongDanQuanLy.eMessageType.PTTutorial6))
                     {
@@ -1200,9 +1200,9 @@ public class NguoiChoiBot : XeCoSo
                 }
                 // Score = min(combo, n)*100 + (own speed - target speed)*0.2 + min(combo-1,
                 // n-1)*100. Example: class B (n=5), combo 3, speed gap 50 gives 300 + 10 + 200 =
-                // 510. That is then scaled by 1 + stagLoaiPhine * stageWeight.
+                // 510. That is then scaled by 1 + stage * stageWeight.
                 int score           = (Mathf.Clamp(slashCombo, 0, n) * 100) + (int)((_speed_ - destSpeed) * 0.2f) + (Mathf.Clamp(slashCombo - 1, 0, n - 1) * 100); // 점수
-                score               = (int)(score * (1 + stagLoaiPhine * stageWeight));
+                score               = (int)(score * (1 + stage * stageWeight));
                 if (maxChuoiLienTiepNeRecord   < slashCombo) {
                     maxChuoiLienTiepNeRecord    = slashCombo;
                 }
@@ -1244,7 +1244,7 @@ public class NguoiChoiBot : XeCoSo
                     crashSound3.Play();
                 }
 				slipped				= 0;
-                int score           = (int)(50 * (1 + stagLoaiPhine * stageWeight));
+                int score           = (int)(50 * (1 + stage * stageWeight));
                 nitroDestroyRecord++;
             }
             break;
