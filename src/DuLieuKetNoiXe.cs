@@ -139,13 +139,13 @@ public class DuLieuKetNoiXe : MonoBehaviour {
                     }
                     else
                     {
-                        GameObject link2 = Resources.Load(string.Format("Car/{0}/{0}@{1}", type.ToString(), procType.ToString())) as GameObject;
-                        Debug.Log(link2);
-                        if (link2 != null)
+                        GameObject carLink = Resources.Load(string.Format("Car/{0}/{0}@{1}", type.ToString(), procType.ToString())) as GameObject;
+                        Debug.Log(carLink);
+                        if (carLink != null)
                         {
-                            animation.AddClip(link2.animation[procType.ToString()].clip, procType.ToString());
+                            animation.AddClip(carLink.animation[procType.ToString()].clip, procType.ToString());
                             if (procType == LoaiHoatDong.race)
-                                animation.clip = link2.animation[procType.ToString()].clip;
+                                animation.clip = carLink.animation[procType.ToString()].clip;
                         }
                     }
 					break;
@@ -154,11 +154,11 @@ public class DuLieuKetNoiXe : MonoBehaviour {
                 case LoaiHoatDong.robot2car:
                     if (isAddedRobot && isPlayer)
                     {
-                        GameObject link3 = Resources.Load(string.Format("Car/{0}/{0}_robot@{1}", carName.ToString().ToLower(), procType.ToString())) as GameObject;
-                        Debug.Log(link3);
-                        if (link3 != null)
+                        GameObject robotLink = Resources.Load(string.Format("Car/{0}/{0}_robot@{1}", carName.ToString().ToLower(), procType.ToString())) as GameObject;
+                        Debug.Log(robotLink);
+                        if (robotLink != null)
                         {
-                            animation.AddClip(link3.animation[procType.ToString()].clip, procType.ToString());
+                            animation.AddClip(robotLink.animation[procType.ToString()].clip, procType.ToString());
 
                             TiepDat trigger = gameObject.GetComponent<TiepDat>();
                             if (trigger == null)
